@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace BraviLio;
+
+public partial class ELVINOR
+{
+    #region ASynchronous
+
+    /// <summary>
+    /// Result handlers for the multi read command, in the same sync and async shapes as the other
+    /// Any commands.
+    /// </summary>
+    public delegate void ResultHandlerASyncMultiReadDataAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
+    public ResultHandlerASyncMultiReadDataAnySyncDelegate ResultHandlerASyncMultiReadDataAnySync { get; set; }
+
+    public delegate void ResultHandlerASyncMultiReadDataAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
+    public ResultHandlerASyncMultiReadDataAnyASyncDelegate ResultHandlerASyncMultiReadDataAnyASync { get; set; }
+
+    #endregion
+}

@@ -1,0 +1,888 @@
+namespace BraviLio
+{
+    using System;
+    using System.Collections.Generic;
+
+    public partial class ELVINOR : IDisposable
+    {
+        /// <summary>
+        /// Builds a frame of the command, the port and the power byte, 4 bytes in all, and sends
+        /// it. NoError means only that the send succeeded; it says nothing about whether the device
+        /// accepted the value.
+        /// </summary>
+        public ReaderErrorCode SetERPPower(byte port, 
+                                   byte erpPower)
+        {
+            // offset counts the bytes written so far. It is passed to SendData so only the filled
+            // part of the stack buffer goes out.
+            int offset = 0;
+            // The buffer is sized exactly: 2 bytes for the command plus one byte each for port and
+            // power. A larger payload needs a larger buffer, or the slicing will throw.
+            Span<byte> data = stackalloc byte[4];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetPortPower);
+            offset += InsertUInt8(data[offset..], port);
+            offset += InsertUInt8(data[offset..], erpPower);
+
+            // _port is assumed to be set. A null port throws here instead of returning
+            // CommunicationError.
+            if (!_port!.SendData(data, offset))
+            {
+                // A failed send is reported as CommunicationError. No reply handler is invoked in
+                // that case.
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
+        /// The device's answer to GetPortMultiplexSequenceAndExposureTime is delivered through this
+        /// callback, not through the return value of the request method.
+        /// </summary>
+        public delegate void ResultHandlerGetPortMultiplexSequenceAndExposureTimeDelegate(MultiplexSequence currentMultiplexSequence, 
+                                                                                          uint minimumExposureTimeInMicroseconds, 
+                                                                                          uint currentExposureTimeInMicroseconds);
+        public ResultHandlerGetPortMultiplexSequenceAndExposureTimeDelegate? ResultHandlerGetPortMultiplexSequenceAndExposureTime { get; set; }
+
+        /// <summary>
+        /// This sends only the 2-byte command. The results arrive later through
+        /// ResultHandlerGetPortMultiplexSequenceAndExposureTime if that handler is set.
+        /// </summary>
+        public ReaderErrorCode GetPortMultiplexSequenceAndExposureTime()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetPortMultiplexSequenceAndExposureTime);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
+        /// Parameterless handlers like this one only signal that the device answered a set command.
+        /// </summary>
+        public delegate void ResultHandlerSetPortMultiplexSequenceAndExposureTimeDelegate();
+        public ResultHandlerSetPortMultiplexSequenceAndExposureTimeDelegate? ResultHandlerSetPortMultiplexSequenceAndExposureTime { get; set; }
+
+        public delegate void ResultHandlerGetCableLossAndAntennaGainDelegate(byte cableLoss, 
+                                                                             sbyte antennaGain);
+        public ResultHandlerGetCableLossAndAntennaGainDelegate? ResultHandlerGetCableLossAndAntennaGain { get; set; }
+
+        /// <summary>
+        /// The reply values come back through ResultHandlerGetCableLossAndAntennaGain; the return
+        /// code covers only the send.
+        /// </summary>
+        public ReaderErrorCode GetCableLossAndAntennaGain(byte port)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetCableLossAndAntennaGain);
+            offset += InsertUInt8(data[offset..], port);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetCableLossAndAntennaGainDelegate();
+        public ResultHandlerSetCableLossAndAntennaGainDelegate? ResultHandlerSetCableLossAndAntennaGain { get; set; }
+
+        /// <summary>
+        /// Frame layout is command (2), port (1), cable loss (1) and antenna gain (1), 5 bytes in
+        /// all.
+        /// </summary>
+        public ReaderErrorCode SetCableLossAndAntennaGain(byte port, 
+                                                  byte cableLoss, 
+                                                  sbyte antennaGain)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[5];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetCableLossAndAntennaGain);
+            offset += InsertUInt8(data[offset..], port);
+            offset += InsertUInt8(data[offset..], cableLoss);
+            // The cast keeps the two's-complement bit pattern, so a negative gain goes out
+            // unchanged as one byte. For example, -3 is sent as 0xFD.
+            offset += InsertUInt8(data[offset..], (byte)antennaGain);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetETSIPortChannelListDelegate(byte lbtState);
+        public ResultHandlerGetETSIPortChannelListDelegate? ResultHandlerGetETSIPortChannelList { get; set; }
+
+        /// <summary>
+        /// The request carries the port as a single byte after the command.
+        /// </summary>
+        public ReaderErrorCode GetETSIPortChannelList(byte port)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetETSIPortChannelList);
+            offset += InsertUInt8(data[offset..], port);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetETSIPortChannelListDelegate();
+        public ResultHandlerSetETSIPortChannelListDelegate? ResultHandlerSetETSIPortChannelList { get; set; }
+
+        /// <summary>
+        /// numberOfProfiles and the profile bytes are passed as the device reported them.
+        /// </summary>
+        public delegate void ResultHandlerGetProfileListDelegate(byte numberOfProfiles, 
+                                                                 byte[] allBase64EncodedProfiles);
+        public ResultHandlerGetProfileListDelegate? ResultHandlerGetProfileList { get; set; }
+
+        public ReaderErrorCode GetProfileList()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetProfileList);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetProfileDelegate(byte profileBase64URLLength, 
+                                                             byte[] profileBase64URLData);
+        public ResultHandlerGetProfileDelegate? ResultHandlerGetProfile { get; set; }
+
+        public ReaderErrorCode GetProfile()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetProfile);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetProfileDelegate();
+        public ResultHandlerSetProfileDelegate? ResultHandlerSetProfile { get; set; }
+
+        /// <summary>
+        /// The profile number goes out as one byte after the command.
+        /// </summary>
+        public ReaderErrorCode SetProfile(byte profile)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetProfile);
+            offset += InsertUInt8(data[offset..], profile);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetExtendedResultFlagDelegate(ExtendedResultFlagMask extendedResultFlag);
+        public ResultHandlerGetExtendedResultFlagDelegate? ResultHandlerGetExtendedResultFlag { get; set; }
+
+        public ReaderErrorCode GetExtendedResultFlag()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetExtendedResultFlag);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetExtendedResultFlagDelegate();
+        public ResultHandlerSetExtendedResultFlagDelegate? ResultHandlerSetExtendedResultFlag { get; set; }
+
+        /// <summary>
+        /// The flag mask is written as a single byte. Any bits above the low 8 are dropped by the
+        /// cast.
+        /// </summary>
+        public ReaderErrorCode SetExtendedResultFlag(ExtendedResultFlagMask extendedResultFlag)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetExtendedResultFlag);
+            offset += InsertUInt8(data[offset..], (byte)extendedResultFlag);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
+        /// The two 32-bit words can be split into IDs with ConvertErrorStatusToEnum.
+        /// </summary>
+        public delegate void ResultHandlerGetErrorStatusDelegate(uint error1Message, 
+                                                                 uint error2Message);
+        public ResultHandlerGetErrorStatusDelegate? ResultHandlerGetErrorStatus { get; set; }
+
+        public ReaderErrorCode GetErrorStatus()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetErrorStatus);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+        public delegate void ResultHandlerClearErrorStatusDelegate();
+        public ResultHandlerClearErrorStatusDelegate? ResultHandlerClearErrorStatus { get; set; }
+
+        /// <summary>
+        /// This sends only the command. Confirmation arrives through ResultHandlerClearErrorStatus.
+        /// </summary>
+        public ReaderErrorCode ClearErrorStatus()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.ClearErrorStatus);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        // Converts the 32-bit error status into its error message IDs
+        public static IReadOnlyCollection<ErrorMessageID> ConvertErrorStatusToEnum(uint errorStatus)
+        {
+            var errorCodes = new List<ErrorMessageID>();
+
+            // Each of the 32 bits maps to the ErrorMessageID with the same bit index. For example,
+            // 0x00000005 gives IDs 0 and 2, and 0 gives an empty list.
+            for (int i = 0; i < 32; i++)
+            {
+                // 1 << 31 is negative as an int. The long cast sign-extends it, so the AND still
+                // leaves bit 31 as a positive value and the > 0 test holds for the top bit too.
+                if (((long)errorStatus & (1 << i)) > 0)
+                {
+                    // IDs are added in rising bit order, so the list is always sorted by bit
+                    // index.
+                    errorCodes.Add((ErrorMessageID)i);
+                }
+            }
+
+            return errorCodes;
+        }
+
+        public delegate void ResultHandlerGetDefaultParameterSetDelegate(byte defaultParameterSet);
+        public ResultHandlerGetDefaultParameterSetDelegate? ResultHandlerGetDefaultParameterSet { get; set; }
+
+        public ReaderErrorCode GetDefaultParameterSet()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetDefaultParameterSet);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetDefaultParameterSetDelegate();
+        public ResultHandlerSetDefaultParameterSetDelegate? ResultHandlerSetDefaultParameterSet { get; set; }
+
+        /// <summary>
+        /// The parameter-set number goes out as one byte after the command.
+        /// </summary>
+        public ReaderErrorCode SetDefaultParameterSet(byte defaultParameterSet)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetDefaultParameterSet);
+            offset += InsertUInt8(data[offset..], defaultParameterSet);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetActiveParameterSetDelegate(byte activeParameterSet);
+        public ResultHandlerGetActiveParameterSetDelegate? ResultHandlerGetActiveParameterSet { get; set; }
+
+        public ReaderErrorCode GetActiveParameterSet()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetActiveParameterSet);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetActiveParameterSetDelegate();
+        public ResultHandlerSetActiveParameterSetDelegate? ResultHandlerSetActiveParameterSet { get; set; }
+
+        /// <summary>
+        /// The parameter-set number goes out as one byte after the command.
+        /// </summary>
+        public ReaderErrorCode SetActiveParameterSet(byte activeParameterSet)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetActiveParameterSet);
+            offset += InsertUInt8(data[offset..], activeParameterSet);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSaveActiveParameterSetDelegate();
+        public ResultHandlerSaveActiveParameterSetDelegate? ResultHandlerSaveActiveParameterSet { get; set; }
+
+        /// <summary>
+        /// A command-only frame of 2 bytes.
+        /// </summary>
+        public ReaderErrorCode SaveActiveParameterSet()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SaveActiveParameterSet);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetParameterByConfigIDDelegate(ConfigID configID, 
+                                                                         uint value);
+        public ResultHandlerGetParameterByConfigIDDelegate? ResultHandlerGetParameterByConfigID { get; set; }
+
+        public ReaderErrorCode GetParameterByConfigID(ConfigID configID)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[6];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetParameterByConfigID);
+            // The config ID goes out as a 4-byte field after the 2-byte command, which is why the
+            // buffer is 6 bytes.
+            offset += InsertUInt32(data[offset..], (uint)configID, 4);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetParameterByConfigIDDelegate();
+        public ResultHandlerSetParameterByConfigIDDelegate? ResultHandlerSetParameterByConfigID { get; set; }
+
+        public ReaderErrorCode SetParameterByConfigID(ConfigID configID, 
+                                              uint value)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[10];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetParameterByConfigID);
+            offset += InsertUInt32(data[offset..], (uint)configID, 4);
+            // The value follows the ID as another 4-byte field: 2 + 4 + 4 = 10 bytes in all.
+            offset += InsertUInt32(data[offset..], value, 4);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetTimeDelegate(int seconds);
+        public ResultHandlerGetTimeDelegate? ResultHandlerGetTime { get; set; }
+
+        public ReaderErrorCode GetTime()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetTime);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetTimeDelegate();
+        public ResultHandlerSetTimeDelegate? ResultHandlerSetTime { get; set; }
+
+        public ReaderErrorCode SetTime(int seconds)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[6];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetTime);
+            // The signed seconds value fills 4 bytes after the command, giving the 6-byte buffer.
+            offset += InsertInt32(data[offset..], seconds);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetTemperatureDelegate(float temperatureHead, 
+                                                                 float temperatureBoard);
+        public ResultHandlerGetTemperatureDelegate? ResultHandlerGetTemperature { get; set; }
+
+        public ReaderErrorCode GetTemperature()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetTemperature);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetSwVersionDelegate(uint major, 
+                                                               uint minor, 
+                                                               uint patch);
+        public ResultHandlerGetSwVersionDelegate? ResultHandlerGetSwVersion { get; set; }
+
+        public ReaderErrorCode GetSwVersion()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetSwVersion);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetSwVersionExDelegate(uint major, 
+                                                                 uint minor, 
+                                                                 uint patch, 
+                                                                 byte buildFlags);
+        public ResultHandlerGetSwVersionExDelegate? ResultHandlerGetSwVersionEx { get; set; }
+
+        public ReaderErrorCode GetSwVersionEx()
+        {
+            // This sends the same GetSwVersion command frame. Nothing here differs from
+            // GetSwVersion; only the handler property is separate.
+            return this.GetSwVersion();
+        }
+
+        public delegate void ResultHandlerGetHwVersionDelegate(uint major, 
+                                                               uint minor, 
+                                                               uint patch);
+        public ResultHandlerGetHwVersionDelegate? ResultHandlerGetHwVersion { get; set; }
+
+        public ReaderErrorCode GetHwVersion()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetHwVersion);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetLicenseKeyDelegate(LicenseKeyStatus licenseKeyStatus, 
+                                                                byte maxPorts, 
+                                                                byte maxGain, 
+                                                                byte maxPower, 
+                                                                LicenseKeyFeatures features);
+        public ResultHandlerGetLicenseKeyDelegate? ResultHandlerGetLicenseKey { get; set; }
+
+        public ReaderErrorCode GetLicenseKey()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetLicenseKey);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
+        /// Unlike the other set handlers, this one receives a status code from the reply.
+        /// </summary>
+        public delegate void ResultHandlerSetLicenseKeyDelegate(ReaderErrorCode status);
+        public ResultHandlerSetLicenseKeyDelegate? ResultHandlerSetLicenseKey { get; set; }
+
+        public delegate void ResultHandlerGetMaxPowerLimitsDelegate(byte maxPowerUS, 
+                                                                    byte maxPowerCN, 
+                                                                    byte maxPowerKR, 
+                                                                    byte maxPowerETSI);
+        public ResultHandlerGetMaxPowerLimitsDelegate? ResultHandlerGetMaxPowerLimits { get; set; }
+
+        /// <summary>
+        /// The port byte follows the command. The four limits come back through
+        /// ResultHandlerGetMaxPowerLimits.
+        /// </summary>
+        public ReaderErrorCode GetMaxPowerLimits(byte port)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetMaxPowerLimits);
+            offset += InsertUInt8(data[offset..], port);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetConfigPasswordDelegate();
+        public ResultHandlerSetConfigPasswordDelegate? ResultHandlerSetConfigPassword { get; set; }
+
+        public delegate void ResultHandlerEnterConfigPasswordDelegate();
+        public ResultHandlerEnterConfigPasswordDelegate? ResultHandlerEnterConfigPassword { get; set; }
+
+        public delegate void ResultHandlerLoadFactoryDefaultsDelegate();
+        public ResultHandlerLoadFactoryDefaultsDelegate? ResultHandlerLoadFactoryDefaults { get; set; }
+
+        public ReaderErrorCode LoadFactoryDefaults(bool loadAllParameterSetsToFactoryDefault, 
+                                           byte parameterSet)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.LoadFactoryDefaults);
+            if (loadAllParameterSetsToFactoryDefault)
+            {
+                offset += InsertUInt8(data[offset..], parameterSet);
+            }
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerFirmwareUpdatePrepareDelegate();
+        public ResultHandlerFirmwareUpdatePrepareDelegate? ResultHandlerFirmwareUpdatePrepare { get; set; }
+
+        public ReaderErrorCode FirmwareUpdatePrepare(uint dataLength, 
+                                             ushort dataCRC16)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[8];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.FirmwareUpdatePrepare);
+            // Frame layout is 2 command bytes, a 4-byte data length and a 2-byte CRC16, 8 bytes in
+            // all. The length and CRC describe the firmware image sent afterwards.
+            offset += InsertUInt32(data[offset..], dataLength, 4);
+            offset += InsertUInt16(data[offset..], dataCRC16);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerFirmwareUpdateTransmitDataDelegate();
+        public ResultHandlerFirmwareUpdateTransmitDataDelegate? ResultHandlerFirmwareUpdateTransmitData { get; set; }
+
+        public delegate void ResultHandlerFirmwareUpdateFlashDelegate();
+        public ResultHandlerFirmwareUpdateFlashDelegate? ResultHandlerFirmwareUpdateFlash { get; set; }
+
+        public ReaderErrorCode FirmwareUpdateFlash()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            // This command carries no payload; it only follows the prepare and transmit steps of
+            // the update.
+            offset += InsertCommand(data[offset..], HostCommCommand.FirmwareUpdateFlash);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerRebootSystemDelegate();
+        public ResultHandlerRebootSystemDelegate? ResultHandlerRebootSystem { get; set; }
+
+        public ReaderErrorCode RebootSystem(ushort parameter)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[4];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.RebootSystem);
+            // The 16-bit parameter takes 2 bytes after the command, so the frame is 4 bytes.
+            offset += InsertUInt16(data[offset..], parameter);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerActivateBuzzerDelegate();
+        public ResultHandlerActivateBuzzerDelegate? ResultHandlerActivateBuzzer { get; set; }
+
+        public ReaderErrorCode ActivateBuzzer(ushort time)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[4];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.ActivateBuzzer);
+            // The time is a 2-byte field, so values above 65535 cannot be expressed.
+            offset += InsertUInt16(data[offset..], time);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetDeviceSerialNumberDelegate(byte deviceSerialNumberLength, 
+                                                                        byte[] deviceSerialNumberData);
+        public ResultHandlerGetDeviceSerialNumberDelegate? ResultHandlerGetDeviceSerialNumber { get; set; }
+
+        public ReaderErrorCode GetDeviceSerialNumber()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetDeviceSerialNumber);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetDeviceTypeNumberDelegate(byte deviceTypeNumberLength, 
+                                                                      byte[] deviceTypeNumberData);
+        public ResultHandlerGetDeviceTypeNumberDelegate? ResultHandlerGetDeviceTypeNumber { get; set; }
+
+        public ReaderErrorCode GetDeviceTypeNumber()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetDeviceTypeNumber);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetLEDModeDelegate(LEDMode ledMode);
+        public ResultHandlerGetLEDModeDelegate? ResultHandlerGetLEDMode { get; set; }
+
+        public ReaderErrorCode GetLEDMode()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetLEDMode);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetLEDModeDelegate();
+        public ResultHandlerSetLEDModeDelegate? ResultHandlerSetLEDMode { get; set; }
+
+        /// <summary>
+        /// The mode is narrowed to one byte on the wire.
+        /// </summary>
+        public ReaderErrorCode SetLEDMode(LEDMode ledMode)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[3];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetLEDMode);
+            offset += InsertUInt8(data[offset..], (byte)ledMode);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetUptimeInMillisecondsDelegate(ulong uptimeInMilliseconds);
+        public ResultHandlerGetUptimeInMillisecondsDelegate? ResultHandlerGetUptimeInMilliseconds { get; set; }
+
+        /// <summary>
+        /// This sends only the command. The 64-bit uptime arrives through
+        /// ResultHandlerGetUptimeInMilliseconds.
+        /// </summary>
+        public ReaderErrorCode GetUptimeInMilliseconds()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetUptimeInMilliseconds);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetUptimeInSecondsDelegate(uint uptimeInSeconds);
+        public ResultHandlerGetUptimeInSecondsDelegate? ResultHandlerGetUptimeInSeconds { get; set; }
+
+        /// <summary>
+        /// This sends only the command. The 32-bit uptime in seconds arrives through
+        /// ResultHandlerGetUptimeInSeconds.
+        /// </summary>
+        public ReaderErrorCode GetUptimeInSeconds()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetUptimeInSeconds);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerGetSelSessionAndTargetDelegate(byte sel, 
+                                                                         byte session, 
+                                                                         Target target);
+        public ResultHandlerGetSelSessionAndTargetDelegate? ResultHandlerGetSelSessionAndTarget { get; set; }
+
+        public ReaderErrorCode GetSelSessionAndTarget()
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[2];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.GetSelSessionAndTarget);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
+        public delegate void ResultHandlerSetSelSessionAndTargetDelegate();
+        public ResultHandlerSetSelSessionAndTargetDelegate? ResultHandlerSetSelSessionAndTarget { get; set; }
+    }
+}

@@ -1,0 +1,799 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BraviLio;
+
+partial class ELVINOR
+{
+    /// <summary>
+    /// 获取所有EPC
+    /// </summary>
+    /// <param name="timeToRead"></param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncBulkGetEPCs(ushort timeToRead)
+    {
+        int L = 0;
+        // The buffer holds the command followed by the two-byte read time.
+        Span<byte> B = stackalloc byte[4];
+        L += InsertCommand(B[L..], HostCommCommand.SyncBulkGetEPCs);
+        L += InsertUInt16(B[L..], timeToRead);
+        // If the send fails, nothing was queued and no result will arrive.
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #region 获取任意标签数据
+
+    /// <summary>
+    /// 获取任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadDataAnyDelegate(SyncReadDataAnyResultData result);
+
+    /// <summary>
+    /// 获取任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadDataAnyDelegate? ResultHandlerSyncReadDataAny { get; set; }
+
+    /// <summary>
+    /// 同步读取标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        int L = 0;
+        // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer.
+        // wordCount is a byte, so at most 255 words can be requested per call.
+        Span<byte> B = stackalloc byte[9 + 3];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        // A false return from the port is reported as CommunicationError. A successful send only
+        // means the command left the host, and the read data arrives later through
+        // ResultHandlerSyncReadDataAny.
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 获取指定标签数据
+
+    /// <summary>
+    /// 获取指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadDataSpecificDelegate(SyncReadDataSpecificResultData result);
+
+    /// <summary>
+    /// 获取指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadDataSpecificDelegate? ResultHandlerSyncReadDataSpecific { get; set; }
+
+    /// <summary>
+    /// 同步读取小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadDataSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        // The EPC is required because it selects the single tag to act on. Its length also sizes
+        // the buffer below.
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The EPC length is given in words, and each word is two bytes. For a 6-word EPC the
+        // buffer is 13 + 12 = 25 bytes.
+        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 获取整个标签数据
+
+    /// <summary>
+    /// 获取整个标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadDataUntilEndOfBankAnyDelegate(SyncReadDataUntilEndOfBankAnyResultData result);
+
+    /// <summary>
+    /// 获取整个标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadDataUntilEndOfBankAnyDelegate? ResultHandlerSyncReadDataUntilEndOfBankAny { get; set; }
+
+    /// <summary>
+    /// 同步读取大区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadDataUntilEndOfBankAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        int L = 0;
+        // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. This
+        // layout is the same as SyncReadDataAny, and only the command differs.
+        Span<byte> B = stackalloc byte[9 + 3];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataUntilEndOfBankAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    /// <summary>
+    /// 获取指定标签整个数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadDataUntilEndOfBankSpecificDelegate(SyncReadDataUntilEndOfBankSpecificResultData result);
+
+    /// <summary>
+    /// 获取整个标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadDataUntilEndOfBankSpecificDelegate? ResultHandlerSyncReadDataUntilEndOfBankSpecific { get; set; }
+
+    /// <summary>
+    /// 同步读取大区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadDataUntilEndOfBankSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The EPC is written right after the command, so the buffer grows by two bytes per EPC
+        // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
+        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataUntilEndOfBankSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 可变长度Query后，获取任意标签数据
+
+    /// <summary>
+    /// 可变长度Query后，获取任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadVarAnyDelegate(SyncReadVarAnyResultData result);
+
+    /// <summary>
+    /// 可变长度Query后，获取任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadVarAnyDelegate? ResultHandlerSyncReadVarAny { get; set; }
+
+    /// <summary>
+    /// 可变长度Query后，同步读取标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadVarAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        int L = 0;
+        // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. This
+        // layout is the same as SyncReadDataAny, and only the command differs.
+        Span<byte> B = stackalloc byte[9 + 3];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadVarAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 可变长度Query后，获取指定标签数据
+
+    /// <summary>
+    /// 可变长度Query后，获取指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncReadVarSpecificDelegate(SyncReadVarSpecificResultData result);
+
+    /// <summary>
+    /// 可变长度Query后，获取指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncReadVarSpecificDelegate? ResultHandlerSyncReadVarSpecific { get; set; }
+
+    /// <summary>
+    /// 可变长度Query后，同步读取小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncReadVarSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The EPC is written right after the command, so the buffer grows by two bytes per EPC
+        // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
+        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncReadVarSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 写入任意标签数据
+
+    /// <summary>
+    /// 写入任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncWriteDataAnyDelegate(SyncWriteDataAnyResultData result);
+
+    /// <summary>
+    /// 写入任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncWriteDataAnyDelegate? ResultHandlerSyncWriteDataAny { get; set; }
+
+    /// <summary>
+    /// 同步写入标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="data">数据</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncWriteDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data)
+    {
+        ArgumentNullException.ThrowIfNull(data, nameof(data));
+        // An array argument is used as is. Any other sequence is enumerated once into an array, so
+        // its length is known before the buffer is sized.
+        var theArray = data as ushort[] ?? data.ToArray();
+        // The data may hold at most 255 words, so the count fits in a byte and the stack buffer
+        // stays small. An empty sequence is accepted.
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
+        int L = 0;
+        // The buffer holds the fixed fields plus two bytes per data word. For example, 4 words
+        // give 12 + 8 = 20 bytes.
+        Span<byte> B = stackalloc byte[12 + (theArray.Length << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncWriteDataAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 写入指定标签数据
+
+    /// <summary>
+    /// 写入指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncWriteDataSpecificDelegate(SyncWriteDataSpecificResultData result);
+
+    /// <summary>
+    /// 写入指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncWriteDataSpecificDelegate? ResultHandlerSyncWriteDataSpecific { get; set; }
+
+    /// <summary>
+    /// 同步写入小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="data">数据</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncWriteDataSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        ArgumentNullException.ThrowIfNull(data, nameof(data));
+        // An array argument is used as is. Any other sequence is enumerated once into an array, so
+        // its length is known before the buffer is sized.
+        var theArray = data as ushort[] ?? data.ToArray();
+        // The data may hold at most 255 words. An empty sequence is accepted and sends no data
+        // words.
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
+        int L = 0;
+        // The size combines the fixed fields, the EPC bytes (word count × 2) and the data bytes
+        // (word count × 2). For a 6-word EPC and 2 data words it is 12 + 12 + 1 + 4 = 29 bytes.
+        Span<byte> B = stackalloc byte[12 + (epc.GetEPCWordLength() << 1) + 1 + (theArray.Length << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncWriteDataSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 掩码写入任意标签数据
+
+    /// <summary>
+    /// 掩码写入任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncWriteMaskedDataAnyDelegate(SyncWriteMaskedDataAnyResultData result);
+
+    /// <summary>
+    /// 掩码写入任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncWriteMaskedDataAnyDelegate? ResultHandlerSyncWriteMaskedDataAny { get; set; }
+
+    #endregion
+
+    #region 掩码写入指定标签数据
+
+    /// <summary>
+    /// 掩码写入指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncWriteMaskedDataSpecificDelegate(SyncWriteMaskedDataSpecificResultData result);
+
+    /// <summary>
+    /// 掩码写入指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncWriteMaskedDataSpecificDelegate? ResultHandlerSyncWriteMaskedDataSpecific { get; set; }
+
+    #endregion
+
+    #region 擦除任意标签数据
+
+    /// <summary>
+    /// 擦除任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncBlockEraseAnyDelegate(SyncBlockEraseAnyResultData result);
+
+    /// <summary>
+    /// 擦除任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncBlockEraseAnyDelegate? ResultHandlerSyncBlockEraseAny { get; set; }
+
+    /// <summary>
+    /// 同步擦除标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncBlockEraseAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        int L = 0;
+        // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. Their
+        // order (password, bank, pointer, count) is what the reader expects.
+        Span<byte> B = stackalloc byte[9 + 3];
+        L += InsertCommand(B[L..], HostCommCommand.SyncBlockEraseAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 擦除指定标签数据
+
+    /// <summary>
+    /// 擦除指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncBlockEraseSpecificDelegate(SyncBlockEraseSpecificResultData result);
+
+    /// <summary>
+    /// 擦除指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncBlockEraseSpecificDelegate? ResultHandlerSyncBlockEraseSpecific { get; set; }
+
+    /// <summary>
+    /// 同步擦除小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="wordCount">长度</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncBlockEraseSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The EPC is written right after the command, so the buffer grows by two bytes per EPC
+        // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
+        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncBlockEraseSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt8(B[L..], wordCount);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 锁定任意标签
+
+    /// <summary>
+    /// 锁定任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncLockAnyDelegate(SyncLockAnyResultData result);
+
+    /// <summary>
+    /// 锁定任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncLockAnyDelegate? ResultHandlerSyncLockAny { get; set; }
+
+    /// <summary>
+    /// 同步锁定标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="payload">掩码</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncLockAny(uint password, uint payload)
+    {
+        int L = 0;
+        // The buffer size is the sum of the command, a four-byte password and a three-byte
+        // payload. It must grow if a field is added.
+        Span<byte> B = stackalloc byte[9];
+        L += InsertCommand(B[L..], HostCommCommand.SyncLockAny);
+        L += InsertUInt32(B[L..], password, 4);
+        // Only three bytes of payload are written. The 9-byte buffer holds the command, the
+        // four-byte password and these three bytes.
+        L += InsertUInt32(B[L..], payload, 3);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 锁定指定标签
+
+    /// <summary>
+    /// 锁定指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncLockSpecificDelegate(SyncLockSpecificResultData result);
+
+    /// <summary>
+    /// 锁定指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncLockSpecificDelegate? ResultHandlerSyncLockSpecific { get; set; }
+
+    /// <summary>
+    /// 同步锁定小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="payload">掩码</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncLockSpecific(EPC epc, uint password, uint payload)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The buffer is 10 bytes plus the EPC bytes, and it leaves room for only three payload
+        // bytes after the password. For a 6-word EPC it is 10 + 12 = 22 bytes.
+        Span<byte> B = stackalloc byte[10 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncLockSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        // Only three bytes of payload are written, so the payload is expected to fit in 24 bits.
+        L += InsertUInt32(B[L..], payload, 3);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 销毁任意标签数据
+
+    /// <summary>
+    /// 销毁任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncKillAnyDelegate(SyncKillAnyResultData result);
+
+    /// <summary>
+    /// 销毁任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncKillAnyDelegate? ResultHandlerSyncKillAny { get; set; }
+
+    /// <summary>
+    /// 同步销毁标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="recommissioningBits">重新启用位</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncKillAny(uint password, byte recommissioningBits)
+    {
+        int L = 0;
+        // The buffer holds exactly the command, a four-byte password and the one-byte
+        // recommissioning bits.
+        Span<byte> B = stackalloc byte[7];
+        L += InsertCommand(B[L..], HostCommCommand.SyncKillAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], recommissioningBits);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 销毁指定标签数据
+
+    /// <summary>
+    /// 销毁指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncKillSpecificDelegate(SyncKillSpecificResultData result);
+
+    /// <summary>
+    /// 销毁指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncKillSpecificDelegate? ResultHandlerSyncKillSpecific { get; set; }
+
+    /// <summary>
+    /// 同步销毁小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="recommissioningBits">重新启用位</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncKillSpecific(EPC epc, uint password, byte recommissioningBits)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        int L = 0;
+        // The buffer is 8 bytes plus the EPC bytes. For a 6-word EPC it is 8 + 12 = 20 bytes.
+        Span<byte> B = stackalloc byte[8 + (epc.GetEPCWordLength() << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncKillSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], recommissioningBits);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 永久锁定任意标签数据
+
+    /// <summary>
+    /// 永久锁定任意标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncBlockPermalockAnyDelegate(SyncBlockPermalockAnyResultData result);
+
+    /// <summary>
+    /// 永久锁定任意标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncBlockPermalockAnyDelegate? ResultHandlerSyncBlockPermalockAny { get; set; }
+
+    /// <summary>
+    /// 同步锁定标签指定区数据(异步返回数据)
+    /// </summary>
+    /// <param name="password">密码</param>
+    /// <param name="readLock">读锁定</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="data">数据</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncBlockPermalockAny(uint password, byte readLock, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data)
+    {
+        ArgumentNullException.ThrowIfNull(data, nameof(data));
+        // An array argument is used as is. Any other sequence is enumerated once into an array, so
+        // its length is known before the buffer is sized.
+        var theArray = data as ushort[] ?? data.ToArray();
+        // Limiting the data to 255 words keeps the count within a byte and bounds the stack buffer
+        // at 510 data bytes.
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
+        int L = 0;
+        // The buffer holds the fixed fields plus two bytes per data word. For example, 3 words
+        // give 14 + 6 = 20 bytes.
+        Span<byte> B = stackalloc byte[14 + (theArray.Length << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncBlockPermalockAny);
+        L += InsertUInt32(B[L..], password, 4);
+        // This zero byte always goes before readLock. The reader reads the fields by position, so
+        // dropping or reordering it shifts every field after it.
+        L += InsertUInt8(B[L..], 0);
+        L += InsertUInt8(B[L..], readLock);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 永久锁定指定标签数据
+
+    /// <summary>
+    /// 永久锁定指定标签数据delegate
+    /// </summary>
+    /// <param name="result">返回数据</param>
+    /// <returns>是否继续</returns>
+    public delegate bool ResultHandlerSyncBlockPermalockSpecificDelegate(SyncBlockPermalockSpecificResultData result);
+
+    /// <summary>
+    /// 永久锁定指定标签数据delegate
+    /// </summary>
+    public ResultHandlerSyncBlockPermalockSpecificDelegate? ResultHandlerSyncBlockPermalockSpecific { get; set; }
+
+    /// <summary>
+    /// 同步永久锁定小区数据(异步返回数据)
+    /// </summary>
+    /// <param name="epc">标签epc区数据</param>
+    /// <param name="password">密码</param>
+    /// <param name="readLock">读锁定</param>
+    /// <param name="tagMemoryBank">标签区</param>
+    /// <param name="wordPointer">起始地址</param>
+    /// <param name="data">数据</param>
+    /// <returns></returns>
+    public ReaderErrorCode SyncBlockPermalockSpecific(EPC epc, uint password, byte readLock, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        ArgumentNullException.ThrowIfNull(data, nameof(data));
+        // An array argument is used as is. Any other sequence is enumerated once into an array, so
+        // its length is known before the buffer is sized.
+        var theArray = data as ushort[] ?? data.ToArray();
+        // Limiting the data to 255 words keeps the count within a byte and bounds the stack buffer
+        // at 510 data bytes.
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
+        int L = 0;
+        // The size combines the fixed fields, the EPC bytes (word count × 2) and the data bytes
+        // (word count × 2). For a 6-word EPC and 4 data words it is 14 + 12 + 1 + 8 = 35 bytes.
+        Span<byte> B = stackalloc byte[14 + (epc.GetEPCWordLength() << 1) + 1 + (theArray.Length << 1)];
+        L += InsertCommand(B[L..], HostCommCommand.SyncBlockPermalockSpecific);
+        L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        // This zero byte always goes before readLock. The reader reads the fields by position, so
+        // dropping or reordering it shifts every field after it.
+        L += InsertUInt8(B[L..], 0);
+        L += InsertUInt8(B[L..], readLock);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 未知指令
+
+    #region 认证任意标签数据
+
+    /// <summary>
+    /// The handler's return value tells the caller whether to keep taking results, as with the
+    /// other result handlers.
+    /// </summary>
+    public delegate bool ResultHandlerSyncAuthenticateAnyDelegate(SyncAuthenticateAnyResultData result);
+
+    public ResultHandlerSyncAuthenticateAnyDelegate? ResultHandlerSyncAuthenticateAny { get; set; }
+
+    #endregion
+
+    #region 认证指定标签数据
+
+    public delegate bool ResultHandlerSyncAuthenticateSpecificDelegate(SyncAuthenticateSpecificResultData result);
+
+    public ResultHandlerSyncAuthenticateSpecificDelegate? ResultHandlerSyncAuthenticateSpecific { get; set; }
+
+    #endregion
+
+    #region 地区标签任意数据
+
+    public delegate bool ResultHandlerSyncUntraceableAnyDelegate(SyncUntraceableAnyResultData result);
+
+    public ResultHandlerSyncUntraceableAnyDelegate? ResultHandlerSyncUntraceableAny { get; set; }
+
+    /// <summary>
+    /// Sends the untraceable command to any tag in range. A NoError result only means the command
+    /// was handed to the port. The tag's outcome arrives later through
+    /// ResultHandlerSyncUntraceableAny.
+    /// </summary>
+    public ReaderErrorCode SyncUntraceableAny(uint password, UntraceableU untraceableU, UntraceableEPC untraceableEPC, byte newEPCLength, UntraceableTID untraceableTID, UntraceableUser untraceableUser, UntraceableRange untraceableRange)
+    {
+        // The new EPC length must fit in the five-bit field packed below, so 31 is the largest
+        // accepted value. Anything larger is rejected here rather than being silently masked.
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(newEPCLength, 31, nameof(newEPCLength));
+        int L = 0;
+        // The buffer is 11 bytes: the command, a four-byte password, then five single-byte fields.
+        // Adding another field means growing this size as well.
+        Span<byte> B = stackalloc byte[9 + 2];
+        L += InsertCommand(B[L..], HostCommCommand.SyncUntraceableAny);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)untraceableU);
+        // The EPC action and the new EPC length share one byte: the action is shifted into the top
+        // three bits and the length is masked to the low five. For example, an action value of 1
+        // with a length of 6 gives (1 << 5) | 6 = 0x26. Action values above 7 lose their high bits
+        // when the result is cast to a byte.
+        L += InsertUInt8(B[L..], (byte)(((byte)untraceableEPC << 5) | (newEPCLength & 0x1F)));
+        L += InsertUInt8(B[L..], (byte)untraceableTID);
+        L += InsertUInt8(B[L..], (byte)untraceableUser);
+        L += InsertUInt8(B[L..], (byte)untraceableRange);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    #endregion
+
+    #region 地区标签指定数据
+
+    public delegate bool ResultHandlerSyncUntraceableSpecificDelegate(SyncUntraceableSpecificResultData result);
+
+    public ResultHandlerSyncUntraceableSpecificDelegate? ResultHandlerSyncUntraceableSpecific { get; set; }
+
+    #endregion
+
+    #endregion
+}

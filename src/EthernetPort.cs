@@ -1,0 +1,345 @@
+using System.Buffers;
+using System.Net;
+using System.Net.Sockets;
+using Renci.SshNet;
+
+namespace BraviLio;
+
+internal class EthernetPort : Port
+{
+    private protected const byte FRAME_START = (byte)'Z';
+    private protected const byte FRAME_END = (byte)'¥';
+
+    private Socket? _socket;
+    private SshClient? _sshClient;
+    private ForwardedPortLocal? _sshForwardedPortLocal;
+    private readonly CancellationTokenSource _cancellationTokenSource = new();
+
+    private HandleDataState _handleDataState;
+    private int _lastDataFromFirstLevelBuffer;
+    private HandleDataFrameType _handleDataFrameType;
+    private int _helper;
+    private byte[]? _secondLevelBuffer;
+    private int _secondLevelBufferLength;
+
+    public override bool IsConnected => _socket?.Connected ?? false;
+
+    private async Task ReceiveFromSocket()
+    {
+        var firstLevelBuffer = ArrayPool<byte>.Shared.Rent(UInt16.MaxValue);
+        try
+        {
+            while ((_socket?.Connected ?? false) && !_cancellationTokenSource.IsCancellationRequested)
+            {
+                var length = await _socket.ReceiveAsync(firstLevelBuffer, _cancellationTokenSource.Token)
+                    .ConfigureAwait(false);
+                HandleData(firstLevelBuffer.AsSpan()[..length]);
+            }
+        }
+        //ignore
+        catch (OperationCanceledException)
+        {
+            return;
+        }
+        //call connection error delegate
+        catch (Exception)
+        {
+            ConnectionError?.Invoke(this);
+        }
+        finally
+        {
+            ArrayPool<byte>.Shared.Return(firstLevelBuffer);
+        }
+    }
+
+    private void HandleData(ReadOnlySpan<byte> firstLevelBuffer)
+    {
+        if (Environment.TickCount - _lastDataFromFirstLevelBuffer > 5000)
+        {
+            if (_secondLevelBuffer != null)
+            {
+                ArrayPool<byte>.Shared.Return(_secondLevelBuffer);
+                _secondLevelBuffer = null;
+            }
+
+            _handleDataState = HandleDataState.None;
+        }
+
+        int fisrtLevelBufferIndex = 0;
+        for (int remaining = firstLevelBuffer.Length; remaining > 0; remaining--)
+        {
+            byte databyte = firstLevelBuffer[fisrtLevelBufferIndex];
+
+            switch (_handleDataState)
+            {
+                case HandleDataState.None:
+                    if (FRAME_START == databyte)
+                    {
+                        _handleDataState = HandleDataState.FrameType;
+                    }
+
+                    break;
+                case HandleDataState.FrameType:
+                    _handleDataFrameType = (HandleDataFrameType)databyte;
+                    if (HandleDataFrameType.DataPacket == _handleDataFrameType)
+                    {
+                        _secondLevelBufferLength = 0;
+                        _helper = 0;
+                        _handleDataState = HandleDataState.Length;
+                    }
+                    else
+                    {
+                        _handleDataState = HandleDataState.None;
+                    }
+
+                    break;
+                case HandleDataState.Length:
+                    _secondLevelBufferLength |= databyte << (_helper++ << 3);
+                    if (4 <= _helper)
+                    {
+                        if (_secondLevelBufferLength > 0)
+                        {
+                            _secondLevelBuffer =
+                                ArrayPool<byte>.Shared.Rent(Math.Min(_secondLevelBufferLength, UInt16.MaxValue));
+                            _helper = 0;
+                            _handleDataState = HandleDataState.Data;
+                        }
+                        else
+                        {
+                            _handleDataState = HandleDataState.None;
+                        }
+                    }
+
+                    break;
+                case HandleDataState.Data:
+                    if (_secondLevelBuffer != null)
+                    {
+                        if (_helper >= _secondLevelBuffer.Length)
+                        {
+                            _secondLevelBuffer = GrowSecondLevelBuffer(_secondLevelBuffer, _helper,
+                                _secondLevelBufferLength);
+                        }
+
+                        _secondLevelBuffer[_helper++] = databyte;
+                    }
+
+                    if (_secondLevelBufferLength <= _helper)
+                    {
+                        _handleDataState = HandleDataState.Footer;
+                    }
+
+                    break;
+                case HandleDataState.Footer:
+                    if (FRAME_END == databyte)
+                    {
+                        _handleDataState = HandleDataState.DataPresent;
+                    }
+                    else
+                    {
+                        if (_secondLevelBuffer != null)
+                        {
+                            ArrayPool<byte>.Shared.Return(_secondLevelBuffer);
+                            _secondLevelBuffer = null;
+                        }
+
+                        _handleDataState = HandleDataState.None;
+                    }
+
+                    break;
+                default:
+                    break;
+            }
+
+            if (HandleDataState.DataPresent == _handleDataState)
+            {
+                if (HandleDataFrameType.DataPacket == _handleDataFrameType)
+                {
+                    HandleFrame?.Invoke(_secondLevelBuffer.AsSpan(0, _secondLevelBufferLength));
+                }
+
+                if (_secondLevelBuffer != null)
+                {
+                    ArrayPool<byte>.Shared.Return(_secondLevelBuffer);
+                    _secondLevelBuffer = null;
+                }
+
+                _handleDataState = HandleDataState.None;
+            }
+
+            fisrtLevelBufferIndex++;
+        }
+        _lastDataFromFirstLevelBuffer = Environment.TickCount;
+    }
+
+    private static byte[] GrowSecondLevelBuffer(byte[] buffer, int used, int required)
+    {
+        var larger = ArrayPool<byte>.Shared.Rent((int)Math.Min((long)buffer.Length * 2, required));
+        buffer.AsSpan(0, used).CopyTo(larger);
+        ArrayPool<byte>.Shared.Return(buffer);
+        return larger;
+    }
+
+    public override bool ConnectReader(CommunicationConfigData communicationConfigData)
+    {
+        DisconnectReader();
+
+        try
+        {
+            string? host = null;
+            ushort port = communicationConfigData.Ethernet.Port;
+            int keepAliveDelayMs = (int)communicationConfigData.Ethernet.KeepAliveTime;
+
+            if (communicationConfigData.Ethernet.IsIPAddress)
+            {
+                switch (communicationConfigData.Ethernet.IPAddressType)
+                {
+                    case IPAddressType.IPv4:
+                        if (communicationConfigData.Ethernet.IPv4Address != null)
+                            host = new IPAddress(communicationConfigData.Ethernet.IPv4Address).ToString();
+                        break;
+
+                    case IPAddressType.IPv6:
+                        if (communicationConfigData.Ethernet.IPv6Address != null)
+                            host = new IPAddress(communicationConfigData.Ethernet.IPv6Address).ToString();
+                        break;
+                }
+            }
+            else if (communicationConfigData.Ethernet.NetworkName != null)
+            {
+                IPAddress[] iPAddresses = Dns.GetHostAddresses(communicationConfigData.Ethernet.NetworkName);
+                if (iPAddresses != null && iPAddresses.Length > 0)
+                {
+                    host = iPAddresses[0].ToString();
+                }
+            }
+
+            if (communicationConfigData.Ethernet.SSHAuth != null && host != null)
+            {
+                var username = communicationConfigData.Ethernet.SSHUser ?? "root";
+                var auth = communicationConfigData.Ethernet.SSHAuth;
+
+                if (File.Exists(auth))
+                {
+                    using PrivateKeyFile privateKeyFile = new PrivateKeyFile(auth);
+                    _sshClient = new SshClient(host, 22, username, privateKeyFile);
+                }
+                else
+                {
+                    _sshClient = new SshClient(host, 22, username, auth);
+                }
+
+                _sshClient.Connect();
+                if (_sshClient.IsConnected)
+                {
+                    _sshForwardedPortLocal =
+                        new ForwardedPortLocal(IPAddress.Loopback.ToString(), host, 4007);
+                    _sshClient.AddForwardedPort(_sshForwardedPortLocal);
+                    _sshForwardedPortLocal.Start();
+                    if (_sshForwardedPortLocal.IsStarted)
+                    {
+                        host = IPAddress.Loopback.ToString();
+                        port = (ushort)_sshForwardedPortLocal.BoundPort;
+                    }
+                    else
+                    {
+                        DisconnectReader();
+                        host = null;
+                    }
+                }
+                else
+                {
+                    DisconnectReader();
+                    host = null;
+                }
+            }
+
+            if (host != null)
+            {
+                keepAliveDelayMs = (int)(keepAliveDelayMs + 500) / 1000;
+
+                if (_cancellationTokenSource.TryReset())
+                {
+                    _socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
+                    _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, keepAliveDelayMs);
+                    _socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.BlockSource, keepAliveDelayMs);
+                    _socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime,
+                        keepAliveDelayMs);
+                    _socket.Connect(host, port);
+
+                    if (_socket.Connected)
+                    {
+                        _ = Task.Run(ReceiveFromSocket);
+                        return true;
+                    }
+                }
+            }
+        }
+        //ignore possible errors
+        catch (Exception)
+        {
+            return false;
+        }
+
+        return false;
+    }
+
+    public override bool DisconnectReader()
+    {
+        try
+        {
+            if (_socket != null)
+            {
+                if (_socket.Connected)
+                {
+                    _socket.Shutdown(SocketShutdown.Both);
+                    _socket.Disconnect(true);
+                }
+
+                _socket.Close();
+                _socket.Dispose();
+                _socket = null;
+            }
+
+            if (_sshClient != null)
+            {
+                if (_sshForwardedPortLocal != null)
+                {
+                    _sshClient.RemoveForwardedPort(_sshForwardedPortLocal);
+                    _sshForwardedPortLocal.Stop();
+                    _sshForwardedPortLocal.Dispose();
+                    _sshForwardedPortLocal = null;
+                }
+
+                if (_sshClient.IsConnected)
+                {
+                    _sshClient.Disconnect();
+                }
+
+                _sshClient.Dispose();
+                _sshClient = null;
+            }
+
+            return _socket == null;
+        }
+        //ignore possible errors
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+    
+    private enum HandleDataFrameType
+    {
+        DataPacket = 'P'
+    }
+
+    private enum HandleDataState
+    {
+        None,
+        FrameType,
+        Length,
+        Data,
+        Footer,
+        DataPresent
+    }
+}
