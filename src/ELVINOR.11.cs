@@ -38,7 +38,6 @@ public partial class ELVINOR
     public delegate void ResultHandlerASyncSJ5511ActivateSecureModeAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
     public ResultHandlerASyncSJ5511ActivateSecureModeAnySyncDelegate ResultHandlerASyncSJ5511ActivateSecureModeAnySync { get; set; }
 
-    public delegate void ResultHandlerASyncSJ5511ActivateSecureModeAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
     public ResultHandlerASyncSJ5511ActivateSecureModeAnyASyncDelegate ResultHandlerASyncSJ5511ActivateSecureModeAnyASync { get; set; }
 
     #endregion

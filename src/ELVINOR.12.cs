@@ -47,7 +47,7 @@ public partial class ELVINOR
         pos += InsertUInt8(sendBuffer[pos..], tc ? (byte)0xff : (byte)0x00);
         pos += InsertUInt8(sendBuffer[pos..], rfu);
         // All 12 random bytes are copied in the given order.
-        pos += InsertUInt8s(sendBuffer[pos..], r96_, r96_.Length);
+        pos += InsertUInt8s(sendBuffer[pos..], r96_, r96_.Length, false, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

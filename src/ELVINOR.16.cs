@@ -32,10 +32,6 @@ public partial class ELVINOR
         return ReaderErrorCode.NoError;
     }
 
-    /// <summary>
-    /// The random bytes are delivered through this handler, not returned from HSMGetRandomData.
-    /// </summary>
-    public delegate void ResultHandlerHSMGetRandomDataDelegate(ELVINOR elvinor, ResultFlag resultFlag, byte[] randomData);
     public ResultHandlerHSMGetRandomDataDelegate ResultHandlerHSMGetRandomData { get; set; }
 
     #endregion

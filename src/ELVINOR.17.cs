@@ -31,10 +31,6 @@ public partial class ELVINOR
         return ReaderErrorCode.NoError;
     }
 
-    /// <summary>
-    /// Receives the challenge bytes together with a packed certificate length.
-    /// </summary>
-    public delegate void ResultHandlerHSMGetChallengeDelegate(ELVINOR elvinor, ResultFlag resultFlag, byte[] randomNumber, ushort packedCertLength);
     public ResultHandlerHSMGetChallengeDelegate ResultHandlerHSMGetChallenge { get; set; }
 
     #endregion

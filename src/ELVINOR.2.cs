@@ -11,8 +11,9 @@ namespace BraviLio
 		/// decoding of later fields still continues, so a false return can come with a partly
 		/// filled tag.
 		/// </summary>
-		private static bool ExtractTagFromData(object hostCommAnswer, ComingGoingFlag comingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, ref ReadOnlySpan<byte> buffer, ref EPCListEntry tag)
+		private static bool ExtractTagFromData(object hostCommAnswer, ComingGoingFlag comingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, ref ReadOnlySpan<byte> buffer, out EPCListEntry tag)
 		{
+			tag = default;
 			bool returnValue = true;
 			if (extendedResultFlagMask.HasFlag(ExtendedResultFlagMask.Antenna))
 			{
@@ -150,48 +151,48 @@ namespace BraviLio
 				else
 					returnValue = false;
 			}
-			// Command-specific payloads follow the EPC only when hostCommAnswer is a ushort
-			// command code. Any other object skips this part entirely.
+			// Command-specific payloads follow the EPC only when hostCommAnswer is a ushort reply
+			// code. Any other object skips this part entirely.
 			if (hostCommAnswer is ushort hostCommCommand)
 			{
 				switch (hostCommCommand)
 				{
-					case (ushort)HostCommCommand.ReadTag6B:
-					case (ushort)HostCommCommand.WriteTag6B:
-					case (ushort)HostCommCommand.LockTag6B:
-					case (ushort)HostCommCommand.GetLockStateTag6B:
-					case (ushort)HostCommCommand.ReadTag18K:
-					case (ushort)HostCommCommand.WriteTag18K:
-					case (ushort)HostCommCommand.LockTag18K:
-					case (ushort)HostCommCommand.BlockEraseTag18K:
-					case (ushort)HostCommCommand.FixedTimeInventoryForTag18K:
-					case (ushort)HostCommCommand.FixedTimeInventoryForTag6B:
-					case (ushort)HostCommCommand.GetLockStateTag18K:
-					case (ushort)HostCommCommand.KillErasePasswordTag18K:
-					case (ushort)HostCommCommand.WriteEPC:
-					case (ushort)HostCommCommand.WriteEPC18K:
-					case (ushort)HostCommCommand.EPCMatching:
-					case (ushort)HostCommCommand.WriteEPCWithPassword:
-					case (ushort)HostCommCommand.WriteEPC18KWithPassword:
-					case (ushort)HostCommCommand.PermalockTag:
-					case (ushort)HostCommCommand.KillTag18K:
-					case (ushort)HostCommCommand.GB3AuthenticateTag:
-					case (ushort)HostCommCommand.KillEPC:
-					case (ushort)HostCommCommand.KillEPCWithPassword:
-					case (ushort)HostCommCommand.BlockReadTag:
-					case (ushort)HostCommCommand.NXPSL900xQTControlTag:
-					case (ushort)HostCommCommand.ReadTagNotification:
-					case (ushort)HostCommCommand.WriteTagNotification:
-					case (ushort)HostCommCommand.LockTagNotification:
-					case (ushort)HostCommCommand.BlockEraseTagNotification:
-					case (ushort)HostCommCommand.GetLockStateTagNotification:
-					case (ushort)HostCommCommand.KillErasePasswordTagNotification:
-					case (ushort)HostCommCommand.WriteEPCNotification:
-					case (ushort)HostCommCommand.PermalockTagNotification:
-					case (ushort)HostCommCommand.AuthenticateTagNotification:
-					case (ushort)HostCommCommand.KillEPCNotification:
-					case (ushort)HostCommCommand.KillEPCWithPasswordNotification:
-					case (ushort)HostCommCommand.BlockReadTagNotification:
+					case (ushort)HostCommAnswer.SyncReadDataAny:
+					case (ushort)HostCommAnswer.SyncReadDataSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncReadDataAny:
+					case (ushort)HostCommAnswerAsync.ASyncReadDataRaw:
+					case (ushort)HostCommAnswer.SyncWriteDataAny:
+					case (ushort)HostCommAnswer.SyncWriteDataSpecific:
+					case (ushort)HostCommAnswer.SyncWriteMaskedDataAny:
+					case (ushort)HostCommAnswer.SyncWriteMaskedDataSpecific:
+					case (ushort)HostCommAnswer.SyncReadAfterWriteAny:
+					case (ushort)HostCommAnswer.SyncReadAfterWriteSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncWriteDataAny:
+					case (ushort)HostCommAnswerAsync.ASyncWriteMaskedDataAny:
+					case (ushort)HostCommAnswerAsync.ASyncReadAfterWriteAny:
+					case (ushort)HostCommAnswer.SyncLockAny:
+					case (ushort)HostCommAnswer.SyncLockSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncLockAny:
+					case (ushort)HostCommAnswer.SyncBlockEraseAny:
+					case (ushort)HostCommAnswer.SyncBlockEraseSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncBlockEraseAny:
+					case (ushort)HostCommAnswer.SyncKillAny:
+					case (ushort)HostCommAnswer.SyncKillSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncKillAny:
+					case (ushort)HostCommAnswer.SyncWriteEPCSpecific:
+					case (ushort)HostCommAnswer.SyncWriteEPCToSingleTag:
+					case (ushort)HostCommAnswer.SyncBlockPermalockAny:
+					case (ushort)HostCommAnswer.SyncBlockPermalockSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncBlockPermalockAny:
+					case (ushort)HostCommAnswer.SyncUntraceableAny:
+					case (ushort)HostCommAnswer.SyncUntraceableSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncUntraceableAny:
+					case (ushort)HostCommAnswer.SyncReadVarAny:
+					case (ushort)HostCommAnswer.SyncReadVarSpecific:
+					case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny:
+					case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncReadVarAny:
+					case (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny:
 						// Result data is present only on Coming reports. A non-zero tag error code
 						// ends parsing without failure, leaving the data fields unset.
 						if (comingGoingFlag != ComingGoingFlag.Coming)
@@ -202,9 +203,9 @@ namespace BraviLio
 							buffer = buffer.Slice(1, buffer.Length - 1);
 							if (tag.TagErrorCode != TagErrorCode.NoError)
 								break;
-							// Only these three commands insert a MoreWords byte before the word
-							// count.
-							if (hostCommCommand == (ushort)HostCommCommand.BlockReadTag || hostCommCommand == (ushort)HostCommCommand.NXPSL900xQTControlTag || hostCommCommand == (ushort)HostCommCommand.BlockReadTagNotification)
+							// Only the ReadVar and ReadDataUntilEndOfBank replies insert a MoreWords
+							// byte before the word count.
+							if (hostCommCommand == (ushort)HostCommAnswer.SyncReadVarAny || hostCommCommand == (ushort)HostCommAnswer.SyncReadVarSpecific || hostCommCommand == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny || hostCommCommand == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific || hostCommCommand == (ushort)HostCommAnswerAsync.ASyncReadVarAny || hostCommCommand == (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny)
 							{
 								if (buffer.Length > 0)
 								{
@@ -237,12 +238,12 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.ReadDataFromTag5b9e:
-					case (ushort)HostCommCommand.WriteDataToTag5b9e:
-					case (ushort)HostCommCommand.NXPSL900xNormalREAD:
-					case (ushort)HostCommCommand.NXPSL900xQTWRITE:
-					case (ushort)HostCommCommand.DataTag5b9eNotification:
-					case (ushort)HostCommCommand.NXPSL900xNotification:
+					case (ushort)HostCommAnswer.SyncAuthenticateAny:
+					case (ushort)HostCommAnswer.SyncAuthenticateSpecific:
+					case (ushort)HostCommAnswer.SyncReadBufferAny:
+					case (ushort)HostCommAnswer.SyncReadBufferSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncAuthenticateAny:
+					case (ushort)HostCommAnswerAsync.ASyncReadBufferAny:
 						if (comingGoingFlag != ComingGoingFlag.Coming)
 							break;
 						if (buffer.Length > 0)
@@ -274,9 +275,9 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.SJ5511QTControlTag:
-					case (ushort)HostCommCommand.SJ5602QtControlTag:
-					case (ushort)HostCommCommand.GB3QtControlTag:
+					case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeAny:
+					case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncSJ5511ActivateSecureModeAny:
 						if (comingGoingFlag != ComingGoingFlag.Coming)
 							break;
 						if (buffer.Length > 0)
@@ -297,9 +298,9 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.SJ5511NormalRead:
-					case (ushort)HostCommCommand.SJ5602NormalWrite:
-					case (ushort)HostCommCommand.GB3NormalRead:
+					case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUAny:
+					case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncSJ5511AuthenticateOBUAny:
 						if (comingGoingFlag != ComingGoingFlag.Coming)
 							break;
 						if (buffer.Length > 0)
@@ -326,9 +327,9 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.MultiReadDataFromEPCTag:
-					case (ushort)HostCommCommand.MultiWriteDataToEPCTag:
-					case (ushort)HostCommCommand.MultiWriteDataToEPCTagWithPassword:
+					case (ushort)HostCommAnswer.SyncMultiReadDataAny:
+					case (ushort)HostCommAnswer.SyncMultiReadDataSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncMultiReadDataAny:
 						if (comingGoingFlag != ComingGoingFlag.Coming)
 							break;
 						if (buffer.Length > 3)
@@ -378,9 +379,9 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.Gen2v2QTRead:
-					case (ushort)HostCommCommand.Gen2v2QTWrite:
-					case (ushort)HostCommCommand.Gen2v2QTNotification:
+					case (ushort)HostCommAnswer.SyncReadAndAuthenticateAny:
+					case (ushort)HostCommAnswer.SyncReadAndAuthenticateSpecific:
+					case (ushort)HostCommAnswerAsync.ASyncReadAndAuthenticateAny:
 						if (comingGoingFlag != ComingGoingFlag.Coming)
 							break;
 						if (buffer.Length > 0)
@@ -429,8 +430,8 @@ namespace BraviLio
 						else
 							returnValue = false;
 						break;
-					case (ushort)HostCommCommand.ReadTagSpecifiedTIDBlock:
-					case (ushort)HostCommCommand.WriteTagSpecifiedTIDBlock:
+					case (ushort)HostCommAnswer.OpenNonInventoriedTag:
+					case (ushort)HostCommAnswer.OpenSpecificTag:
 						// A missing handle here does not fail the decode.
 						if (buffer.Length > 1)
 						{
@@ -438,7 +439,7 @@ namespace BraviLio
 							buffer = buffer.Slice(2, buffer.Length - 2);
 						}
 						break;
-					case (ushort)HostCommCommand.ReadTagSpecifiedTIDBlock6B:
+					case (ushort)HostCommAnswer.OpenNonInventoriedTagAndSJ5511AuthenticateOBU:
 						// Two handle bytes plus one error byte must be present; when they are not,
 						// the result stays true.
 						if (buffer.Length > 2)
@@ -460,7 +461,7 @@ namespace BraviLio
 								returnValue = false;
 						}
 						break;
-					case (ushort)HostCommCommand.GetInventoryTagOption:
+					case (ushort)HostCommAnswer.SyncSendChallengeAndGetResponseAny:
 						if (buffer.Length > 1)
 						{
 							ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);

@@ -10,7 +10,6 @@ public partial class ELVINOR
 
     #region ASynchronous
 
-    public delegate void ResultHandlerFoundReaderDelegate(FoundReader foundReader);
     public static ResultHandlerFoundReaderDelegate ResultHandlerFoundReader { get; set; }
 
     public static ReaderErrorCode StartSearchReaderIP()

@@ -287,7 +287,7 @@ namespace BraviLio
             insertOffset += InsertUInt8(toWrite[insertOffset..], maskBitLength);
             // Only the mask's own length is written, which matches exactly the space reserved for
             // it above.
-            insertOffset += InsertUInt8s(toWrite[insertOffset..], maskBytes, maskBytes.Length);
+            insertOffset += InsertUInt8s(toWrite[insertOffset..], maskBytes, maskBytes.Length, false, false);
 
             // The length sent is the number of bytes actually written, not the buffer size, so
             // each frame carries only the filled bytes.

@@ -56,14 +56,12 @@ public partial class ELVINOR
     /// StartStopHeartbeatFlag are passed through as received.
     /// </summary>
     public delegate void ResultHandlerASyncBlockEraseAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
-    public ResultHandlerASyncBlockEraseAnySyncDelegate ResultHandlerASyncBlockEraseAnySync { get; set; }
 
     /// <summary>
     /// Receives the per-tag result list for the erase broadcast, with the coming or going flag and
     /// the extended result mask.
     /// </summary>
     public delegate void ResultHandlerASyncBlockEraseAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
-    public ResultHandlerASyncBlockEraseAnyASyncDelegate ResultHandlerASyncBlockEraseAnyASync { get; set; }
 
     #endregion
 }

@@ -55,11 +55,8 @@ namespace BraviLio
         /// </summary>
         public delegate void ResultHandlerASyncSJ5511ActivateSecureModeAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
 
-        public delegate void ResultHandlerASyncSJ5511ActivateSecureModeAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
 
-        public delegate void ResultHandlerASyncSJ5511AuthenticateOBUAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
 
-        public delegate void ResultHandlerASyncSJ5511AuthenticateOBUAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
 
 
         /// <summary>
@@ -68,9 +65,7 @@ namespace BraviLio
         /// </summary>
         public delegate void ResultHandlerASyncStopCommandDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
-        public delegate void ResultHandlerASyncUntraceableAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
 
-        public delegate void ResultHandlerASyncUntraceableAnySyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
 
         public delegate void ResultHandlerASyncWriteDataAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
 
@@ -105,9 +100,7 @@ namespace BraviLio
 
         public delegate void ResultHandlerHSMSetAESKeyDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
-        public delegate void ResultHandlerHSMSetPublicCertificateDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
-        public delegate void ResultHandlerHSMSetWrappingKeyDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
         public delegate void ResultHandlerFirmwareUpdateFlashDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
@@ -267,7 +260,6 @@ namespace BraviLio
         public delegate void ResultHandlerGetUptimeInSecondsDelegate(ELVINOR elvinor, UInt32 uptimeInSeconds);
 
 
-        public delegate void ResultHandlerHSMAuthenticateDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 
         /// <summary>
         /// Plaintext and ciphertext are handed over as read-only collections. A handler must copy
@@ -328,11 +320,6 @@ namespace BraviLio
 
         public delegate void ResultHandlerSelectFrequencyAndSwitchCarrierOnDelegate(ELVINOR elvinor, ResultFlag resultFlag, uint frequency, ushort channelTime);
 
-        /// <summary>
-        /// There is no ELVINOR parameter. scrambledMAC is a mutable byte[] rather than a read-only
-        /// collection, so a handler that keeps it shares the array with the caller.
-        /// </summary>
-        public delegate void ResultHandlerSendFactoryDefaultBroadcastDelegate(byte errorCode, byte[] scrambledMAC, string message);
 
         public delegate void ResultHandlerSetASyncObservedListParametersDelegate(ELVINOR elvinor, ResultFlag resultFlag);
 

@@ -52,7 +52,7 @@ public partial class ELVINOR
         pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
         pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
         // Each word takes 2 bytes, so pos advances by twice the word count.
-        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length);
+        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length, true, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

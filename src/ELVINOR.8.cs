@@ -45,7 +45,7 @@ public partial class ELVINOR
         pos += InsertUInt32(sendBuffer[pos..], password);
         pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
         pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
-        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length);
+        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length, false, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

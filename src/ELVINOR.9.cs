@@ -40,7 +40,6 @@ public partial class ELVINOR
         return ReaderErrorCode.NoError;
     }
 
-    public delegate void ResultHandlerASyncReadDataRawSyncDelegate(ELVINOR elvinor, ResultFlag resultFlag, StartStopHeartbeatFlag startStopHeartbeatFlag);
     public ResultHandlerASyncReadDataRawSyncDelegate ResultHandlerASyncReadDataRawSync { get; set; }
 
     /// <summary>

@@ -1426,7 +1426,7 @@ namespace BraviLio
                                     if (buffer.Length > 2) {
                                         listOfUInt16s = new List<UInt16> { BinaryPrimitives.ReadUInt16LittleEndian(buffer) };
                                         buffer = buffer.Slice(2);
-                                        if ((listOfUInt16s[0] & MAX_STACK_ALLOC) != 0 && buffer.Length > 1) {
+                                        if ((listOfUInt16s[0] & 0x0200) != 0 && buffer.Length > 1) {
                                             listOfUInt16s.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
                                             buffer = buffer.Slice(2);
                                             if ((listOfUInt16s[1] & 0x8000) != 0 && buffer.Length > 1) {

@@ -41,10 +41,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncWriteEPCSpecificDelegate(ReaderErrorCode readerErrorCode);
 
         /// <summary>
         /// Invoked with the reader's answer to SyncWriteEPCSpecific. It stays null until a caller
@@ -77,10 +73,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncWriteEPCToSingleTagDelegate(ReaderErrorCode readerErrorCode);
 
         public ResultHandlerSyncWriteEPCToSingleTagDelegate ResultHandlerSyncWriteEPCToSingleTag
         {
@@ -115,13 +107,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="data">
-        /// data.
-        /// </param>
-        public delegate void ResultHandlerSyncReadBufferAnyDelegate(ReaderErrorCode readerErrorCode, ReadOnlySpan<byte> data);
 
         public ResultHandlerSyncReadBufferAnyDelegate ResultHandlerSyncReadBufferAny
         {
@@ -159,13 +144,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="data">
-        /// data.
-        /// </param>
-        public delegate void ResultHandlerSyncReadBufferSpecificDelegate(ReaderErrorCode readerErrorCode, ReadOnlySpan<byte> data);
 
         public ResultHandlerSyncReadBufferSpecificDelegate ResultHandlerSyncReadBufferSpecific
         {
@@ -206,13 +184,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="data">
-        /// read data.
-        /// </param>
-        public delegate void ResultHandlerSyncReadAfterWriteAnyDelegate(ReaderErrorCode readerErrorCode, ReadOnlySpan<ushort> data);
 
         public ResultHandlerSyncReadAfterWriteAnyDelegate ResultHandlerSyncReadAfterWriteAny
         {
@@ -267,13 +238,6 @@ namespace BraviLio
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="data">
-        /// read data.
-        /// </param>
-        public delegate void ResultHandlerSyncReadAfterWriteSpecificDelegate(ReaderErrorCode readerErrorCode, ReadOnlySpan<ushort> data);
 
         public ResultHandlerSyncReadAfterWriteSpecificDelegate ResultHandlerSyncReadAfterWriteSpecific
         {
@@ -327,10 +291,6 @@ namespace BraviLio
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncSJ5511ActivateSecureModeAnyDelegate(ReaderErrorCode readerErrorCode, long offsetTime, bool macAnswered, bool authOk, int timeA, int timeB);
 
         public ResultHandlerSyncSJ5511ActivateSecureModeAnyDelegate ResultHandlerSyncSJ5511ActivateSecureModeAny
         {
@@ -356,10 +316,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncSJ5511ActivateSecureModeSpecificDelegate(ReaderErrorCode readerErrorCode, long offsetTime, bool macAnswered, bool authOk, int timeA, int timeB);
 
         public ResultHandlerSyncSJ5511ActivateSecureModeSpecificDelegate ResultHandlerSyncSJ5511ActivateSecureModeSpecific
         {
@@ -390,10 +346,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncSJ5511AuthenticateOBUAnyDelegate(ReaderErrorCode readerErrorCode, bool macAnswered, bool authOk, ReadOnlySpan<byte> authParam);
 
         public ResultHandlerSyncSJ5511AuthenticateOBUAnyDelegate ResultHandlerSyncSJ5511AuthenticateOBUAny
         {
@@ -431,10 +383,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncSJ5511AuthenticateOBUSpecificDelegate(ReaderErrorCode readerErrorCode, bool macAnswered, bool authOk, ReadOnlySpan<byte> authParam);
 
         public ResultHandlerSyncSJ5511AuthenticateOBUSpecificDelegate ResultHandlerSyncSJ5511AuthenticateOBUSpecific
         {
@@ -471,10 +419,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncMultiReadDataAnyDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerSyncMultiReadDataAnyDelegate ResultHandlerSyncMultiReadDataAny
         {
@@ -482,10 +426,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncMultiReadDataSpecificDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerSyncMultiReadDataSpecificDelegate ResultHandlerSyncMultiReadDataSpecific
         {
@@ -493,10 +433,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncReadAndAuthenticateAnyDelegate(ReaderErrorCode readerErrorCode, bool readAuthOk, ReadOnlySpan<byte> readData);
 
         public ResultHandlerSyncReadAndAuthenticateAnyDelegate ResultHandlerSyncReadAndAuthenticateAny
         {
@@ -504,10 +440,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncReadAndAuthenticateSpecificDelegate(ReaderErrorCode readerErrorCode, bool readAuthOk, ReadOnlySpan<byte> readData);
 
         public ResultHandlerSyncReadAndAuthenticateSpecificDelegate ResultHandlerSyncReadAndAuthenticateSpecific
         {
@@ -515,10 +447,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncRSSILedBarSpecificDelegate(ReaderErrorCode readerErrorCode);
 
         public ResultHandlerSyncRSSILedBarSpecificDelegate ResultHandlerSyncRSSILedBarSpecific
         {
@@ -549,10 +477,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerSyncSendChallengeAndGetResponseAnyDelegate(ReaderErrorCode readerErrorCode, byte authority);
 
         public ResultHandlerSyncSendChallengeAndGetResponseAnyDelegate ResultHandlerSyncSendChallengeAndGetResponseAny
         {
@@ -560,10 +484,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerASyncStopCommandDelegate(ReaderErrorCode readerErrorCode);
 
         public ResultHandlerASyncStopCommandDelegate ResultHandlerASyncStopCommand
         {
@@ -584,10 +504,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        public delegate void ResultHandlerASyncGetRawEPCsSyncDelegate(ReaderErrorCode readerErrorCode, ushort timeDiffLowLimit, ushort timeDiffHighLimit);
 
         public ResultHandlerASyncGetRawEPCsSyncDelegate ResultHandlerASyncGetRawEPCsSync
         {
@@ -595,16 +511,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="timeDiff">
-        /// start time to receive EPC
-        /// </param>
-        /// <param name="epc">
-        /// PC + EPC without protocol control word
-        /// </param>
-        public delegate void ResultHandlerASyncGetRawEPCsASyncDelegate(ReaderErrorCode readerErrorCode, ushort timeDiff, ReadOnlySpan<byte> epc);
 
         public ResultHandlerASyncGetRawEPCsASyncDelegate ResultHandlerASyncGetRawEPCsASync
         {
@@ -628,16 +534,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalTagNumber">
-        /// number of tags stored for the specific list from last command start
-        /// </param>
-        /// <param name="totalDataCount">
-        /// number of EPCs memorized for the specific list
-        /// </param>
-        public delegate void ResultHandlerASyncGetEPCsSyncDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerASyncGetEPCsSyncDelegate ResultHandlerASyncGetEPCsSync
         {
@@ -645,16 +541,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="epc">
-        /// EPC
-        /// </param>
-        public delegate void ResultHandlerASyncGetEPCsASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ReadOnlySpan<byte> epc);
 
         public ResultHandlerASyncGetEPCsASyncDelegate ResultHandlerASyncGetEPCsASync
         {
@@ -678,16 +564,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalTagNumber">
-        /// number of tags stored for the specific list from last command start
-        /// </param>
-        /// <param name="totalDataCount">
-        /// number of data memorized for the specific list
-        /// </param>
-        public delegate void ResultHandlerASyncReadDataAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerASyncReadDataAnySyncDelegate ResultHandlerASyncReadDataAnySync
         {
@@ -695,16 +571,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="data">
-        /// data
-        /// </param>
-        public delegate void ResultHandlerASyncReadDataAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ReadOnlySpan<byte> data);
 
         public ResultHandlerASyncReadDataAnyASyncDelegate ResultHandlerASyncReadDataAnyASync
         {
@@ -737,16 +603,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalTagNumber">
-        /// number of tags stored for the specific list from last command start
-        /// </param>
-        /// <param name="totalDataCount">
-        /// number of data memorized for the specific list
-        /// </param>
-        public delegate void ResultHandlerASyncReadDataUntilEndOfBankAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerASyncReadDataUntilEndOfBankAnySyncDelegate ResultHandlerASyncReadDataUntilEndOfBankAnySync
         {
@@ -754,16 +610,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="data">
-        /// data
-        /// </param>
-        public delegate void ResultHandlerASyncReadDataUntilEndOfBankAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ReadOnlySpan<byte> data);
 
         public ResultHandlerASyncReadDataUntilEndOfBankAnyASyncDelegate ResultHandlerASyncReadDataUntilEndOfBankAnyASync
         {
@@ -801,16 +647,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalTagNumber">
-        /// number of tags stored for the specific list from last command start
-        /// </param>
-        /// <param name="totalDataCount">
-        /// number of data memorized for the specific list
-        /// </param>
-        public delegate void ResultHandlerASyncReadVarAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalTagNumber, int totalDataCount);
 
         public ResultHandlerASyncReadVarAnySyncDelegate ResultHandlerASyncReadVarAnySync
         {
@@ -818,16 +654,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="data">
-        /// data
-        /// </param>
-        public delegate void ResultHandlerASyncReadVarAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ReadOnlySpan<byte> data);
 
         public ResultHandlerASyncReadVarAnyASyncDelegate ResultHandlerASyncReadVarAnyASync
         {
@@ -859,19 +685,6 @@ namespace BraviLio
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalCompleteWordsWritten">
-        /// number of all complete words written to air tags
-        /// </param>
-        /// <param name="successCount">
-        /// number of successes of the command
-        /// </param>
-        /// <param name="failureCount">
-        /// number of failures of the command
-        /// </param>
-        public delegate void ResultHandlerASyncWriteDataAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalCompleteWordsWritten, int successCount, int failureCount);
 
         public ResultHandlerASyncWriteDataAnySyncDelegate ResultHandlerASyncWriteDataAnySync
         {
@@ -879,22 +692,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="epc">
-        /// EPC
-        /// </param>
-        /// <param name="memBank">
-        /// pointerBank
-        /// </param>
-        /// <param name="blockPtr">
-        /// addresspointer
-        /// </param>
-        public delegate void ResultHandlerASyncWriteDataAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ushort? epc, byte? memBank, uint? blockPtr);
 
         public ResultHandlerASyncWriteDataAnyASyncDelegate ResultHandlerASyncWriteDataAnyASync
         {
@@ -932,19 +729,6 @@ namespace BraviLio
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalCompleteWordsWritten">
-        /// number of all complete words written to air tags
-        /// </param>
-        /// <param name="successCount">
-        /// number of successes of the command
-        /// </param>
-        /// <param name="failureCount">
-        /// number of failures of the command
-        /// </param>
-        public delegate void ResultHandlerASyncWriteMaskedDataAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalCompleteWordsWritten, int successCount, int failureCount);
 
         public ResultHandlerASyncWriteMaskedDataAnySyncDelegate ResultHandlerASyncWriteMaskedDataAnySync
         {
@@ -952,22 +736,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="epc">
-        /// EPC
-        /// </param>
-        /// <param name="memBank">
-        /// pointerBank
-        /// </param>
-        /// <param name="blockPtr">
-        /// addresspointer
-        /// </param>
-        public delegate void ResultHandlerASyncWriteMaskedDataAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ushort? epc, byte? memBank, uint? blockPtr);
 
         public ResultHandlerASyncWriteMaskedDataAnyASyncDelegate ResultHandlerASyncWriteMaskedDataAnyASync
         {
@@ -975,19 +743,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="totalCompleteWordsWritten">
-        /// number of all complete words written to air tags
-        /// </param>
-        /// <param name="successCount">
-        /// number of successes of the command
-        /// </param>
-        /// <param name="failureCount">
-        /// number of failures of the command
-        /// </param>
-        public delegate void ResultHandlerASyncBlockEraseAnySyncDelegate(ReaderErrorCode readerErrorCode, int totalCompleteWordsWritten, int successCount, int failureCount);
 
         public ResultHandlerASyncBlockEraseAnySyncDelegate ResultHandlerASyncBlockEraseAnySync
         {
@@ -995,22 +750,6 @@ namespace BraviLio
             set;
         }
 
-        /// <param name="readerErrorCode">
-        /// <para>ReaderErrorCode:</para>
-        /// </param>
-        /// <param name="rSSI">
-        /// dbm 0.1
-        /// </param>
-        /// <param name="epc">
-        /// EPC
-        /// </param>
-        /// <param name="memBank">
-        /// pointerBank
-        /// </param>
-        /// <param name="blockPtr">
-        /// addresspointer
-        /// </param>
-        public delegate void ResultHandlerASyncBlockEraseAnyASyncDelegate(ReaderErrorCode readerErrorCode, ushort rSSI, ushort? epc, byte? memBank, uint? blockPtr);
 
         public ResultHandlerASyncBlockEraseAnyASyncDelegate ResultHandlerASyncBlockEraseAnyASync
         {

@@ -36,13 +36,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        /// <summary>
-        /// The device's answer to GetPortMultiplexSequenceAndExposureTime is delivered through this
-        /// callback, not through the return value of the request method.
-        /// </summary>
-        public delegate void ResultHandlerGetPortMultiplexSequenceAndExposureTimeDelegate(MultiplexSequence currentMultiplexSequence, 
-                                                                                          uint minimumExposureTimeInMicroseconds, 
-                                                                                          uint currentExposureTimeInMicroseconds);
         public ResultHandlerGetPortMultiplexSequenceAndExposureTimeDelegate? ResultHandlerGetPortMultiplexSequenceAndExposureTime { get; set; }
 
         /// <summary>
@@ -64,14 +57,8 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        /// <summary>
-        /// Parameterless handlers like this one only signal that the device answered a set command.
-        /// </summary>
-        public delegate void ResultHandlerSetPortMultiplexSequenceAndExposureTimeDelegate();
         public ResultHandlerSetPortMultiplexSequenceAndExposureTimeDelegate? ResultHandlerSetPortMultiplexSequenceAndExposureTime { get; set; }
 
-        public delegate void ResultHandlerGetCableLossAndAntennaGainDelegate(byte cableLoss, 
-                                                                             sbyte antennaGain);
         public ResultHandlerGetCableLossAndAntennaGainDelegate? ResultHandlerGetCableLossAndAntennaGain { get; set; }
 
         /// <summary>
@@ -94,7 +81,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetCableLossAndAntennaGainDelegate();
         public ResultHandlerSetCableLossAndAntennaGainDelegate? ResultHandlerSetCableLossAndAntennaGain { get; set; }
 
         /// <summary>
@@ -123,7 +109,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetETSIPortChannelListDelegate(byte lbtState);
         public ResultHandlerGetETSIPortChannelListDelegate? ResultHandlerGetETSIPortChannelList { get; set; }
 
         /// <summary>
@@ -145,14 +130,8 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetETSIPortChannelListDelegate();
         public ResultHandlerSetETSIPortChannelListDelegate? ResultHandlerSetETSIPortChannelList { get; set; }
 
-        /// <summary>
-        /// numberOfProfiles and the profile bytes are passed as the device reported them.
-        /// </summary>
-        public delegate void ResultHandlerGetProfileListDelegate(byte numberOfProfiles, 
-                                                                 byte[] allBase64EncodedProfiles);
         public ResultHandlerGetProfileListDelegate? ResultHandlerGetProfileList { get; set; }
 
         public ReaderErrorCode GetProfileList()
@@ -170,8 +149,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetProfileDelegate(byte profileBase64URLLength, 
-                                                             byte[] profileBase64URLData);
         public ResultHandlerGetProfileDelegate? ResultHandlerGetProfile { get; set; }
 
         public ReaderErrorCode GetProfile()
@@ -189,7 +166,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetProfileDelegate();
         public ResultHandlerSetProfileDelegate? ResultHandlerSetProfile { get; set; }
 
         /// <summary>
@@ -211,7 +187,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetExtendedResultFlagDelegate(ExtendedResultFlagMask extendedResultFlag);
         public ResultHandlerGetExtendedResultFlagDelegate? ResultHandlerGetExtendedResultFlag { get; set; }
 
         public ReaderErrorCode GetExtendedResultFlag()
@@ -229,7 +204,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetExtendedResultFlagDelegate();
         public ResultHandlerSetExtendedResultFlagDelegate? ResultHandlerSetExtendedResultFlag { get; set; }
 
         /// <summary>
@@ -252,11 +226,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        /// <summary>
-        /// The two 32-bit words can be split into IDs with ConvertErrorStatusToEnum.
-        /// </summary>
-        public delegate void ResultHandlerGetErrorStatusDelegate(uint error1Message, 
-                                                                 uint error2Message);
         public ResultHandlerGetErrorStatusDelegate? ResultHandlerGetErrorStatus { get; set; }
 
         public ReaderErrorCode GetErrorStatus()
@@ -273,7 +242,6 @@ namespace BraviLio
 
             return ReaderErrorCode.NoError;
         }
-        public delegate void ResultHandlerClearErrorStatusDelegate();
         public ResultHandlerClearErrorStatusDelegate? ResultHandlerClearErrorStatus { get; set; }
 
         /// <summary>
@@ -316,7 +284,6 @@ namespace BraviLio
             return errorCodes;
         }
 
-        public delegate void ResultHandlerGetDefaultParameterSetDelegate(byte defaultParameterSet);
         public ResultHandlerGetDefaultParameterSetDelegate? ResultHandlerGetDefaultParameterSet { get; set; }
 
         public ReaderErrorCode GetDefaultParameterSet()
@@ -334,7 +301,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetDefaultParameterSetDelegate();
         public ResultHandlerSetDefaultParameterSetDelegate? ResultHandlerSetDefaultParameterSet { get; set; }
 
         /// <summary>
@@ -356,7 +322,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetActiveParameterSetDelegate(byte activeParameterSet);
         public ResultHandlerGetActiveParameterSetDelegate? ResultHandlerGetActiveParameterSet { get; set; }
 
         public ReaderErrorCode GetActiveParameterSet()
@@ -374,7 +339,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetActiveParameterSetDelegate();
         public ResultHandlerSetActiveParameterSetDelegate? ResultHandlerSetActiveParameterSet { get; set; }
 
         /// <summary>
@@ -396,7 +360,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSaveActiveParameterSetDelegate();
         public ResultHandlerSaveActiveParameterSetDelegate? ResultHandlerSaveActiveParameterSet { get; set; }
 
         /// <summary>
@@ -417,8 +380,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetParameterByConfigIDDelegate(ConfigID configID, 
-                                                                         uint value);
         public ResultHandlerGetParameterByConfigIDDelegate? ResultHandlerGetParameterByConfigID { get; set; }
 
         public ReaderErrorCode GetParameterByConfigID(ConfigID configID)
@@ -439,7 +400,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetParameterByConfigIDDelegate();
         public ResultHandlerSetParameterByConfigIDDelegate? ResultHandlerSetParameterByConfigID { get; set; }
 
         public ReaderErrorCode SetParameterByConfigID(ConfigID configID, 
@@ -461,7 +421,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetTimeDelegate(int seconds);
         public ResultHandlerGetTimeDelegate? ResultHandlerGetTime { get; set; }
 
         public ReaderErrorCode GetTime()
@@ -479,7 +438,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetTimeDelegate();
         public ResultHandlerSetTimeDelegate? ResultHandlerSetTime { get; set; }
 
         public ReaderErrorCode SetTime(int seconds)
@@ -499,8 +457,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetTemperatureDelegate(float temperatureHead, 
-                                                                 float temperatureBoard);
         public ResultHandlerGetTemperatureDelegate? ResultHandlerGetTemperature { get; set; }
 
         public ReaderErrorCode GetTemperature()
@@ -518,9 +474,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetSwVersionDelegate(uint major, 
-                                                               uint minor, 
-                                                               uint patch);
         public ResultHandlerGetSwVersionDelegate? ResultHandlerGetSwVersion { get; set; }
 
         public ReaderErrorCode GetSwVersion()
@@ -538,10 +491,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetSwVersionExDelegate(uint major, 
-                                                                 uint minor, 
-                                                                 uint patch, 
-                                                                 byte buildFlags);
         public ResultHandlerGetSwVersionExDelegate? ResultHandlerGetSwVersionEx { get; set; }
 
         public ReaderErrorCode GetSwVersionEx()
@@ -551,9 +500,6 @@ namespace BraviLio
             return this.GetSwVersion();
         }
 
-        public delegate void ResultHandlerGetHwVersionDelegate(uint major, 
-                                                               uint minor, 
-                                                               uint patch);
         public ResultHandlerGetHwVersionDelegate? ResultHandlerGetHwVersion { get; set; }
 
         public ReaderErrorCode GetHwVersion()
@@ -571,11 +517,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetLicenseKeyDelegate(LicenseKeyStatus licenseKeyStatus, 
-                                                                byte maxPorts, 
-                                                                byte maxGain, 
-                                                                byte maxPower, 
-                                                                LicenseKeyFeatures features);
         public ResultHandlerGetLicenseKeyDelegate? ResultHandlerGetLicenseKey { get; set; }
 
         public ReaderErrorCode GetLicenseKey()
@@ -593,16 +534,8 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        /// <summary>
-        /// Unlike the other set handlers, this one receives a status code from the reply.
-        /// </summary>
-        public delegate void ResultHandlerSetLicenseKeyDelegate(ReaderErrorCode status);
         public ResultHandlerSetLicenseKeyDelegate? ResultHandlerSetLicenseKey { get; set; }
 
-        public delegate void ResultHandlerGetMaxPowerLimitsDelegate(byte maxPowerUS, 
-                                                                    byte maxPowerCN, 
-                                                                    byte maxPowerKR, 
-                                                                    byte maxPowerETSI);
         public ResultHandlerGetMaxPowerLimitsDelegate? ResultHandlerGetMaxPowerLimits { get; set; }
 
         /// <summary>
@@ -625,13 +558,10 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetConfigPasswordDelegate();
         public ResultHandlerSetConfigPasswordDelegate? ResultHandlerSetConfigPassword { get; set; }
 
-        public delegate void ResultHandlerEnterConfigPasswordDelegate();
         public ResultHandlerEnterConfigPasswordDelegate? ResultHandlerEnterConfigPassword { get; set; }
 
-        public delegate void ResultHandlerLoadFactoryDefaultsDelegate();
         public ResultHandlerLoadFactoryDefaultsDelegate? ResultHandlerLoadFactoryDefaults { get; set; }
 
         public ReaderErrorCode LoadFactoryDefaults(bool loadAllParameterSetsToFactoryDefault, 
@@ -654,7 +584,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerFirmwareUpdatePrepareDelegate();
         public ResultHandlerFirmwareUpdatePrepareDelegate? ResultHandlerFirmwareUpdatePrepare { get; set; }
 
         public ReaderErrorCode FirmwareUpdatePrepare(uint dataLength, 
@@ -677,10 +606,8 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerFirmwareUpdateTransmitDataDelegate();
         public ResultHandlerFirmwareUpdateTransmitDataDelegate? ResultHandlerFirmwareUpdateTransmitData { get; set; }
 
-        public delegate void ResultHandlerFirmwareUpdateFlashDelegate();
         public ResultHandlerFirmwareUpdateFlashDelegate? ResultHandlerFirmwareUpdateFlash { get; set; }
 
         public ReaderErrorCode FirmwareUpdateFlash()
@@ -700,7 +627,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerRebootSystemDelegate();
         public ResultHandlerRebootSystemDelegate? ResultHandlerRebootSystem { get; set; }
 
         public ReaderErrorCode RebootSystem(ushort parameter)
@@ -720,7 +646,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerActivateBuzzerDelegate();
         public ResultHandlerActivateBuzzerDelegate? ResultHandlerActivateBuzzer { get; set; }
 
         public ReaderErrorCode ActivateBuzzer(ushort time)
@@ -740,8 +665,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetDeviceSerialNumberDelegate(byte deviceSerialNumberLength, 
-                                                                        byte[] deviceSerialNumberData);
         public ResultHandlerGetDeviceSerialNumberDelegate? ResultHandlerGetDeviceSerialNumber { get; set; }
 
         public ReaderErrorCode GetDeviceSerialNumber()
@@ -759,8 +682,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetDeviceTypeNumberDelegate(byte deviceTypeNumberLength, 
-                                                                      byte[] deviceTypeNumberData);
         public ResultHandlerGetDeviceTypeNumberDelegate? ResultHandlerGetDeviceTypeNumber { get; set; }
 
         public ReaderErrorCode GetDeviceTypeNumber()
@@ -778,7 +699,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetLEDModeDelegate(LEDMode ledMode);
         public ResultHandlerGetLEDModeDelegate? ResultHandlerGetLEDMode { get; set; }
 
         public ReaderErrorCode GetLEDMode()
@@ -796,7 +716,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetLEDModeDelegate();
         public ResultHandlerSetLEDModeDelegate? ResultHandlerSetLEDMode { get; set; }
 
         /// <summary>
@@ -818,7 +737,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetUptimeInMillisecondsDelegate(ulong uptimeInMilliseconds);
         public ResultHandlerGetUptimeInMillisecondsDelegate? ResultHandlerGetUptimeInMilliseconds { get; set; }
 
         /// <summary>
@@ -840,7 +758,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetUptimeInSecondsDelegate(uint uptimeInSeconds);
         public ResultHandlerGetUptimeInSecondsDelegate? ResultHandlerGetUptimeInSeconds { get; set; }
 
         /// <summary>
@@ -862,9 +779,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerGetSelSessionAndTargetDelegate(byte sel, 
-                                                                         byte session, 
-                                                                         Target target);
         public ResultHandlerGetSelSessionAndTargetDelegate? ResultHandlerGetSelSessionAndTarget { get; set; }
 
         public ReaderErrorCode GetSelSessionAndTarget()
@@ -882,7 +796,6 @@ namespace BraviLio
             return ReaderErrorCode.NoError;
         }
 
-        public delegate void ResultHandlerSetSelSessionAndTargetDelegate();
         public ResultHandlerSetSelSessionAndTargetDelegate? ResultHandlerSetSelSessionAndTarget { get; set; }
     }
 }

@@ -25,12 +25,6 @@ partial class ELVINOR
 
     #region 获取任意标签数据
 
-    /// <summary>
-    /// 获取任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadDataAnyDelegate(SyncReadDataAnyResultData result);
 
     /// <summary>
     /// 获取任意标签数据delegate
@@ -67,12 +61,6 @@ partial class ELVINOR
 
     #region 获取指定标签数据
 
-    /// <summary>
-    /// 获取指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadDataSpecificDelegate(SyncReadDataSpecificResultData result);
 
     /// <summary>
     /// 获取指定标签数据delegate
@@ -111,12 +99,6 @@ partial class ELVINOR
 
     #region 获取整个标签数据
 
-    /// <summary>
-    /// 获取整个标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadDataUntilEndOfBankAnyDelegate(SyncReadDataUntilEndOfBankAnyResultData result);
 
     /// <summary>
     /// 获取整个标签数据delegate
@@ -146,12 +128,6 @@ partial class ELVINOR
         return ReaderErrorCode.NoError;
     }
 
-    /// <summary>
-    /// 获取指定标签整个数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadDataUntilEndOfBankSpecificDelegate(SyncReadDataUntilEndOfBankSpecificResultData result);
 
     /// <summary>
     /// 获取整个标签数据delegate
@@ -188,12 +164,6 @@ partial class ELVINOR
 
     #region 可变长度Query后，获取任意标签数据
 
-    /// <summary>
-    /// 可变长度Query后，获取任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadVarAnyDelegate(SyncReadVarAnyResultData result);
 
     /// <summary>
     /// 可变长度Query后，获取任意标签数据delegate
@@ -227,12 +197,6 @@ partial class ELVINOR
 
     #region 可变长度Query后，获取指定标签数据
 
-    /// <summary>
-    /// 可变长度Query后，获取指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncReadVarSpecificDelegate(SyncReadVarSpecificResultData result);
 
     /// <summary>
     /// 可变长度Query后，获取指定标签数据delegate
@@ -269,12 +233,6 @@ partial class ELVINOR
 
     #region 写入任意标签数据
 
-    /// <summary>
-    /// 写入任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncWriteDataAnyDelegate(SyncWriteDataAnyResultData result);
 
     /// <summary>
     /// 写入任意标签数据delegate
@@ -315,12 +273,6 @@ partial class ELVINOR
 
     #region 写入指定标签数据
 
-    /// <summary>
-    /// 写入指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncWriteDataSpecificDelegate(SyncWriteDataSpecificResultData result);
 
     /// <summary>
     /// 写入指定标签数据delegate
@@ -364,12 +316,6 @@ partial class ELVINOR
 
     #region 掩码写入任意标签数据
 
-    /// <summary>
-    /// 掩码写入任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncWriteMaskedDataAnyDelegate(SyncWriteMaskedDataAnyResultData result);
 
     /// <summary>
     /// 掩码写入任意标签数据delegate
@@ -380,12 +326,6 @@ partial class ELVINOR
 
     #region 掩码写入指定标签数据
 
-    /// <summary>
-    /// 掩码写入指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncWriteMaskedDataSpecificDelegate(SyncWriteMaskedDataSpecificResultData result);
 
     /// <summary>
     /// 掩码写入指定标签数据delegate
@@ -396,12 +336,6 @@ partial class ELVINOR
 
     #region 擦除任意标签数据
 
-    /// <summary>
-    /// 擦除任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncBlockEraseAnyDelegate(SyncBlockEraseAnyResultData result);
 
     /// <summary>
     /// 擦除任意标签数据delegate
@@ -435,12 +369,6 @@ partial class ELVINOR
 
     #region 擦除指定标签数据
 
-    /// <summary>
-    /// 擦除指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncBlockEraseSpecificDelegate(SyncBlockEraseSpecificResultData result);
 
     /// <summary>
     /// 擦除指定标签数据delegate
@@ -477,12 +405,6 @@ partial class ELVINOR
 
     #region 锁定任意标签
 
-    /// <summary>
-    /// 锁定任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncLockAnyDelegate(SyncLockAnyResultData result);
 
     /// <summary>
     /// 锁定任意标签数据delegate
@@ -514,12 +436,6 @@ partial class ELVINOR
 
     #region 锁定指定标签
 
-    /// <summary>
-    /// 锁定指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncLockSpecificDelegate(SyncLockSpecificResultData result);
 
     /// <summary>
     /// 锁定指定标签数据delegate
@@ -553,12 +469,6 @@ partial class ELVINOR
 
     #region 销毁任意标签数据
 
-    /// <summary>
-    /// 销毁任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncKillAnyDelegate(SyncKillAnyResultData result);
 
     /// <summary>
     /// 销毁任意标签数据delegate
@@ -588,12 +498,6 @@ partial class ELVINOR
 
     #region 销毁指定标签数据
 
-    /// <summary>
-    /// 销毁指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncKillSpecificDelegate(SyncKillSpecificResultData result);
 
     /// <summary>
     /// 销毁指定标签数据delegate
@@ -625,12 +529,6 @@ partial class ELVINOR
 
     #region 永久锁定任意标签数据
 
-    /// <summary>
-    /// 永久锁定任意标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncBlockPermalockAnyDelegate(SyncBlockPermalockAnyResultData result);
 
     /// <summary>
     /// 永久锁定任意标签数据delegate
@@ -676,12 +574,6 @@ partial class ELVINOR
 
     #region 永久锁定指定标签数据
 
-    /// <summary>
-    /// 永久锁定指定标签数据delegate
-    /// </summary>
-    /// <param name="result">返回数据</param>
-    /// <returns>是否继续</returns>
-    public delegate bool ResultHandlerSyncBlockPermalockSpecificDelegate(SyncBlockPermalockSpecificResultData result);
 
     /// <summary>
     /// 永久锁定指定标签数据delegate
@@ -732,11 +624,6 @@ partial class ELVINOR
 
     #region 认证任意标签数据
 
-    /// <summary>
-    /// The handler's return value tells the caller whether to keep taking results, as with the
-    /// other result handlers.
-    /// </summary>
-    public delegate bool ResultHandlerSyncAuthenticateAnyDelegate(SyncAuthenticateAnyResultData result);
 
     public ResultHandlerSyncAuthenticateAnyDelegate? ResultHandlerSyncAuthenticateAny { get; set; }
 
@@ -744,7 +631,6 @@ partial class ELVINOR
 
     #region 认证指定标签数据
 
-    public delegate bool ResultHandlerSyncAuthenticateSpecificDelegate(SyncAuthenticateSpecificResultData result);
 
     public ResultHandlerSyncAuthenticateSpecificDelegate? ResultHandlerSyncAuthenticateSpecific { get; set; }
 
@@ -752,7 +638,6 @@ partial class ELVINOR
 
     #region 地区标签任意数据
 
-    public delegate bool ResultHandlerSyncUntraceableAnyDelegate(SyncUntraceableAnyResultData result);
 
     public ResultHandlerSyncUntraceableAnyDelegate? ResultHandlerSyncUntraceableAny { get; set; }
 
@@ -789,7 +674,6 @@ partial class ELVINOR
 
     #region 地区标签指定数据
 
-    public delegate bool ResultHandlerSyncUntraceableSpecificDelegate(SyncUntraceableSpecificResultData result);
 
     public ResultHandlerSyncUntraceableSpecificDelegate? ResultHandlerSyncUntraceableSpecific { get; set; }
 

@@ -1,4 +1,5 @@
 using System.Buffers;
+using System.Buffers.Binary;
 using System.Net;
 using System.Net.Sockets;
 using Renci.SshNet;
@@ -24,6 +25,36 @@ internal class EthernetPort : Port
 
     public override bool IsConnected => _socket?.Connected ?? false;
 
+    /// <summary>
+    /// Sends the first dataLength bytes in the frame that HandleData reads: 'Z', 'P', the length
+    /// as 4 bytes little-endian, the data and the end byte.
+    /// </summary>
+    public override bool SendData(ReadOnlySpan<byte> data, int dataLength)
+    {
+        try
+        {
+            if (_socket == null || !_socket.Connected)
+                return false;
+
+            var frame = new byte[dataLength + 7];
+            frame[0] = FRAME_START;
+            frame[1] = (byte)HandleDataFrameType.DataPacket;
+            BinaryPrimitives.WriteInt32LittleEndian(frame.AsSpan(2), dataLength);
+            data[..dataLength].CopyTo(frame.AsSpan(6));
+            frame[^1] = FRAME_END;
+
+            lock (_socket)
+            {
+                return _socket.Send(frame) == frame.Length;
+            }
+        }
+        //a lost connection makes the send fail
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
     private async Task ReceiveFromSocket()
     {
         var firstLevelBuffer = ArrayPool<byte>.Shared.Rent(UInt16.MaxValue);
@@ -33,6 +64,12 @@ internal class EthernetPort : Port
             {
                 var length = await _socket.ReceiveAsync(firstLevelBuffer, _cancellationTokenSource.Token)
                     .ConfigureAwait(false);
+                //the reader closed the connection
+                if (length == 0)
+                {
+                    ConnectionError?.Invoke(this);
+                    return;
+                }
                 HandleData(firstLevelBuffer.AsSpan()[..length]);
             }
         }

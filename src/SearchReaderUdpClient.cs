@@ -25,6 +25,7 @@ internal partial class SearchReaderUdpClient : IDisposable
     
     private readonly SearchReader _parent;
     private readonly int _port;
+    private readonly IPAddressInformation _ipAddress;
     private readonly UdpClient? _udpClient;
     private readonly CancellationTokenSource _cancellationTokenSource = new();
 
@@ -35,6 +36,7 @@ internal partial class SearchReaderUdpClient : IDisposable
     {
         _parent = parent;
         _port = port;
+        _ipAddress = ipAddress;
         
         try
         {
@@ -82,6 +84,72 @@ internal partial class SearchReaderUdpClient : IDisposable
             {
                 Debug.Print(ex.ToString());
             }
+        }
+    }
+
+    /// <summary>
+    /// Broadcasts the message on the client's port as a frame: start bytes, the stuffed body
+    /// (BROADCAST and the message), end bytes.
+    /// </summary>
+    public void Send(ReadOnlySpan<byte> message)
+    {
+        var frame = new List<byte> { FRAME_START1, FRAME_START2 };
+        DiscoveryFrame.AddStuffed(frame, [BROADCAST], AA, DUMMY_BYTE);
+        DiscoveryFrame.AddStuffed(frame, message, AA, DUMMY_BYTE);
+        frame.Add(FRAME_END1);
+        frame.Add(FRAME_END2);
+
+        try
+        {
+            _udpClient?.Send(frame.ToArray(), frame.Count, new IPEndPoint(IPAddress.Broadcast, _port));
+        }
+        catch (Exception ex)
+        {
+            Debug.Print(ex.ToString());
+        }
+    }
+
+    /// <summary>
+    /// Reads a search response or a factory default response and hands it to the parent's
+    /// handler; any other frame is left alone.
+    /// </summary>
+    private void HandleFrame(byte[] frame)
+    {
+        if (frame[0] != FRAME_START1 || frame[1] != FRAME_START2 || frame[^2] != FRAME_END1 || frame[^1] != FRAME_END2)
+            return;
+
+        ReadOnlySpan<byte> body = DiscoveryFrame.Unstuff(frame.AsSpan(2, frame.Length - 4), AA, DUMMY_BYTE);
+        byte type = body[0];
+        body = body[1..];
+
+        if (type == SEARCH_RESPONSE)
+        {
+            var foundReader = new FoundReader
+            {
+                MACAddress = DiscoveryFrame.TakeBytes(ref body, 6),
+                Interface = _ipAddress.Address.ToString(),
+            };
+            foundReader.IPv4.DHCP = DiscoveryFrame.TakeBytes(ref body, 1) is [1];
+            foundReader.IPv4.IPAddress = DiscoveryFrame.TakeBytes(ref body, 4);
+            foundReader.IPv4.SubnetMask = DiscoveryFrame.TakeBytes(ref body, 4);
+            foundReader.IPv4.Gateway = DiscoveryFrame.TakeBytes(ref body, 4);
+            foreach (var ipv6 in new[] { foundReader.IPv6_1, foundReader.IPv6_2 })
+            {
+                ipv6.SubnetPrefixLength = DiscoveryFrame.TakeBytes(ref body, 1) is [var prefixLength] ? prefixLength : (byte)0;
+                ipv6.IPAddress = DiscoveryFrame.TakeBytes(ref body, 16);
+                ipv6.Gateway = DiscoveryFrame.TakeBytes(ref body, 16);
+            }
+            foundReader.NetworkName = DiscoveryFrame.TakeString(ref body);
+            foundReader.SerialNumber = DiscoveryFrame.TakeString(ref body);
+
+            _parent.ResultHandlerFoundReader?.Invoke(foundReader);
+        }
+        else if (type == FACTORY_DEFAULT_RESPONSE && body.Length >= 7)
+        {
+            byte errorCode = body[0];
+            body = body[1..];
+            byte[] scrambledMAC = DiscoveryFrame.TakeBytes(ref body, 6);
+            _parent.ResultHandlerSendFactoryDefaultBroadcast?.Invoke(errorCode, scrambledMAC, DiscoveryFrame.TakeString(ref body));
         }
     }
 
