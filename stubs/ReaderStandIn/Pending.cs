@@ -1,0 +1,8 @@
+using BraviLio;
+namespace ReaderStandIn;
+public partial class StandInReader
+{
+    private Reply? AnswerGen2(HostCommCommand command, Request request) => null;
+    private Reply? AnswerSecurityModule(HostCommCommand command, Request request) => null;
+    private void StopDiscovery() { }
+}
