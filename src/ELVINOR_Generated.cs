@@ -59,6 +59,32 @@ namespace BraviLio
 
         public ResultHandlerSetPortMultiplexSequenceAndExposureTimeDelegate? ResultHandlerSetPortMultiplexSequenceAndExposureTime { get; set; }
 
+        /// <summary>
+        /// Sends the sequence in the layout that GetPortMultiplexSequenceAndExposureTime returns it:
+        /// each entry's port byte followed by its 2-byte exposure time.
+        /// </summary>
+        public ReaderErrorCode SetPortMultiplexSequenceAndExposureTime(IEnumerable<PortMultiplexAndExposureTimeListEntry> portMultiplexAndExposureTimeList)
+        {
+            ArgumentNullException.ThrowIfNull(portMultiplexAndExposureTimeList);
+            var entries = portMultiplexAndExposureTimeList as PortMultiplexAndExposureTimeListEntry[] ?? portMultiplexAndExposureTimeList.ToArray();
+            int offset = 0;
+            Span<byte> data = new byte[2 + 3 * entries.Length];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetPortMultiplexSequenceAndExposureTime);
+            foreach (var entry in entries)
+            {
+                offset += InsertUInt8(data[offset..], entry.Port);
+                offset += InsertUInt16(data[offset..], entry.ExposureTime);
+            }
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
         public ResultHandlerGetCableLossAndAntennaGainDelegate? ResultHandlerGetCableLossAndAntennaGain { get; set; }
 
         /// <summary>
@@ -131,6 +157,29 @@ namespace BraviLio
         }
 
         public ResultHandlerSetETSIPortChannelListDelegate? ResultHandlerSetETSIPortChannelList { get; set; }
+
+        /// <summary>
+        /// The port byte follows the command, then the port's channels, one byte each, as
+        /// GetETSIPortChannelList returns them.
+        /// </summary>
+        public ReaderErrorCode SetETSIPortChannelList(byte port, IEnumerable<byte> channelList)
+        {
+            ArgumentNullException.ThrowIfNull(channelList);
+            var channels = channelList as byte[] ?? channelList.ToArray();
+            int offset = 0;
+            Span<byte> data = new byte[3 + channels.Length];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.SetETSIPortChannelList);
+            offset += InsertUInt8(data[offset..], port);
+            offset += InsertUInt8s(data[offset..], channels, channels.Length, false, false);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
 
         public ResultHandlerGetProfileListDelegate? ResultHandlerGetProfileList { get; set; }
 
@@ -536,6 +585,15 @@ namespace BraviLio
 
         public ResultHandlerSetLicenseKeyDelegate? ResultHandlerSetLicenseKey { get; set; }
 
+        /// <summary>
+        /// The key goes out as ASCII with a closing 0 byte. Whether the reader accepts it comes
+        /// back through ResultHandlerSetLicenseKey.
+        /// </summary>
+        public ReaderErrorCode SetLicenseKey(string licenseKey)
+        {
+            return SendString(HostCommCommand.SetLicenseKey, licenseKey);
+        }
+
         public ResultHandlerGetMaxPowerLimitsDelegate? ResultHandlerGetMaxPowerLimits { get; set; }
 
         /// <summary>
@@ -561,6 +619,45 @@ namespace BraviLio
         public ResultHandlerSetConfigPasswordDelegate? ResultHandlerSetConfigPassword { get; set; }
 
         public ResultHandlerEnterConfigPasswordDelegate? ResultHandlerEnterConfigPassword { get; set; }
+
+        /// <summary>
+        /// The password goes out as ASCII with a closing 0 byte.
+        /// </summary>
+        public ReaderErrorCode SetConfigPassword(string configPassword)
+        {
+            return SendString(HostCommCommand.SetConfigPassword, configPassword);
+        }
+
+        /// <summary>
+        /// The password goes out as ASCII with a closing 0 byte; a wrong one is refused in
+        /// ResultHandlerEnterConfigPassword's result flag.
+        /// </summary>
+        public ReaderErrorCode EnterConfigPassword(string configPassword)
+        {
+            return SendString(HostCommCommand.EnterConfigPassword, configPassword);
+        }
+
+        /// <summary>
+        /// Sends the command followed by the text as ASCII with a closing 0 byte.
+        /// </summary>
+        private ReaderErrorCode SendString(HostCommCommand hostCommCommand, string text)
+        {
+            ArgumentNullException.ThrowIfNull(text);
+            byte[] textBytes = System.Text.Encoding.ASCII.GetBytes(text);
+            int offset = 0;
+            Span<byte> data = new byte[3 + textBytes.Length];
+
+            offset += InsertCommand(data[offset..], hostCommCommand);
+            offset += InsertUInt8s(data[offset..], textBytes, textBytes.Length, false, false);
+            offset += InsertUInt8(data[offset..], 0);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
 
         public ResultHandlerLoadFactoryDefaultsDelegate? ResultHandlerLoadFactoryDefaults { get; set; }
 
