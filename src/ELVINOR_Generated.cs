@@ -705,6 +705,29 @@ namespace BraviLio
 
         public ResultHandlerFirmwareUpdateTransmitDataDelegate? ResultHandlerFirmwareUpdateTransmitData { get; set; }
 
+        /// <summary>
+        /// Sends one chunk of the firmware image announced by FirmwareUpdatePrepare: its length as
+        /// 4 bytes, then its bytes. The image goes out in as many chunks, in order, as the caller
+        /// splits it into.
+        /// </summary>
+        public ReaderErrorCode FirmwareUpdateTransmitData(IEnumerable<byte> firmwareData)
+        {
+            ArgumentNullException.ThrowIfNull(firmwareData);
+            var chunk = firmwareData as byte[] ?? firmwareData.ToArray();
+            int offset = 0;
+            Span<byte> data = new byte[6 + chunk.Length];
+
+            offset += InsertCommand(data[offset..], HostCommCommand.FirmwareUpdateTransmitData);
+            offset += InsertUInt8s(data[offset..], chunk, chunk.Length, false, true);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
+        }
+
         public ResultHandlerFirmwareUpdateFlashDelegate? ResultHandlerFirmwareUpdateFlash { get; set; }
 
         public ReaderErrorCode FirmwareUpdateFlash()

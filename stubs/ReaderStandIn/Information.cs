@@ -24,7 +24,8 @@ public partial class StandInReader
     public float VSWR { get; set; } = 1.25f;
     public (uint Space, ushort Channels) FrequencyPlan { get; set; } = (600, 4);
 
-    private uint _errorStatus;
+    /// <summary>The internal error flags; the reader sets them on its own faults.</summary>
+    public uint ErrorStatus { get; set; }
     private long _clockOffsetSeconds;
     private byte _antenna;
     private uint _frequency;
@@ -57,8 +58,8 @@ public partial class StandInReader
                         return reply.Flag(ResultFlag.OutOfRange).U8(port);
                     return reply.Flag(ResultFlag.NoError).U8(port).U8(MaxPowerLimits.MaxERP).U8(MaxPowerLimits.MaxTx).U8(MaxPowerLimits.MaxEPCWrite);
                 }
-            case HostCommCommand.GetErrorStatus: return reply.U32(_errorStatus);
-            case HostCommCommand.ClearErrorStatus: _errorStatus = 0; return reply.Flag(ResultFlag.NoError);
+            case HostCommCommand.GetErrorStatus: return reply.U32(ErrorStatus);
+            case HostCommCommand.ClearErrorStatus: ErrorStatus = 0; return reply.Flag(ResultFlag.NoError);
             case HostCommCommand.GetTime: return reply.I32((int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() + _clockOffsetSeconds));
             case HostCommCommand.SetTime:
                 _clockOffsetSeconds = request.I32() - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -113,7 +114,7 @@ public partial class StandInReader
                     _firmwareAnnounced = null;
                     if (!whole)
                     {
-                        _errorStatus |= ErrorStatusFirmwareRejected;
+                        ErrorStatus |= ErrorStatusFirmwareRejected;
                         return reply.Flag(ResultFlag.FirmwareRejected);
                     }
                     Print($"firmware of {_firmwareReceived.Count} bytes flashed");

@@ -186,7 +186,7 @@ public partial class StandInReader : IDisposable
         if (reply == null)
         {
             // an unknown command: the reader notes it in its error status and does not answer
-            _errorStatus |= ErrorStatusUnknownCommand;
+            ErrorStatus |= ErrorStatusUnknownCommand;
             return [];
         }
         replies.Insert(0, reply.ToArray());
