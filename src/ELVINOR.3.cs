@@ -354,6 +354,27 @@ namespace BraviLio
         public ResultHandlerGPIOAddActionToActionlistDelegate? ResultHandlerGPIOAddActionToActionlist { get; set; }
 
         /// <summary>
+        /// See HostCommCommand.GPIOAddActionToActionlist. The action list number, then the action's
+        /// length as 4 bytes and its bytes, as GPIOGetActionlist returns each action.
+        /// </summary>
+        public ReaderErrorCode GPIOAddActionToActionlist(byte actionList, IEnumerable<byte> data)
+        {
+            ArgumentNullException.ThrowIfNull(data);
+            byte[] action = data as byte[] ?? [.. data];
+            int insertOffset = 0;
+            Span<byte> toWrite = new byte[7 + action.Length];
+
+            insertOffset += InsertCommand(toWrite[insertOffset..], HostCommCommand.GPIOAddActionToActionlist);
+            insertOffset += InsertUInt8(toWrite[insertOffset..], actionList);
+            insertOffset += InsertUInt8s(toWrite[insertOffset..], action, action.Length, false, true);
+
+            if (!_port.SendData(toWrite, insertOffset))
+                return ReaderErrorCode.CommunicationError;
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
         /// Callback for Function GPIOClearActionlist
         /// </summary>
         public ResultHandlerGPIOClearActionlistDelegate? ResultHandlerGPIOClearActionlist { get; set; }
@@ -430,7 +451,31 @@ namespace BraviLio
         /// <summary>
         /// Callback for Function GPIOSetActionlist
         /// </summary>
-        public ResultHandlerGPIOSetActionlistDelegate? ResultHandlerGPIOSetActionlist { get; set; }/// <summary>
+        public ResultHandlerGPIOSetActionlistDelegate? ResultHandlerGPIOSetActionlist { get; set; }
+
+        /// <summary>
+        /// See HostCommCommand.GPIOSetActionlist. The action list number, then each action as its
+        /// length in 4 bytes and its bytes, the layout in which GPIOGetActionlist returns the list.
+        /// </summary>
+        public ReaderErrorCode GPIOSetActionlist(byte actionList, IEnumerable<IEnumerable<byte>> actions)
+        {
+            ArgumentNullException.ThrowIfNull(actions);
+            byte[][] actionArrays = [.. actions.Select(action => action as byte[] ?? [.. action])];
+            int insertOffset = 0;
+            Span<byte> toWrite = new byte[3 + actionArrays.Sum(action => 4 + action.Length)];
+
+            insertOffset += InsertCommand(toWrite[insertOffset..], HostCommCommand.GPIOSetActionlist);
+            insertOffset += InsertUInt8(toWrite[insertOffset..], actionList);
+            foreach (byte[] action in actionArrays)
+                insertOffset += InsertUInt8s(toWrite[insertOffset..], action, action.Length, false, true);
+
+            if (!_port.SendData(toWrite, insertOffset))
+                return ReaderErrorCode.CommunicationError;
+
+            return ReaderErrorCode.NoError;
+        }
+
+        /// <summary>
         /// Callback for Function SetLED
         /// </summary>
         public ResultHandlerSetLEDDelegate? ResultHandlerSetLED { get; set; }
@@ -579,6 +624,41 @@ namespace BraviLio
         /// Callback for Function SetQueryXY
         /// </summary>
         public ResultHandlerSetQueryXYDelegate? ResultHandlerSetQueryXY { get; set; }
+
+        /// <summary>
+        /// See HostCommCommand.SetQueryXY. Each entry goes out as GetQueryXY returns it: its fields in
+        /// constructor order, the mask taking (FlxLength + 7) / 8 bytes.
+        /// </summary>
+        public ReaderErrorCode SetQueryXY(IEnumerable<QueryXY> queryXY)
+        {
+            ArgumentNullException.ThrowIfNull(queryXY);
+            var entries = queryXY as QueryXY[] ?? queryXY.ToArray();
+            int insertOffset = 0;
+            // 14 bytes an entry besides its mask, after the 2 command bytes.
+            Span<byte> toWrite = new byte[2 + entries.Sum(entry => 14 + (entry.FlxLength + 7) / 8)];
+
+            insertOffset += InsertCommand(toWrite[insertOffset..], HostCommCommand.SetQueryXY);
+            foreach (var entry in entries)
+            {
+                byte[] maskBytes = entry.FlxMask as byte[] ?? [.. entry.FlxMask];
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.Action);
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.SelType);
+                insertOffset += InsertUInt16(toWrite[insertOffset..], entry.FastMask);
+                insertOffset += InsertBool(toWrite[insertOffset..], entry.Flx);
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.FlxComp);
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.FlxMemBank);
+                insertOffset += InsertUInt32(toWrite[insertOffset..], entry.FlxPointer, 4);
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.FlxLength);
+                insertOffset += InsertUInt8s(toWrite[insertOffset..], maskBytes, (entry.FlxLength + 7) / 8, false, false);
+                insertOffset += InsertBool(toWrite[insertOffset..], entry.FlxTruncate);
+                insertOffset += InsertUInt8(toWrite[insertOffset..], entry.ACKData);
+            }
+
+            if (!_port.SendData(toWrite, insertOffset))
+                return ReaderErrorCode.CommunicationError;
+
+            return ReaderErrorCode.NoError;
+        }
 
         /// <summary>
         /// Callback for Function GetCommunicationStandardList
