@@ -31,7 +31,7 @@ public class ConnectionTests
 
         session.StandIn.DropConnections();
 
-        Assert.True(lost.Task.Wait(ReaderSession.Timeout));
+        Assert.True(lost.Task.Wait(ReaderSession.ReplyTimeout));
         Assert.Equal(InternalError.CommunicationLost, lost.Task.Result);
     }
 }

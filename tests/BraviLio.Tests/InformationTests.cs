@@ -15,7 +15,7 @@ public class InformationTests
         var extended = new TaskCompletionSource<string>();
         r.ResultHandlerGetSwVersionEx = (_, _, _, _, custom) => extended.TrySetResult(custom);
         Assert.Equal((3, 2, 7, 1042u), Await<(int, int, int, uint)>(h => r.ResultHandlerGetSwVersion = (_, a, b, c, d) => h((a, b, c, d)), r.GetSwVersion));
-        Assert.True(extended.Task.Wait(ReaderSession.Timeout));
+        Assert.True(extended.Task.Wait(ReplyTimeout));
         Assert.Equal("standin", extended.Task.Result);
         Assert.Equal("standin", Await<string>(h => r.ResultHandlerGetSwVersionEx = (_, _, _, _, custom) => h(custom), r.GetSwVersionEx));
 

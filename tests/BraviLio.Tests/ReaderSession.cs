@@ -10,7 +10,7 @@ namespace BraviLio.Tests;
 /// </summary>
 public sealed class ReaderSession : IDisposable
 {
-    public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(5);
+    public static readonly TimeSpan ReplyTimeout = TimeSpan.FromSeconds(5);
 
     public StandInReader StandIn { get; } = new(IPAddress.Loopback, 0);
     public ELVINOR Reader { get; } = new();
@@ -39,7 +39,7 @@ public sealed class ReaderSession : IDisposable
         var result = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
         hook(value => result.TrySetResult(value));
         Assert.Equal(ReaderErrorCode.NoError, request());
-        Assert.True(result.Task.Wait(Timeout), "no reply in time");
+        Assert.True(result.Task.Wait(ReplyTimeout), "no reply in time");
         return result.Task.Result;
     }
 
