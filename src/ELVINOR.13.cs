@@ -16,5 +16,14 @@ public partial class ELVINOR
     public delegate void ResultHandlerASyncMultiReadDataAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
     public ResultHandlerASyncMultiReadDataAnyASyncDelegate ResultHandlerASyncMultiReadDataAnyASync { get; set; }
 
+    /// <summary>
+    /// Carries out each read on each tag that comes into the field; the results arrive in the
+    /// reports.
+    /// </summary>
+    public ReaderErrorCode ASyncMultiReadDataAny(uint password, IEnumerable<MultiReadDataCall> multiReadDataCalls)
+    {
+        return SendMultiReadData(HostCommCommand.ASyncMultiReadDataAny, null, password, multiReadDataCalls);
+    }
+
     #endregion
 }

@@ -16,5 +16,14 @@ public partial class ELVINOR
     public delegate void ResultHandlerASyncReadAndAuthenticateAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
     public ResultHandlerASyncReadAndAuthenticateAnyASyncDelegate ResultHandlerASyncReadAndAuthenticateAnyASync { get; set; }
 
+    /// <summary>
+    /// Reads wordCount words at wordPointer of the bank from each tag that comes into the field and has it answer the
+    /// message; both arrive in the reports.
+    /// </summary>
+    public ReaderErrorCode ASyncReadAndAuthenticateAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount, Gen2V2Message message)
+    {
+        return SendTagMessage(HostCommCommand.ASyncReadAndAuthenticateAny, null, password, new MultiReadDataCall(tagMemoryBank, wordPointer, wordCount), message);
+    }
+
     #endregion
 }

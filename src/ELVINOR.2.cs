@@ -288,9 +288,10 @@ namespace BraviLio
 								break;
 							if (buffer.Length > 0)
 							{
-								// Only the first byte is read as a flag, and it is not sliced off
-								// the buffer.
+								// One flag byte follows; it is sliced off so that the next tag
+								// starts after it.
 								tag.SJ5511Data = new SJ5511Data(buffer[0] > 0, false, Array.Empty<byte>());
+								buffer = buffer.Slice(1, buffer.Length - 1);
 							}
 							else
 								returnValue = false;

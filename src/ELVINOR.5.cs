@@ -16,5 +16,14 @@ public partial class ELVINOR
     public delegate void ResultHandlerASyncAuthenticateAnyASyncDelegate(ELVINOR elvinor, ComingGoingFlag enComingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, IReadOnlyCollection<EPCListEntry> tagList);
     public ResultHandlerASyncAuthenticateAnyASyncDelegate ResultHandlerASyncAuthenticateAnyASync { get; set; }
 
+    /// <summary>
+    /// Sends the message to each tag that comes into the field; each answer arrives in the
+    /// reports.
+    /// </summary>
+    public ReaderErrorCode ASyncAuthenticateAny(uint password, Gen2V2Message message)
+    {
+        return SendTagMessage(HostCommCommand.ASyncAuthenticateAny, null, password, null, message);
+    }
+
     #endregion
 }

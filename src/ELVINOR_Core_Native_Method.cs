@@ -433,6 +433,24 @@ namespace BraviLio
             set;
         }
 
+        /// <summary>
+        /// Carries out each read on every tag in the field; each tag's results come back in its
+        /// record's MultiReadDataResult, in the order of the reads.
+        /// </summary>
+        public ReaderErrorCode SyncMultiReadDataAny(uint password, IEnumerable<MultiReadDataCall> multiReadDataCalls)
+        {
+            return SendMultiReadData(HostCommCommand.SyncMultiReadDataAny, null, password, multiReadDataCalls);
+        }
+
+        /// <summary>
+        /// Carries out each read on the tag with the given EPC.
+        /// </summary>
+        public ReaderErrorCode SyncMultiReadDataSpecific(EPC epc, uint password, IEnumerable<MultiReadDataCall> multiReadDataCalls)
+        {
+            ArgumentNullException.ThrowIfNull(epc);
+            return SendMultiReadData(HostCommCommand.SyncMultiReadDataSpecific, epc, password, multiReadDataCalls);
+        }
+
 
         public ResultHandlerSyncReadAndAuthenticateAnyDelegate ResultHandlerSyncReadAndAuthenticateAny
         {
@@ -445,6 +463,24 @@ namespace BraviLio
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Reads wordCount words at wordPointer of the bank from every tag in the field and has each tag answer the message;
+        /// the words and the answer come back in the tag's record.
+        /// </summary>
+        public ReaderErrorCode SyncReadAndAuthenticateAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount, Gen2V2Message message)
+        {
+            return SendTagMessage(HostCommCommand.SyncReadAndAuthenticateAny, null, password, new MultiReadDataCall(tagMemoryBank, wordPointer, wordCount), message);
+        }
+
+        /// <summary>
+        /// Reads wordCount words at wordPointer of the bank from the tag with the given EPC and has it answer the message.
+        /// </summary>
+        public ReaderErrorCode SyncReadAndAuthenticateSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount, Gen2V2Message message)
+        {
+            ArgumentNullException.ThrowIfNull(epc);
+            return SendTagMessage(HostCommCommand.SyncReadAndAuthenticateSpecific, epc, password, new MultiReadDataCall(tagMemoryBank, wordPointer, wordCount), message);
         }
 
 
@@ -482,6 +518,15 @@ namespace BraviLio
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Sends the challenge to every tag in the field; each tag's response comes back in its
+        /// record's Gen2V2Message.
+        /// </summary>
+        public ReaderErrorCode SyncSendChallengeAndGetResponseAny(Gen2V2Message challenge)
+        {
+            return SendTagMessage(HostCommCommand.SyncSendChallengeAndGetResponseAny, null, null, null, challenge);
         }
 
 
@@ -741,6 +786,17 @@ namespace BraviLio
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Writes data with mask, as SyncWriteMaskedDataAny does, to each tag that comes into the
+        /// field; the results arrive in the reports.
+        /// </summary>
+        /// <seealso cref="ResultHandlerASyncWriteMaskedDataAnySync"/>
+        /// <seealso cref="ResultHandlerASyncWriteMaskedDataAnyASync"/>
+        public ReaderErrorCode ASyncWriteMaskedDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data, IEnumerable<ushort> mask)
+        {
+            return SendWriteMaskedData(HostCommCommand.ASyncWriteMaskedDataAny, null, password, tagMemoryBank, wordPointer, data, mask);
         }
 
 

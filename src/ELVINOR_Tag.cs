@@ -322,6 +322,15 @@ partial class ELVINOR
     /// </summary>
     public ResultHandlerSyncWriteMaskedDataAnyDelegate? ResultHandlerSyncWriteMaskedDataAny { get; set; }
 
+    /// <summary>
+    /// Writes data as SyncWriteDataAny does, but only the bits set in mask; the mask has a word
+    /// for each data word.
+    /// </summary>
+    public ReaderErrorCode SyncWriteMaskedDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data, IEnumerable<ushort> mask)
+    {
+        return SendWriteMaskedData(HostCommCommand.SyncWriteMaskedDataAny, null, password, tagMemoryBank, wordPointer, data, mask);
+    }
+
     #endregion
 
     #region 掩码写入指定标签数据
@@ -331,6 +340,42 @@ partial class ELVINOR
     /// 掩码写入指定标签数据delegate
     /// </summary>
     public ResultHandlerSyncWriteMaskedDataSpecificDelegate? ResultHandlerSyncWriteMaskedDataSpecific { get; set; }
+
+    /// <summary>
+    /// Writes data as SyncWriteDataSpecific does, but only the bits set in mask; the mask has a
+    /// word for each data word.
+    /// </summary>
+    public ReaderErrorCode SyncWriteMaskedDataSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data, IEnumerable<ushort> mask)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        return SendWriteMaskedData(HostCommCommand.SyncWriteMaskedDataSpecific, epc, password, tagMemoryBank, wordPointer, data, mask);
+    }
+
+    /// <summary>
+    /// The frame of the masked writes: command, the EPC when one is named, password, bank, word
+    /// pointer, the word count, the data words and then as many mask words.
+    /// </summary>
+    private ReaderErrorCode SendWriteMaskedData(HostCommCommand hostCommCommand, EPC? epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data, IEnumerable<ushort> mask)
+    {
+        ArgumentNullException.ThrowIfNull(data, nameof(data));
+        ArgumentNullException.ThrowIfNull(mask, nameof(mask));
+        var theArray = data as ushort[] ?? data.ToArray();
+        var maskArray = mask as ushort[] ?? mask.ToArray();
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
+        ArgumentOutOfRangeException.ThrowIfNotEqual(maskArray.Length, theArray.Length, nameof(mask));
+        int L = 0;
+        Span<byte> B = new byte[12 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (theArray.Length << 2)];
+        L += InsertCommand(B[L..], hostCommCommand);
+        if (epc is not null)
+            L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
+        L += InsertUInt32(B[L..], wordPointer, 4);
+        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
+        L += InsertUInt16s(B[L..], maskArray, maskArray.Length, false, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
 
     #endregion
 
@@ -627,12 +672,87 @@ partial class ELVINOR
 
     public ResultHandlerSyncAuthenticateAnyDelegate? ResultHandlerSyncAuthenticateAny { get; set; }
 
+    /// <summary>
+    /// Sends the message to every tag in the field; each tag's answer comes back in its record's
+    /// Gen2V2Message.
+    /// </summary>
+    public ReaderErrorCode SyncAuthenticateAny(uint password, Gen2V2Message message)
+    {
+        return SendTagMessage(HostCommCommand.SyncAuthenticateAny, null, password, null, message);
+    }
+
     #endregion
 
     #region 认证指定标签数据
 
 
     public ResultHandlerSyncAuthenticateSpecificDelegate? ResultHandlerSyncAuthenticateSpecific { get; set; }
+
+    /// <summary>
+    /// Sends the message to the tag with the given EPC; its answer comes back in its record's
+    /// Gen2V2Message.
+    /// </summary>
+    public ReaderErrorCode SyncAuthenticateSpecific(EPC epc, uint password, Gen2V2Message message)
+    {
+        ArgumentNullException.ThrowIfNull(epc, nameof(epc));
+        return SendTagMessage(HostCommCommand.SyncAuthenticateSpecific, epc, password, null, message);
+    }
+
+    /// <summary>
+    /// The frame of the commands that carry a message to the tags: command, the EPC when one is
+    /// named, the password when there is one, the read (bank, word pointer, word count) when there
+    /// is one, then the message's length in bits as 2 bytes and its bytes.
+    /// </summary>
+    private ReaderErrorCode SendTagMessage(HostCommCommand hostCommCommand, EPC? epc, uint? password, MultiReadDataCall? read, Gen2V2Message message)
+    {
+        ArgumentNullException.ThrowIfNull(message, nameof(message));
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(message.MessageLength, ushort.MaxValue, nameof(message));
+        var messageBytes = message.Message as byte[] ?? message.Message.ToArray();
+        int messageLength = (int)(message.MessageLength + 7) / 8;
+        int L = 0;
+        Span<byte> B = new byte[2 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (password == null ? 0 : 4) + (read == null ? 0 : 6) + 2 + messageLength];
+        L += InsertCommand(B[L..], hostCommCommand);
+        if (epc is not null)
+            L += InsertEPC(B[L..], epc);
+        if (password is uint thePassword)
+            L += InsertUInt32(B[L..], thePassword, 4);
+        if (read != null)
+        {
+            L += InsertUInt8(B[L..], (byte)read.TagMemoryBank);
+            L += InsertUInt32(B[L..], read.WordPointer, 4);
+            L += InsertUInt8(B[L..], read.WordCount);
+        }
+        L += InsertUInt16(B[L..], (ushort)message.MessageLength);
+        L += InsertUInt8s(B[L..], messageBytes, messageLength, false, false);
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
+
+    /// <summary>
+    /// The frame of the multi reads: command, the EPC when one is named, password, the number of
+    /// reads and each read's bank, word pointer and word count.
+    /// </summary>
+    private ReaderErrorCode SendMultiReadData(HostCommCommand hostCommCommand, EPC? epc, uint password, IEnumerable<MultiReadDataCall> multiReadDataCalls)
+    {
+        ArgumentNullException.ThrowIfNull(multiReadDataCalls, nameof(multiReadDataCalls));
+        var calls = multiReadDataCalls as MultiReadDataCall[] ?? multiReadDataCalls.ToArray();
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(calls.Length, byte.MaxValue, nameof(multiReadDataCalls));
+        int L = 0;
+        Span<byte> B = new byte[7 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + 6 * calls.Length];
+        L += InsertCommand(B[L..], hostCommCommand);
+        if (epc is not null)
+            L += InsertEPC(B[L..], epc);
+        L += InsertUInt32(B[L..], password, 4);
+        L += InsertUInt8(B[L..], (byte)calls.Length);
+        foreach (var call in calls)
+        {
+            L += InsertUInt8(B[L..], (byte)call.TagMemoryBank);
+            L += InsertUInt32(B[L..], call.WordPointer, 4);
+            L += InsertUInt8(B[L..], call.WordCount);
+        }
+        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        return ReaderErrorCode.NoError;
+    }
 
     #endregion
 
