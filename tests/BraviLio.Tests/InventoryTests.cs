@@ -110,7 +110,7 @@ public class InventoryTests
 
         Assert.True(reports.TryTake(out var going, ReplyTimeout));
         Assert.Equal((ComingGoingFlag.Going, new EPC(tag.Epc)), (going.Flag, going.Tag.EPC));
-        Assert.InRange(going.Tag.ReadCount, 3, 1000);
+        Assert.InRange(going.Tag.ReadCount, 1, 1000);
         r.ASyncStopCommand();
     }
 

@@ -2,6 +2,8 @@ using System.Net;
 using BraviLio;
 using ReaderStandIn;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BraviLio.Tests;
 
 /// <summary>
