@@ -3,6 +3,5 @@ namespace ReaderStandIn;
 public partial class StandInReader
 {
     private Reply? AnswerGen2(HostCommCommand command, Request request) => null;
-    private Reply? AnswerSecurityModule(HostCommCommand command, Request request) => null;
     private void StopDiscovery() { }
 }
