@@ -274,6 +274,27 @@ namespace BraviLio
         }
 
         public ResultHandlerTxGen2CommandAuthenticateDelegate? ResultHandlerTxGen2CommandAuthenticate { get; set; }
+        public ReaderErrorCode TxGen2CommandAuthenticate(ushort tagHandle, ushort messageLengthInBits, IEnumerable<byte> message)
+        {
+            ArgumentNullException.ThrowIfNull(message);
+            // Bits are rounded up to whole bytes, as for the custom command.
+            int messageByteLength = (messageLengthInBits + 7) / 8;
+            var messageArray = message as byte[] ?? message.ToArray();
+            ArgumentOutOfRangeException.ThrowIfLessThan(messageArray.Length, messageByteLength, nameof(message));
+            int length = 0;
+            // 2 command + 2 handle + 2 bit length, then the message bytes.
+            Span<byte> sendBuffer = new byte[6 + messageByteLength];
+            length += InsertCommand(sendBuffer[length..], HostCommCommand.TxGen2CommandAuthenticate);
+            length += InsertUInt16(sendBuffer[length..], tagHandle);
+            length += InsertUInt16(sendBuffer[length..], messageLengthInBits);
+            length += InsertUInt8s(sendBuffer[length..], messageArray, messageByteLength, false, false);
+            if (!_port.SendData(sendBuffer, length))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+            return ReaderErrorCode.NoError;
+        }
+
         public ResultHandlerTxSJ5511AuthenticateOBUDelegate? ResultHandlerTxSJ5511AuthenticateOBU { get; set; }
         public ReaderErrorCode TxSJ5511AuthenticateOBU(ushort tagHandle, bool tc, byte rfu, IEnumerable<byte> r96)
         {
