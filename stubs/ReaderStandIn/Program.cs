@@ -1,11 +1,15 @@
 // Starts the stand-in reader (see StandInReader.cs) from the command line:
-//   dotnet run --project stubs/ReaderStandIn -- [--address 127.0.0.1] [--port 4007] [--tag EPC-hex]...
+//   dotnet run --project stubs/ReaderStandIn -- [--address 127.0.0.1] [--port 4007] [--tag EPC-hex]... [--discovery]
+// --discovery also answers the UDP discovery broadcasts on port 4007; use it only inside a private
+// network namespace.
 using System.Net;
 using ReaderStandIn;
 
 var address = IPAddress.Loopback;
 int port = 4007;
 var tags = new List<string>();
+bool discovery = args.Contains("--discovery");
+args = args.Where(arg => arg != "--discovery").ToArray();
 for (int index = 0; index + 1 < args.Length; index += 2)
 {
     switch (args[index])
@@ -21,6 +25,8 @@ using var reader = new StandInReader(address, port);
 foreach (var tag in tags)
     reader.AddTag(StandInTag.FromHex(tag));
 reader.Start();
+if (discovery)
+    reader.StartDiscovery();
 Console.WriteLine($"stand-in reader listening on {address}:{reader.Port}");
 using var exit = new ManualResetEventSlim();
 Console.CancelKeyPress += (_, e) => { e.Cancel = true; exit.Set(); };

@@ -1,6 +1,0 @@
-using BraviLio;
-namespace ReaderStandIn;
-public partial class StandInReader
-{
-    private void StopDiscovery() { }
-}
