@@ -16,13 +16,29 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMAuthenticate(IEnumerable<byte> response)
     {
-        ArgumentNullException.ThrowIfNull(response);
-        var responseArray = response as byte[] ?? response.ToArray();
-        var sendBuffer = new byte[2 + 4 + responseArray.Length];
+        return SendHSMData(HostCommCommand.HSM_Authenticate, [], response);
+    }
+
+    /// <summary>
+    /// Receives only the result flag of the security-module authentication.
+    /// </summary>
+    public delegate void ResultHandlerHSMAuthenticateDelegate(ELVINOR elvinor, ResultFlag resultFlag);
+    public ResultHandlerHSMAuthenticateDelegate ResultHandlerHSMAuthenticate { get; set; }
+
+    /// <summary>
+    /// The frame of the security-module commands that carry a block of data: the command code,
+    /// the command's fixed fields, the data's length as 4 bytes and the data.
+    /// </summary>
+    private ReaderErrorCode SendHSMData(HostCommCommand hostCommCommand, byte[] fields, IEnumerable<byte> data)
+    {
+        ArgumentNullException.ThrowIfNull(data);
+        var dataArray = data as byte[] ?? data.ToArray();
+        var sendBuffer = new byte[2 + fields.Length + 4 + dataArray.Length];
         var pos = 0;
 
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_Authenticate);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), responseArray, responseArray.Length, false, true);
+        pos += InsertCommand(sendBuffer.AsSpan(pos), hostCommCommand);
+        pos += InsertUInt8s(sendBuffer.AsSpan(pos), fields, fields.Length, false, false);
+        pos += InsertUInt8s(sendBuffer.AsSpan(pos), dataArray, dataArray.Length, false, true);
 
         if (!_port.SendData(sendBuffer, pos))
         {
@@ -31,12 +47,6 @@ public partial class ELVINOR
 
         return ReaderErrorCode.NoError;
     }
-
-    /// <summary>
-    /// Receives only the result flag of the security-module authentication.
-    /// </summary>
-    public delegate void ResultHandlerHSMAuthenticateDelegate(ELVINOR elvinor, ResultFlag resultFlag);
-    public ResultHandlerHSMAuthenticateDelegate ResultHandlerHSMAuthenticate { get; set; }
 
     #endregion
 }

@@ -15,20 +15,7 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMSetPublicCertificate(IEnumerable<byte> certificate)
     {
-        ArgumentNullException.ThrowIfNull(certificate);
-        var certificateArray = certificate as byte[] ?? certificate.ToArray();
-        var sendBuffer = new byte[2 + 4 + certificateArray.Length];
-        var pos = 0;
-
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_SetPublicCertificate);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), certificateArray, certificateArray.Length, false, true);
-
-        if (!_port.SendData(sendBuffer, pos))
-        {
-            return ReaderErrorCode.CommunicationError;
-        }
-
-        return ReaderErrorCode.NoError;
+        return SendHSMData(HostCommCommand.HSM_SetPublicCertificate, [], certificate);
     }
 
     /// <summary>

@@ -17,21 +17,7 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMSetWrappingKey(HSMWrappingAlgorithm wrappingAlgorithm, IEnumerable<byte> key)
     {
-        ArgumentNullException.ThrowIfNull(key);
-        var keyArray = key as byte[] ?? key.ToArray();
-        var sendBuffer = new byte[2 + 1 + 4 + keyArray.Length];
-        var pos = 0;
-
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_SetWrappingKey);
-        pos += InsertUInt8(sendBuffer.AsSpan(pos), (byte)wrappingAlgorithm);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), keyArray, keyArray.Length, false, true);
-
-        if (!_port.SendData(sendBuffer, pos))
-        {
-            return ReaderErrorCode.CommunicationError;
-        }
-
-        return ReaderErrorCode.NoError;
+        return SendHSMData(HostCommCommand.HSM_SetWrappingKey, [(byte)wrappingAlgorithm], key);
     }
 
     /// <summary>

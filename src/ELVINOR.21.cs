@@ -17,21 +17,10 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMSetAESKey(HSMDiversifyAlgorithm diversifyAlgorithm, IEnumerable<byte> key)
     {
-        ArgumentNullException.ThrowIfNull(key);
-        var keyArray = key as byte[] ?? key.ToArray();
-        var sendBuffer = new byte[2 + 4 + 4 + keyArray.Length];
-        var pos = 0;
-
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_SetAESKey);
-        pos += InsertInt32(sendBuffer.AsSpan(pos), (int)diversifyAlgorithm);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), keyArray, keyArray.Length, false, true);
-
-        if (!_port.SendData(sendBuffer, pos))
-        {
-            return ReaderErrorCode.CommunicationError;
-        }
-
-        return ReaderErrorCode.NoError;
+        // The diversify algorithm goes out as 4 bytes.
+        var fields = new byte[4];
+        InsertInt32(fields, (int)diversifyAlgorithm);
+        return SendHSMData(HostCommCommand.HSM_SetAESKey, fields, key);
     }
 
     public ResultHandlerHSMSetAESKeyDelegate ResultHandlerHSMSetAESKey { get; set; }

@@ -16,21 +16,7 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMEncrypt(AESMode aesMode, IEnumerable<byte> plaintext)
     {
-        ArgumentNullException.ThrowIfNull(plaintext);
-        var plaintextArray = plaintext as byte[] ?? plaintext.ToArray();
-        var sendBuffer = new byte[2 + 1 + 4 + plaintextArray.Length];
-        var pos = 0;
-
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_Encrypt);
-        pos += InsertUInt8(sendBuffer.AsSpan(pos), (byte)aesMode);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), plaintextArray, plaintextArray.Length, false, true);
-
-        if (!_port.SendData(sendBuffer, pos))
-        {
-            return ReaderErrorCode.CommunicationError;
-        }
-
-        return ReaderErrorCode.NoError;
+        return SendHSMData(HostCommCommand.HSM_Encrypt, [(byte)aesMode], plaintext);
     }
 
     public ResultHandlerHSMEncryptDelegate ResultHandlerHSMEncrypt { get; set; }

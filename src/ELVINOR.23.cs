@@ -16,21 +16,7 @@ public partial class ELVINOR
     /// </returns>
     public ReaderErrorCode HSMDecrypt(AESMode aesMode, IEnumerable<byte> ciphertext)
     {
-        ArgumentNullException.ThrowIfNull(ciphertext);
-        var ciphertextArray = ciphertext as byte[] ?? ciphertext.ToArray();
-        var sendBuffer = new byte[2 + 1 + 4 + ciphertextArray.Length];
-        var pos = 0;
-
-        pos += InsertCommand(sendBuffer.AsSpan(pos), HostCommCommand.HSM_Decrypt);
-        pos += InsertUInt8(sendBuffer.AsSpan(pos), (byte)aesMode);
-        pos += InsertUInt8s(sendBuffer.AsSpan(pos), ciphertextArray, ciphertextArray.Length, false, true);
-
-        if (!_port.SendData(sendBuffer, pos))
-        {
-            return ReaderErrorCode.CommunicationError;
-        }
-
-        return ReaderErrorCode.NoError;
+        return SendHSMData(HostCommCommand.HSM_Decrypt, [(byte)aesMode], ciphertext);
     }
 
     public ResultHandlerHSMDecryptDelegate ResultHandlerHSMDecrypt { get; set; }
