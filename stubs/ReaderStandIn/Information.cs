@@ -1,3 +1,4 @@
+// Part of the stand-in reader (see StandInReader.cs), which stands in for the RFID reader device.
 using BraviLio;
 
 namespace ReaderStandIn;
