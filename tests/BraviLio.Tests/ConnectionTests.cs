@@ -1,3 +1,6 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
 using BraviLio;
 
 namespace BraviLio.Tests;
@@ -33,5 +36,26 @@ public class ConnectionTests
 
         Assert.True(lost.Task.Wait(ReaderSession.ReplyTimeout));
         Assert.Equal(InternalError.CommunicationLost, lost.Task.Result);
+    }
+
+    [Fact]
+    public void RepliesSplitAcrossReadsOrAfterNoiseAreReassembled()
+    {
+        using var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var reader = new ELVINOR();
+        var modes = new BlockingCollection<CommandFunctionMode>();
+        reader.ResultHandlerGetMode = (_, mode) => modes.Add(mode);
+        Assert.Equal(ReaderErrorCode.NoError, reader.ConnectReader(ReaderSession.Config(((IPEndPoint)listener.LocalEndpoint).Port)));
+        using var device = listener.AcceptSocket();
+
+        byte[] frame = [(byte)'Z', (byte)'P', 3, 0, 0, 0, 0x01, 0x80, (byte)CommandFunctionMode.Direct, 0xA5];
+        device.Send([0x00, 0x13, .. frame[..4]]);
+        Thread.Sleep(100);
+        device.Send([.. frame[4..], .. frame]);
+
+        Assert.True(modes.TryTake(out var first, ReaderSession.ReplyTimeout));
+        Assert.True(modes.TryTake(out var second, ReaderSession.ReplyTimeout));
+        Assert.Equal((CommandFunctionMode.Direct, CommandFunctionMode.Direct), (first, second));
     }
 }
