@@ -102,18 +102,18 @@ public partial class StandInReader
             case HostCommCommand.SyncWriteEPCSpecific or HostCommCommand.SyncWriteEPCToSingleTag:
                 {
                     var (password, epc) = (request.U32(), request.Epc());
-                    return (tag, reply) => reply.U8((byte)WriteEpc(tag, password, epc));
+                    return (tag, reply) => WordsResult(reply, WriteEpc(tag, password, epc), []);
                 }
             case HostCommCommand.SyncLockAny or HostCommCommand.SyncLockSpecific or HostCommCommand.ASyncLockAny:
                 {
                     var (password, payload) = (request.U32(), request.U24());
-                    return (tag, reply) => reply.U8((byte)Lock(tag, password, payload));
+                    return (tag, reply) => WordsResult(reply, Lock(tag, password, payload), []);
                 }
             case HostCommCommand.SyncKillAny or HostCommCommand.SyncKillSpecific or HostCommCommand.ASyncKillAny:
                 {
                     uint password = request.U32();
                     request.U8(); // recommissioning bits
-                    return (tag, reply) => reply.U8((byte)Kill(tag, password));
+                    return (tag, reply) => WordsResult(reply, Kill(tag, password), []);
                 }
             case HostCommCommand.SyncBlockPermalockAny or HostCommCommand.SyncBlockPermalockSpecific or HostCommCommand.ASyncBlockPermalockAny:
                 {
@@ -126,7 +126,7 @@ public partial class StandInReader
             case HostCommCommand.SyncUntraceableAny or HostCommCommand.SyncUntraceableSpecific or HostCommCommand.ASyncUntraceableAny:
                 {
                     var (password, u, epc, tid, user, range) = (request.U32(), request.U8(), request.U8(), request.U8(), request.U8(), request.U8());
-                    return (tag, reply) => reply.U8((byte)Untraceable(tag, password, u, epc, tid, user));
+                    return (tag, reply) => WordsResult(reply, Untraceable(tag, password, u, epc, tid, user), []);
                 }
             case HostCommCommand.SyncAuthenticateAny or HostCommCommand.SyncAuthenticateSpecific or HostCommCommand.ASyncAuthenticateAny:
                 {
@@ -329,12 +329,12 @@ public partial class StandInReader
             count = count == 0 ? left : Math.Min(count, left);
         }
         var error = ReadWords(tag, password, bank, pointer, count, out var words);
-        reply.U8((byte)error);
-        if (error != TagErrorCode.NoError)
+        if (!variable || error != TagErrorCode.NoError)
+        {
+            WordsResult(reply, error, words);
             return;
-        if (variable)
-            reply.U8((byte)(more ? 1 : 0));
-        reply.U8((byte)words.Length).Words(words);
+        }
+        reply.U8((byte)error).U8((byte)(more ? 1 : 0)).U8((byte)words.Length).Words(words);
     }
 
     private static TagErrorCode WriteWords(StandInTag tag, uint password, int bank, uint pointer, ushort[] words, ushort[]? mask)
@@ -361,9 +361,18 @@ public partial class StandInReader
     private static void Write(StandInTag tag, uint password, int bank, uint pointer, ushort[] words, ushort[]? mask, bool readBack, Reply reply)
     {
         var error = WriteWords(tag, password, bank, pointer, words, mask);
+        WordsResult(reply, error, readBack && error == TagErrorCode.NoError ? tag.Banks[bank][(int)pointer..((int)pointer + words.Length)] : []);
+    }
+
+    /// <summary>
+    /// The data after the EPC of the word commands: the tag error and, after no error, the word
+    /// count and the words (none for a write), so that the next tag's record starts after them.
+    /// </summary>
+    private static void WordsResult(Reply reply, TagErrorCode error, ushort[] words)
+    {
         reply.U8((byte)error);
-        if (readBack && error == TagErrorCode.NoError)
-            reply.U8((byte)words.Length).Words(tag.Banks[bank][(int)pointer..((int)pointer + words.Length)]);
+        if (error == TagErrorCode.NoError)
+            reply.U8((byte)words.Length).Words(words);
     }
 
     private static TagErrorCode WriteEpc(StandInTag tag, uint password, ushort[] epc)
@@ -408,9 +417,11 @@ public partial class StandInReader
         var error = Access(tag, password, out bool secured);
         if (error == TagErrorCode.NoError && !secured)
             error = TagErrorCode.InsufficientPrivileges;
-        reply.U8((byte)error);
         if (error != TagErrorCode.NoError)
+        {
+            WordsResult(reply, error, []);
             return;
+        }
         int first = (int)blockPointer * 16;
         if (lockBlocks)
         {
@@ -419,6 +430,7 @@ public partial class StandInReader
                 if ((mask[index / 16] & (0x8000 >> (index % 16))) != 0)
                     tag.Permalocked.Add((bank, first + index));
             }
+            WordsResult(reply, error, []);
             return;
         }
         var state = new ushort[mask.Length];
@@ -427,7 +439,7 @@ public partial class StandInReader
             if (tag.Permalocked.Contains((bank, first + index)))
                 state[index / 16] |= (ushort)(0x8000 >> (index % 16));
         }
-        reply.U8((byte)state.Length).Words(state);
+        WordsResult(reply, error, state);
     }
 
     private static TagErrorCode Untraceable(StandInTag tag, uint password, byte u, byte epc, byte tid, byte user)

@@ -31,7 +31,8 @@ public class ProtectionTests
         var r = session.Reader;
         var epc = new EPC(tag.Epc);
 
-        Assert.All(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncLockAny = (_, _, _, l) => h(l), () => r.SyncLockAny(Access, LockUser)), t => Assert.Equal(TagErrorCode.NoError, t.TagErrorCode));
+        var locked = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncLockAny = (_, _, _, l) => h(l), () => r.SyncLockAny(Access, LockUser));
+        Assert.Equal(3, locked.Count(t => t.TagErrorCode == TagErrorCode.NoError && t.EPC.GetEPCWordLength() == 3));
         Assert.Equal(TagErrorCode.NoError, Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncLockSpecific = (_, _, _, l) => h(l), () => r.SyncLockSpecific(epc, Access, UnlockUser))).TagErrorCode);
         Assert.False(tag.Locked[4]);
         Assert.Equal(TagErrorCode.NoError, First(r, h => r.ResultHandlerASyncLockAnyASync = (_, _, _, l) => h(l), () => r.ASyncLockAny(Access, LockUser)).TagErrorCode);

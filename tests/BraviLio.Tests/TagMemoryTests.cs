@@ -60,7 +60,8 @@ public class TagMemoryTests
         ushort[] ReadBack(StandInTag tag, uint pointer, byte count) =>
             Words(Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataSpecific = (_, _, _, l) => h(l), () => r.SyncReadDataSpecific(new EPC(tag.Epc), 0, TagMemoryBank.USR, pointer, count))));
 
-        Assert.All(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataAny = (_, _, _, l) => h(l), () => r.SyncWriteDataAny(0, TagMemoryBank.USR, 0, [0xAAAA])), t => Assert.Equal(TagErrorCode.NoError, t.TagErrorCode));
+        var written = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataAny = (_, _, _, l) => h(l), () => r.SyncWriteDataAny(0, TagMemoryBank.USR, 0, [0xAAAA]));
+        Assert.Equal([(epc, TagErrorCode.NoError), (new EPC(two.Epc), TagErrorCode.NoError)], written.Select(t => (t.EPC, t.TagErrorCode)));
         Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataSpecific = (_, _, _, l) => h(l), () => r.SyncWriteDataSpecific(epc, 0, TagMemoryBank.USR, 1, [0x1111]));
         Assert.Equal([0xAAAA, 0x1111], ReadBack(one, 0, 2));
 
