@@ -1,17 +1,12 @@
 using BraviLio;
 using ReaderStandIn;
+using static BraviLio.Tests.ProtectionTests;
 using static BraviLio.Tests.ReaderSession;
 
 namespace BraviLio.Tests;
 
 public class Gen2Tests
 {
-    private const uint Access = 0x11112222, KillPassword = 0x33334444;
-
-    private static StandInTag Tag(string epc) => new(StandInTag.FromHex(epc).Epc, Access, KillPassword);
-
-    private static (ResultFlag, TagErrorCode) Done(ResultFlag rf, TagErrorCode error) => (rf, error);
-
     [Fact]
     public void OneTagIsSingulatedOpenedReadWrittenAndKilledCommandByCommand()
     {
@@ -31,13 +26,13 @@ public class Gen2Tests
 
         Await<ResultFlag>(h => r.ResultHandlerTxGen2CommandAccess = (_, rf, _) => h(rf), () => r.TxGen2CommandAccess(handle, (ushort)((Access >> 16) ^ handle)));
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerTxGen2CommandAccess = (_, rf, _) => h(rf), () => r.TxGen2CommandAccess(handle, (ushort)(Access ^ handle))));
-        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandWrite = (_, rf, e, _) => h(Done(rf, e)), () => r.TxGen2CommandWrite(handle, TagMemoryBank.USR, 0, (ushort)(0xCAFE ^ handle))));
-        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandBlockWrite = (_, rf, e, _) => h(Done(rf, e)), () => r.TxGen2CommandBlockWrite(handle, TagMemoryBank.USR, 1, [0xBEEF, 0x1234])));
-        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandBlockErase = (_, rf, e, _) => h(Done(rf, e)), () => r.TxGen2CommandBlockErase(handle, TagMemoryBank.USR, 2, 1)));
+        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandWrite = (_, rf, e, _) => h((rf, e)), () => r.TxGen2CommandWrite(handle, TagMemoryBank.USR, 0, (ushort)(0xCAFE ^ handle))));
+        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandBlockWrite = (_, rf, e, _) => h((rf, e)), () => r.TxGen2CommandBlockWrite(handle, TagMemoryBank.USR, 1, [0xBEEF, 0x1234])));
+        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandBlockErase = (_, rf, e, _) => h((rf, e)), () => r.TxGen2CommandBlockErase(handle, TagMemoryBank.USR, 2, 1)));
         var read = Await<(TagErrorCode, ushort, ushort[])>(h => r.ResultHandlerTxGen2CommandRead = (_, _, e, back, words) => h((e, back, words.ToArray())), () => r.TxGen2CommandRead(handle, TagMemoryBank.USR, 0, 3));
         Assert.Equal((TagErrorCode.NoError, handle), (read.Item1, read.Item2));
         Assert.Equal([0xCAFE, 0xBEEF, 0], read.Item3);
-        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandLock = (_, rf, e, _) => h(Done(rf, e)), () => r.TxGen2CommandLock(handle, 0x802)));
+        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandLock = (_, rf, e, _) => h((rf, e)), () => r.TxGen2CommandLock(handle, 0x802)));
         Assert.True(tag.Locked[4]);
 
         Assert.Equal(2, Await<IReadOnlyCollection<byte>>(h => r.ResultHandlerTxGen2CommandCustomCommand = (_, _, data) => h(data), () => r.TxGen2CommandCustomCommand(8, [0xE0], 16, 0)).Count);
@@ -47,7 +42,7 @@ public class Gen2Tests
         Assert.Equal((true, 32), obu);
 
         Await<ResultFlag>(h => r.ResultHandlerTxGen2CommandKill = (_, rf, _, _) => h(rf), () => r.TxGen2CommandKill(handle, (ushort)((KillPassword >> 16) ^ handle), 0, 0));
-        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandKill = (_, rf, e, _) => h(Done(rf, e)), () => r.TxGen2CommandKill(handle, (ushort)(KillPassword ^ handle), 0, 1)));
+        Assert.Equal(ok, Await<(ResultFlag, TagErrorCode)>(h => r.ResultHandlerTxGen2CommandKill = (_, rf, e, _) => h((rf, e)), () => r.TxGen2CommandKill(handle, (ushort)(KillPassword ^ handle), 0, 1)));
         Assert.True(tag.Killed);
 
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerTxGen2CommandQueryAdjust = (_, rf, _) => h(rf), () => r.TxGen2CommandQueryAdjust(0, 0)));

@@ -6,10 +6,11 @@ namespace BraviLio.Tests;
 
 public class ProtectionTests
 {
-    private const uint Access = 0x11112222, KillPassword = 0x33334444;
+    internal const uint Access = 0x11112222, KillPassword = 0x33334444;
     private const uint LockUser = 0x802, UnlockUser = 0x800;
 
-    private static StandInTag Tag(string epc) => new(StandInTag.FromHex(epc).Epc, Access, KillPassword);
+    /// <summary>A tag with the access and kill passwords of these tests.</summary>
+    internal static StandInTag Tag(string epc) => new(StandInTag.FromHex(epc).Epc, Access, KillPassword);
 
     private static EPCListEntry Only(IReadOnlyCollection<EPCListEntry> tags) => Assert.Single(tags);
 
