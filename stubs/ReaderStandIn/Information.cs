@@ -10,9 +10,6 @@ namespace ReaderStandIn;
 /// </summary>
 public partial class StandInReader
 {
-    public const uint ErrorStatusUnknownCommand = 0x01;
-    public const uint ErrorStatusFirmwareRejected = 0x02;
-
     public (ushort Major, ushort Minor, ushort Build, uint Revision, string Custom) SoftwareVersion { get; set; } = (3, 2, 7, 1042, "standin");
     public (string Module, string Product, string[] Ports) HardwareVersion { get; set; } = ("RM-1", "Reader Stand-in", ["Port 0", "Port 1", "Port 2", "Port 3"]);
     public (string Reader, string RadioModule) SerialNumbers { get; set; } = ("SN-0001", "RM-0001");
@@ -25,8 +22,8 @@ public partial class StandInReader
     public float VSWR { get; set; } = 1.25f;
     public (uint Space, ushort Channels) FrequencyPlan { get; set; } = (600, 4);
 
-    /// <summary>The internal error flags; the reader sets them on its own faults.</summary>
-    public uint ErrorStatus { get; set; }
+    /// <summary>Bit n stands for ErrorMessageID n, set by each reader message until cleared.</summary>
+    public uint ErrorStatus { get; private set; }
     private long _clockOffsetSeconds;
     private byte _antenna;
     private uint _frequency;
@@ -114,10 +111,7 @@ public partial class StandInReader
                         && announced.Crc == Crc16.Compute(_firmwareReceived);
                     _firmwareAnnounced = null;
                     if (!whole)
-                    {
-                        ErrorStatus |= ErrorStatusFirmwareRejected;
                         return reply.Flag(ResultFlag.FirmwareRejected);
-                    }
                     Print($"firmware of {_firmwareReceived.Count} bytes flashed");
                     return reply.Flag(ResultFlag.NoError);
                 }

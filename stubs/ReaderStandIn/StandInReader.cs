@@ -71,9 +71,13 @@ public partial class StandInReader : IDisposable
         }
     }
 
-    /// <summary>Sends a reader message (0xC301) to every client.</summary>
-    public void SendMessage(uint timestamp, byte severity, ErrorMessageID id, ComingGoingFlag comingGoing) =>
+    /// <summary>Sends a reader message (0xC301) to every client and notes its ID in the error status.</summary>
+    public void SendMessage(uint timestamp, byte severity, ErrorMessageID id, ComingGoingFlag comingGoing)
+    {
+        lock (_lock)
+            ErrorStatus |= 1u << (int)id;
         SendUnasked(new Reply((ushort)HostCommAnswerAsync.ReaderMessage).U32(timestamp).U8(severity).U8((byte)id).U8((byte)comingGoing).ToArray());
+    }
 
     public void Dispose()
     {
@@ -185,8 +189,7 @@ public partial class StandInReader : IDisposable
             ?? AnswerSecurityModule(command, request);
         if (reply == null)
         {
-            // an unknown command: the reader notes it in its error status and does not answer
-            ErrorStatus |= ErrorStatusUnknownCommand;
+            // an unknown command: the reader does not answer
             return [];
         }
         replies.Insert(0, reply.ToArray());

@@ -20,7 +20,7 @@ public class Gen2Tests
         Assert.Equal(ResultFlag.NoError, queried);
         var (pc, epc) = Await<(ushort[], EPC)>(h => r.ResultHandlerTxGen2CommandACK = (_, _, words, e) => h((words.ToArray(), e)), () => r.TxGen2CommandACK(rn16));
         Assert.Equal([tag.PC], pc);
-        Assert.Equal(new EPC(tag.Epc), epc);
+        Assert.Equal(EpcOf(tag.Epc), epc);
         var (requested, handle) = Await<(ResultFlag, ushort)>(h => r.ResultHandlerTxGen2CommandReqRN = (_, rf, rn) => h((rf, rn)), () => r.TxGen2CommandReqRN(rn16));
         Assert.Equal(ResultFlag.NoError, requested);
 
@@ -57,7 +57,7 @@ public class Gen2Tests
         using var session = new ReaderSession(tag, other);
         var r = session.Reader;
 
-        var opened = Assert.Single(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerOpenSpecificTag = (_, _, _, l) => h(l), () => r.OpenSpecificTag(new EPC(tag.Epc))));
+        var opened = Assert.Single(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerOpenSpecificTag = (_, _, _, l) => h(l), () => r.OpenSpecificTag(EpcOf(tag.Epc))));
         Assert.NotEqual(0, opened.TagHandle);
         var handle = opened.TagHandle;
         Assert.Equal(TagErrorCode.AccessDenied, Await<TagErrorCode>(h => r.ResultHandlerExecuteAccessSequence = (_, _, e) => h(e), () => r.ExecuteAccessSequence(handle, Access ^ 1)));
@@ -68,7 +68,7 @@ public class Gen2Tests
         Assert.True(tag.Killed);
 
         var next = Assert.Single(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerOpenNonInventoriedTag = (_, _, _, l) => h(l), () => r.OpenNonInventoriedTag(0)));
-        Assert.Equal(new EPC(other.Epc), next.EPC);
+        Assert.Equal(EpcOf(other.Epc), next.EPC);
         Assert.NotEqual(0, next.TagHandle);
         session.StandIn.AddTag(Tag("30003333CCCC"));
         var obu = Assert.Single(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerOpenNonInventoriedTagAndSJ5511AuthenticateOBU = (_, _, _, l) => h(l), () => r.OpenNonInventoriedTagAndSJ5511AuthenticateOBU(0, true, 0, new byte[12])));
@@ -101,6 +101,6 @@ public class Gen2Tests
 
         Assert.Equal(ResultFlag.NoError, flag);
         Assert.Equal([tag.PC, 0x8004, 0x0042], pc);
-        Assert.Equal(new EPC(tag.Epc), epc);
+        Assert.Equal(EpcOf(tag.Epc), epc);
     }
 }

@@ -58,7 +58,7 @@ public class GpioTests
         Assert.Equal((1, 2, 0x1234, true, 3, 1, 32u, 12, false, 7), (first.Action, first.SelType, first.FastMask, first.Flx, first.FlxComp, first.FlxMemBank, first.FlxPointer, first.FlxLength, first.FlxTruncate, first.ACKData));
         Assert.Equal([0xAB, 0xC0], first.FlxMask);
 
-        var tags = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncRSSILedBarSpecific = (_, _, _, list) => h(list), () => r.SyncRSSILedBarSpecific(new EPC(tag.Epc), RSSILedBarControlFlag.Start, 1));
-        Assert.Equal(new EPC(tag.Epc), Assert.Single(tags).EPC);
+        var tags = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncRSSILedBarSpecific = (_, _, _, list) => h(list), () => r.SyncRSSILedBarSpecific(EpcOf(tag.Epc), RSSILedBarControlFlag.Start, 1));
+        Assert.Equal(EpcOf(tag.Epc), Assert.Single(tags).EPC);
     }
 }

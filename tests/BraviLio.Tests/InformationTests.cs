@@ -38,8 +38,8 @@ public class InformationTests
         using var session = new ReaderSession();
         var r = session.Reader;
 
-        session.StandIn.ErrorStatus = 0x10;
-        Assert.Equal(0x10u, Await<uint>(h => r.ResultHandlerGetErrorStatus = (_, status) => h(status), r.GetErrorStatus));
+        session.StandIn.SendMessage(0, 2, ErrorMessageID.Antenna3, ComingGoingFlag.Coming);
+        Assert.Equal([ErrorMessageID.Antenna3], ELVINOR.ConvertErrorStatusToEnum(Await<uint>(h => r.ResultHandlerGetErrorStatus = (_, status) => h(status), r.GetErrorStatus)));
         Await<ResultFlag>(h => r.ResultHandlerClearErrorStatus = (_, rf) => h(rf), r.ClearErrorStatus);
         Assert.Equal(0u, Await<uint>(h => r.ResultHandlerGetErrorStatus = (_, status) => h(status), r.GetErrorStatus));
 

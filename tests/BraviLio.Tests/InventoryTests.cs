@@ -15,8 +15,7 @@ public class InventoryTests
     {
         using var session = new ReaderSession(StandInTag.FromHex("30001111AAAA"), StandInTag.FromHex("30002222BBBBCCCC"));
         var r = session.Reader;
-        string[] expected = [new EPC(session.StandIn.Tags[0].Epc).ToString()!, new EPC(session.StandIn.Tags[1].Epc).ToString()!];
-        Array.Sort(expected);
+        string[] expected = ["30001111AAAA", "30002222BBBBCCCC"];
 
         var found = Await<(ResultFlag, IReadOnlyCollection<EPCListEntry>)>(h => r.ResultHandlerSyncGetEPCs = (_, rf, _, tags) => h((rf, tags)), r.SyncGetEPCs);
         Assert.Equal(ResultFlag.NoError, found.Item1);
@@ -50,7 +49,7 @@ public class InventoryTests
         Assert.InRange(entry.Timestamp, 2_000_000u, 2_000_005u);
         Assert.InRange(entry.TimestampUTCMilliseconds, 2_000_000_000ul, 2_000_005_000ul);
         Assert.InRange(entry.TagPhase, 0, 4095);
-        Assert.Equal(new EPC(tag.Epc), entry.EPC);
+        Assert.Equal(EpcOf(tag.Epc), entry.EPC);
     }
 
     [Fact]
@@ -84,7 +83,7 @@ public class InventoryTests
         var newcomer = StandInTag.FromHex("30009999DDDD");
         session.StandIn.AddTag(newcomer);
         Assert.True(reports.TryTake(out var second, ReplyTimeout));
-        Assert.Equal((ComingGoingFlag.Coming, new EPC(newcomer.Epc)), second);
+        Assert.Equal((ComingGoingFlag.Coming, EpcOf(newcomer.Epc)), second);
         Assert.True(Await<ushort>(h => r.ResultHandlerASyncGetTagRate = (_, _, rate) => h(rate), r.ASyncGetTagRate) > 0);
 
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerASyncStopCommand = (_, rf) => h(rf), r.ASyncStopCommand));
@@ -109,7 +108,7 @@ public class InventoryTests
         tag.InField = false;
 
         Assert.True(reports.TryTake(out var going, ReplyTimeout));
-        Assert.Equal((ComingGoingFlag.Going, new EPC(tag.Epc)), (going.Flag, going.Tag.EPC));
+        Assert.Equal((ComingGoingFlag.Going, EpcOf(tag.Epc)), (going.Flag, going.Tag.EPC));
         Assert.InRange(going.Tag.ReadCount, 1, 1000);
         r.ASyncStopCommand();
     }
@@ -131,7 +130,7 @@ public class InventoryTests
         for (int read = 0; read < 3; read++)
         {
             Assert.True(reads.TryTake(out var epc, ReplyTimeout));
-            Assert.Equal(new EPC(session.StandIn.Tags[0].Epc), epc);
+            Assert.Equal(EpcOf(session.StandIn.Tags[0].Epc), epc);
         }
         r.ASyncStopCommand();
         Assert.True(startStop.TryTake(out var stopped, ReplyTimeout));

@@ -30,7 +30,7 @@ public class ProtectionTests
         var tag = Tag("30001111AAAA");
         using var session = new ReaderSession(tag, Tag("30002222BBBB"), Tag("30003333CCCC"));
         var r = session.Reader;
-        var epc = new EPC(tag.Epc);
+        var epc = EpcOf(tag.Epc);
 
         var locked = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncLockAny = (_, _, _, l) => h(l), () => r.SyncLockAny(Access, LockUser));
         Assert.Equal(3, locked.Count(t => t.TagErrorCode == TagErrorCode.NoError && t.EPC.GetEPCWordLength() == 3));
@@ -46,9 +46,9 @@ public class ProtectionTests
 
         Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncUntraceableAny = (_, _, _, l) => h(l), () => r.SyncUntraceableAny(Access, UntraceableU.AssertU, UntraceableEPC.HideMemoryAboveEPC, 2, UntraceableTID.HideAll, UntraceableUser.Hide, UntraceableRange.Normal));
         Assert.All(Inventory(r), t => Assert.Equal(2, t.EPC.GetEPCWordLength()));
-        var hiddenTid = Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataSpecific = (_, _, _, l) => h(l), () => r.SyncReadDataSpecific(new EPC(tag.Epc[..2]), 0, TagMemoryBank.TID, 0, 1)));
+        var hiddenTid = Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataSpecific = (_, _, _, l) => h(l), () => r.SyncReadDataSpecific(EpcOf(tag.Epc[..2]), 0, TagMemoryBank.TID, 0, 1)));
         Assert.Equal(TagErrorCode.MemoryOverrun, hiddenTid.TagErrorCode);
-        Assert.Equal(TagErrorCode.NoError, Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncUntraceableSpecific = (_, _, _, l) => h(l), () => r.SyncUntraceableSpecific(new EPC(tag.Epc[..2]), Access, UntraceableU.DeassertU, UntraceableEPC.ShowMemoryAboveEPC, 0, UntraceableTID.HideNone, UntraceableUser.View, UntraceableRange.Normal))).TagErrorCode);
+        Assert.Equal(TagErrorCode.NoError, Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncUntraceableSpecific = (_, _, _, l) => h(l), () => r.SyncUntraceableSpecific(EpcOf(tag.Epc[..2]), Access, UntraceableU.DeassertU, UntraceableEPC.ShowMemoryAboveEPC, 0, UntraceableTID.HideNone, UntraceableUser.View, UntraceableRange.Normal))).TagErrorCode);
         Assert.Equal(TagErrorCode.NoError, First(r, h => r.ResultHandlerASyncUntraceableAnyASync = (_, _, _, l) => h(l), () => r.ASyncUntraceableAny(Access, UntraceableU.DeassertU, UntraceableEPC.ShowMemoryAboveEPC, 0, UntraceableTID.HideNone, UntraceableUser.View, UntraceableRange.Normal)).TagErrorCode);
         Assert.Contains(Inventory(r), t => t.EPC == epc);
 
@@ -93,7 +93,7 @@ public class ProtectionTests
         var (one, two) = (Tag("30001111AAAA"), Tag("30002222BBBB"));
         using var session = new ReaderSession(one, two);
         var r = session.Reader;
-        var epc = new EPC(one.Epc);
+        var epc = EpcOf(one.Epc);
         var message = new Gen2V2Message(48, [1, 2, 3, 4, 5, 6]);
         byte[] Answer(EPCListEntry t) => [.. t.Gen2V2Message.Message];
 
@@ -128,7 +128,7 @@ public class ProtectionTests
         var tag = Tag("30001111AAAA");
         using var session = new ReaderSession(tag);
         var r = session.Reader;
-        var epc = new EPC(tag.Epc);
+        var epc = EpcOf(tag.Epc);
         byte[] r96 = [.. Enumerable.Range(1, 12).Select(i => (byte)i)];
 
         Assert.True(Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncSJ5511ActivateSecureModeAny = (_, _, _, l) => h(l), () => r.SyncSJ5511ActivateSecureModeAny(Access, 0))).SJ5511Data.ExecutionStatus);

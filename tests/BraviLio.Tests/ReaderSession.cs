@@ -35,6 +35,9 @@ public sealed class ReaderSession : IDisposable
         return config;
     }
 
+    /// <summary>The EPC that a caller gets for a tag whose EPC bank holds these words.</summary>
+    public static EPC EpcOf(ushort[] words) => new(words.Reverse().ToArray());
+
     /// <summary>Sets a handler through hook, sends the request and returns what the handler got.</summary>
     public static T Await<T>(Action<Action<T>> hook, Func<ReaderErrorCode> request)
     {

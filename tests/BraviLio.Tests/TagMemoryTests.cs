@@ -26,7 +26,7 @@ public class TagMemoryTests
         var (one, two) = (Tag("30001111AAAA"), Tag("30002222BBBB"));
         using var session = new ReaderSession(one, two);
         var r = session.Reader;
-        var epc = new EPC(one.Epc);
+        var epc = EpcOf(one.Epc);
 
         var any = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataAny = (_, _, _, l) => h(l), () => r.SyncReadDataAny(0, TagMemoryBank.USR, 2, 3));
         Assert.Equal(2, any.Count);
@@ -56,12 +56,12 @@ public class TagMemoryTests
         var (one, two) = (Tag("30001111AAAA"), Tag("30002222BBBB"));
         using var session = new ReaderSession(one, two);
         var r = session.Reader;
-        var epc = new EPC(one.Epc);
+        var epc = EpcOf(one.Epc);
         ushort[] ReadBack(StandInTag tag, uint pointer, byte count) =>
-            Words(Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataSpecific = (_, _, _, l) => h(l), () => r.SyncReadDataSpecific(new EPC(tag.Epc), 0, TagMemoryBank.USR, pointer, count))));
+            Words(Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncReadDataSpecific = (_, _, _, l) => h(l), () => r.SyncReadDataSpecific(EpcOf(tag.Epc), 0, TagMemoryBank.USR, pointer, count))));
 
         var written = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataAny = (_, _, _, l) => h(l), () => r.SyncWriteDataAny(0, TagMemoryBank.USR, 0, [0xAAAA]));
-        Assert.Equal([(epc, TagErrorCode.NoError), (new EPC(two.Epc), TagErrorCode.NoError)], written.Select(t => (t.EPC, t.TagErrorCode)));
+        Assert.Equal([(epc, TagErrorCode.NoError), (EpcOf(two.Epc), TagErrorCode.NoError)], written.Select(t => (t.EPC, t.TagErrorCode)));
         Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataSpecific = (_, _, _, l) => h(l), () => r.SyncWriteDataSpecific(epc, 0, TagMemoryBank.USR, 1, [0x1111]));
         Assert.Equal([0xAAAA, 0x1111], ReadBack(one, 0, 2));
 
@@ -77,14 +77,15 @@ public class TagMemoryTests
         Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncBlockEraseSpecific = (_, _, _, l) => h(l), () => r.SyncBlockEraseSpecific(epc, 0, TagMemoryBank.USR, 3, 3));
         Assert.Equal([0, 0xF111, 3, 0, 0, 0], ReadBack(one, 0, 6));
 
-        var renamed = new EPC([0x3000, 0x5555, 0x6666]);
+        var renamed = EpcOf([0x3000, 0x5555, 0x6666]);
         Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteEPCSpecific = (_, _, _, l) => h(l), () => r.SyncWriteEPCSpecific(epc, 0, renamed));
+        Assert.Equal([0x3000, 0x5555, 0x6666], one.Epc);
         two.InField = false;
-        var single = new EPC([0x3000, 0x7777]);
+        var single = EpcOf([0x3000, 0x7777]);
         Assert.Equal(TagErrorCode.NoError, Only(Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteEPCToSingleTag = (_, _, _, l) => h(l), () => r.SyncWriteEPCToSingleTag(0, single))).TagErrorCode);
         two.InField = true;
         var epcs = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncGetEPCs = (_, _, _, l) => h(l), r.SyncGetEPCs).Select(t => t.EPC).ToArray();
-        Assert.Equal([single, new EPC(two.Epc)], epcs);
+        Assert.Equal([single, EpcOf(two.Epc)], epcs);
     }
 
     [Fact]
@@ -132,9 +133,9 @@ public class TagMemoryTests
         using var session = new ReaderSession(one, two);
         var r = session.Reader;
 
-        var answered = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataSpecific = (_, _, _, l) => h(l), () => r.SyncWriteDataSpecific(new EPC(two.Epc), 0, TagMemoryBank.USR, 0, [0xBEEF]));
+        var answered = Await<IReadOnlyCollection<EPCListEntry>>(h => r.ResultHandlerSyncWriteDataSpecific = (_, _, _, l) => h(l), () => r.SyncWriteDataSpecific(EpcOf(two.Epc), 0, TagMemoryBank.USR, 0, [0xBEEF]));
 
-        Assert.Equal(new EPC(two.Epc), Only(answered).EPC);
+        Assert.Equal(EpcOf(two.Epc), Only(answered).EPC);
         Assert.Equal((ushort)1, one.Banks[StandInTag.User][0]);
         Assert.Equal((ushort)0xBEEF, two.Banks[StandInTag.User][0]);
     }
