@@ -621,20 +621,39 @@ namespace BraviLio
         public ResultHandlerEnterConfigPasswordDelegate? ResultHandlerEnterConfigPassword { get; set; }
 
         /// <summary>
-        /// The password goes out as ASCII with a closing 0 byte.
+        /// The 32-bit password fills 4 bytes after the command; the reader refuses 0.
         /// </summary>
-        public ReaderErrorCode SetConfigPassword(string configPassword)
+        public ReaderErrorCode SetConfigPassword(uint configPassword)
         {
-            return SendString(HostCommCommand.SetConfigPassword, configPassword);
+            return SendUInt32(HostCommCommand.SetConfigPassword, configPassword);
         }
 
         /// <summary>
-        /// The password goes out as ASCII with a closing 0 byte; a wrong one is refused in
+        /// The 32-bit password fills 4 bytes after the command; a wrong one is refused in
         /// ResultHandlerEnterConfigPassword's result flag.
         /// </summary>
-        public ReaderErrorCode EnterConfigPassword(string configPassword)
+        public ReaderErrorCode EnterConfigPassword(uint configPassword)
         {
-            return SendString(HostCommCommand.EnterConfigPassword, configPassword);
+            return SendUInt32(HostCommCommand.EnterConfigPassword, configPassword);
+        }
+
+        /// <summary>
+        /// Sends the command followed by the value in 4 bytes.
+        /// </summary>
+        private ReaderErrorCode SendUInt32(HostCommCommand hostCommCommand, uint value)
+        {
+            int offset = 0;
+            Span<byte> data = stackalloc byte[6];
+
+            offset += InsertCommand(data[offset..], hostCommCommand);
+            offset += InsertUInt32(data[offset..], value);
+
+            if (!_port!.SendData(data, offset))
+            {
+                return ReaderErrorCode.CommunicationError;
+            }
+
+            return ReaderErrorCode.NoError;
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ public partial class StandInReader
     private SettingValues _settings = new();
     private readonly Dictionary<byte, SettingValues> _savedParameterSets = [];
     private byte _defaultParameterSet, _activeParameterSet;
-    private string? _configPassword;
+    private uint? _configPassword;
 
     private void ResetSettings()
     {
@@ -231,10 +231,15 @@ public partial class StandInReader
                 ResetSettings();
                 return reply.Flag(ResultFlag.NoError);
             case HostCommCommand.SetConfigPassword:
-                _configPassword = request.Str();
-                return reply.Flag(ResultFlag.NoError);
+                {
+                    uint password = request.U32();
+                    if (password == 0)
+                        return reply.Flag(ResultFlag.ParameterError);
+                    _configPassword = password;
+                    return reply.Flag(ResultFlag.NoError);
+                }
             case HostCommCommand.EnterConfigPassword:
-                return reply.Flag(request.Str() == _configPassword ? ResultFlag.NoError : ResultFlag.AccessDenied);
+                return reply.Flag(request.U32() == _configPassword ? ResultFlag.NoError : ResultFlag.AccessDenied);
             case HostCommCommand.GetLicenseKey:
                 // no licence key is installed
                 return reply;

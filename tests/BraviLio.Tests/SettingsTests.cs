@@ -73,8 +73,8 @@ public class SettingsTests
         Assert.Equal(1, Await<byte>(h => r.ResultHandlerGetActiveParameterSet = (_, s) => h(s), r.GetActiveParameterSet));
         Assert.Equal(9, Await<byte>(h => r.ResultHandlerGetInitialQ = (_, q) => h(q), r.GetInitialQ));
 
-        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword("s3cret")));
-        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword("s3cret")));
+        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword(0x1234ABCD)));
+        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword(0x1234ABCD)));
 
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerLoadFactoryDefaults = (_, rf) => h(rf), () => r.LoadFactoryDefaults(false, 0)));
         Assert.Equal(4, Await<byte>(h => r.ResultHandlerGetInitialQ = (_, q) => h(q), r.GetInitialQ));
@@ -82,13 +82,15 @@ public class SettingsTests
     }
 
     [Fact]
-    public void AWrongConfigPasswordIsRefused()
+    public void AWrongConfigPasswordAndAZeroPasswordAreRefused()
     {
         using var session = new ReaderSession();
         var r = session.Reader;
-        Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword("s3cret"));
+        Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword(0x1234ABCD));
 
-        Assert.Equal(ResultFlag.AccessDenied, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword("guess")));
+        Assert.Equal(ResultFlag.AccessDenied, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword(0x1234ABCE)));
+        Assert.Equal(ResultFlag.ParameterError, Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword(0)));
+        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword(0x1234ABCD)));
     }
 
     [Fact]
