@@ -14,7 +14,7 @@ internal class EthernetPort : Port
     private Socket? _socket;
     private SshClient? _sshClient;
     private ForwardedPortLocal? _sshForwardedPortLocal;
-    private readonly CancellationTokenSource _cancellationTokenSource = new();
+    private CancellationTokenSource _cancellationTokenSource = new();
 
     private HandleDataState _handleDataState;
     private int _lastDataFromFirstLevelBuffer;
@@ -55,19 +55,20 @@ internal class EthernetPort : Port
         }
     }
 
-    private async Task ReceiveFromSocket()
+    private async Task ReceiveFromSocket(CancellationToken cancellationToken)
     {
         var firstLevelBuffer = ArrayPool<byte>.Shared.Rent(UInt16.MaxValue);
         try
         {
-            while ((_socket?.Connected ?? false) && !_cancellationTokenSource.IsCancellationRequested)
+            while ((_socket?.Connected ?? false) && !cancellationToken.IsCancellationRequested)
             {
-                var length = await _socket.ReceiveAsync(firstLevelBuffer, _cancellationTokenSource.Token)
+                var length = await _socket.ReceiveAsync(firstLevelBuffer, cancellationToken)
                     .ConfigureAwait(false);
-                //the reader closed the connection
+                //the reader closed the connection, unless the caller disconnected
                 if (length == 0)
                 {
-                    ConnectionError?.Invoke(this);
+                    if (!cancellationToken.IsCancellationRequested)
+                        ConnectionError?.Invoke(this);
                     return;
                 }
                 HandleData(firstLevelBuffer.AsSpan()[..length]);
@@ -78,10 +79,11 @@ internal class EthernetPort : Port
         {
             return;
         }
-        //call connection error delegate
+        //call connection error delegate, unless the caller disconnected
         catch (Exception)
         {
-            ConnectionError?.Invoke(this);
+            if (!cancellationToken.IsCancellationRequested)
+                ConnectionError?.Invoke(this);
         }
         finally
         {
@@ -269,7 +271,7 @@ internal class EthernetPort : Port
                 if (_sshClient.IsConnected)
                 {
                     _sshForwardedPortLocal =
-                        new ForwardedPortLocal(IPAddress.Loopback.ToString(), host, 4007);
+                        new ForwardedPortLocal(IPAddress.Loopback.ToString(), host, port);
                     _sshClient.AddForwardedPort(_sshForwardedPortLocal);
                     _sshForwardedPortLocal.Start();
                     if (_sshForwardedPortLocal.IsStarted)
@@ -305,7 +307,8 @@ internal class EthernetPort : Port
 
                     if (_socket.Connected)
                     {
-                        _ = Task.Run(ReceiveFromSocket);
+                        var cancellationToken = _cancellationTokenSource.Token;
+                        _ = Task.Run(() => ReceiveFromSocket(cancellationToken));
                         return true;
                     }
                 }
@@ -324,6 +327,10 @@ internal class EthernetPort : Port
     {
         try
         {
+            //ends the receive loop quietly; a cancelled source can't be reset, so the next connect gets a new one
+            _cancellationTokenSource.Cancel();
+            _cancellationTokenSource = new();
+
             if (_socket != null)
             {
                 if (_socket.Connected)

@@ -25,17 +25,23 @@ public class ConnectionTests
     }
 
     [Fact]
-    public void AReaderThatDropsTheConnectionIsReportedLost()
+    public void OnlyAConnectionThatTheReaderDropsIsReportedLost()
     {
         using var session = new ReaderSession();
-        ReaderSession.Await<CommandFunctionMode>(h => session.Reader.ResultHandlerGetMode = (_, mode) => h(mode), session.Reader.GetMode);
-        var lost = new TaskCompletionSource<InternalError>();
-        session.Reader.ResultHandlerInternalError = (_, error) => lost.TrySetResult(error);
+        var reader = session.Reader;
+        var errors = new BlockingCollection<InternalError>();
+        reader.ResultHandlerInternalError = (_, error) => errors.Add(error);
+        ReaderSession.Await<CommandFunctionMode>(h => reader.ResultHandlerGetMode = (_, mode) => h(mode), reader.GetMode);
+
+        Assert.Equal(ReaderErrorCode.NoError, reader.DisconnectReader());
+        Assert.False(errors.TryTake(out var early, 500), $"a caller's disconnect was reported: {early}");
+        Assert.Equal(ReaderErrorCode.NoError, reader.ConnectReader(ReaderSession.Config(session.StandIn.Port)));
+        ReaderSession.Await<CommandFunctionMode>(h => reader.ResultHandlerGetMode = (_, mode) => h(mode), reader.GetMode);
 
         session.StandIn.DropConnections();
 
-        Assert.True(lost.Task.Wait(ReaderSession.ReplyTimeout));
-        Assert.Equal(InternalError.CommunicationLost, lost.Task.Result);
+        Assert.True(errors.TryTake(out var lost, ReaderSession.ReplyTimeout));
+        Assert.Equal(InternalError.CommunicationLost, lost);
     }
 
     [Fact]

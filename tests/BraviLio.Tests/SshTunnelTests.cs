@@ -9,15 +9,16 @@ using static BraviLio.Tests.ReaderSession;
 namespace BraviLio.Tests;
 
 /// <summary>
-/// A real sshd (Debian's openssh-server) on 127.0.0.1:22 and a stand-in reader on 127.0.0.1:4007,
+/// A real sshd (Debian's openssh-server) on 127.0.0.1:22 and a stand-in reader on 127.0.0.1:14210,
 /// both inside the private network namespace of the README's test command, with keys made for the
-/// test in a temporary folder.
+/// test in a temporary folder. The reader's port is not the default 4007, so the tunnel must go
+/// to the configured one.
 /// </summary>
 public sealed class SshTunnelTests : IDisposable
 {
     private readonly string _folder = Directory.CreateTempSubdirectory("bravilio-ssh").FullName;
     private readonly Process _sshd;
-    private readonly StandInReader _standIn = new(IPAddress.Loopback, 4007);
+    private readonly StandInReader _standIn = new(IPAddress.Loopback, 14210);
 
     public SshTunnelTests()
     {
@@ -68,7 +69,7 @@ public sealed class SshTunnelTests : IDisposable
 
     private CommunicationConfigData Through(string key)
     {
-        var config = Config(4007);
+        var config = Config(_standIn.Port);
         config.Ethernet.SSHAuth = Path.Combine(_folder, key);
         config.Ethernet.SSHUser = Environment.UserName;
         return config;
