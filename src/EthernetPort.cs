@@ -259,7 +259,7 @@ internal class EthernetPort : Port
 
                 if (File.Exists(auth))
                 {
-                    using PrivateKeyFile privateKeyFile = new PrivateKeyFile(auth);
+                    PrivateKeyFile privateKeyFile = new PrivateKeyFile(auth);
                     _sshClient = new SshClient(host, 22, username, privateKeyFile);
                 }
                 else

@@ -10,8 +10,9 @@ namespace BraviLio.Tests;
 
 /// <summary>
 /// A real sshd (Debian's openssh-server) on 127.0.0.1:22 and a stand-in reader on 127.0.0.1:14210,
-/// both inside the private network namespace of the README's test command, with keys made for the
-/// test in a temporary folder. The reader's port is not the default 4007, so the tunnel must go
+/// both inside the private network namespace of the README's test command, with RSA keys made for
+/// the test in a temporary folder (an RSA key can sign only while its key file is not disposed, so
+/// the library must keep it until it has connected). The reader's port is not the default 4007, so the tunnel must go
 /// to the configured one.
 /// </summary>
 public sealed class SshTunnelTests : IDisposable
@@ -25,7 +26,7 @@ public sealed class SshTunnelTests : IDisposable
         Assert.True(NetworkInterface.GetAllNetworkInterfaces().All(i => i.NetworkInterfaceType == NetworkInterfaceType.Loopback || i.OperationalStatus != OperationalStatus.Up),
             "the SSH test listens on port 22: run it inside the private network namespace (see README)");
         foreach (var key in new[] { "host_key", "client_key", "stranger_key" })
-            Run("ssh-keygen", $"-q -t ed25519 -N \"\" -f {Path.Combine(_folder, key)}");
+            Run("ssh-keygen", $"-q -t rsa -N \"\" -f {Path.Combine(_folder, key)}");
         File.Copy(Path.Combine(_folder, "client_key.pub"), Path.Combine(_folder, "authorized_keys"));
         File.WriteAllLines(Path.Combine(_folder, "sshd_config"),
         [
