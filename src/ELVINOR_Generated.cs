@@ -687,7 +687,7 @@ namespace BraviLio
             Span<byte> data = stackalloc byte[3];
 
             offset += InsertCommand(data[offset..], HostCommCommand.LoadFactoryDefaults);
-            if (loadAllParameterSetsToFactoryDefault)
+            if (!loadAllParameterSetsToFactoryDefault)
             {
                 offset += InsertUInt8(data[offset..], parameterSet);
             }

@@ -228,7 +228,16 @@ public partial class StandInReader
                 _savedParameterSets[_activeParameterSet] = s.Copy();
                 return reply.Flag(ResultFlag.NoError);
             case HostCommCommand.LoadFactoryDefaults:
-                ResetSettings();
+                // a parameter set byte names the one set to reset; without it all are reset
+                if (request.Left > 0)
+                {
+                    byte set = request.U8();
+                    _savedParameterSets.Remove(set);
+                    if (set == _activeParameterSet)
+                        _settings = new SettingValues();
+                }
+                else
+                    ResetSettings();
                 return reply.Flag(ResultFlag.NoError);
             case HostCommCommand.SetConfigPassword:
                 {

@@ -76,7 +76,10 @@ public class SettingsTests
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerSetConfigPassword = (_, rf) => h(rf), () => r.SetConfigPassword(0x1234ABCD)));
         Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerEnterConfigPassword = (_, rf) => h(rf), () => r.EnterConfigPassword(0x1234ABCD)));
 
-        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerLoadFactoryDefaults = (_, rf) => h(rf), () => r.LoadFactoryDefaults(false, 0)));
+        // resetting set 2 alone leaves the active set 1 as it is; resetting all sets brings the defaults back
+        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerLoadFactoryDefaults = (_, rf) => h(rf), () => r.LoadFactoryDefaults(false, 2)));
+        Assert.Equal(9, Await<byte>(h => r.ResultHandlerGetInitialQ = (_, q) => h(q), r.GetInitialQ));
+        Assert.Equal(ResultFlag.NoError, Await<ResultFlag>(h => r.ResultHandlerLoadFactoryDefaults = (_, rf) => h(rf), () => r.LoadFactoryDefaults(true, 0)));
         Assert.Equal(4, Await<byte>(h => r.ResultHandlerGetInitialQ = (_, q) => h(q), r.GetInitialQ));
         Assert.Equal(0u, Await<uint>(h => r.ResultHandlerGetParameterByConfigID = (_, _, _, v) => h(v), () => r.GetParameterByConfigID(ConfigID.RFInterfaceERPPower2)));
     }
