@@ -337,8 +337,8 @@ namespace BraviLio
 						{
 							List<MultiReadDataResult> multiReadDataResults = [];
 							// The count is a full 32-bit value from the reader. Each entry shorter
-							// than expected sets the result to false, but the loop still runs for
-							// every count.
+							// than expected sets the result to false; the loop ends where the data
+							// ends, however large the count.
 							uint multiReadDataResultCount = BinaryPrimitives.ReadUInt32LittleEndian(buffer);
 							buffer = buffer.Slice(4, buffer.Length - 4);
 							for (int multiReadDataResultIndex = 0; multiReadDataResultIndex < multiReadDataResultCount; multiReadDataResultIndex++)
@@ -373,7 +373,10 @@ namespace BraviLio
 									multiReadDataResults.Add(multiReadDataResult);
 								}
 								else
+								{
 									returnValue = false;
+									break;
+								}
 							}
 							tag.MultiReadDataResult = multiReadDataResults;
 						}

@@ -1180,6 +1180,8 @@ namespace BraviLio
                                         querylist.Add(new QueryXY(readerAddress, busAddress, queryCommand, commandStatus, portNumber, transmitPower, frequency, deviceCount, deviceStatus, crcStatus, crc16));
                                         buffer = buffer.Slice(14 + deviceLength);
                                     }
+                                    else
+                                        break;
                                 }
 
                                 ResultHandlerGetQueryXYDelegate? tmpResultHandlerGetQueryXY = ResultHandlerGetQueryXY;

@@ -102,7 +102,7 @@ namespace BraviLio
 
 		public static bool operator ==(EPC? a, EPC? b)
 		{
-			return a is not null && a.Equals(b);
+			return a is null ? b is null : a.Equals(b);
 		}
 
 

@@ -50,6 +50,9 @@ public class InventoryTests
         Assert.InRange(entry.TimestampUTCMilliseconds, 2_000_000_000ul, 2_000_005_000ul);
         Assert.InRange(entry.TagPhase, 0, 4095);
         Assert.Equal(EpcOf(tag.Epc), entry.EPC);
+        // an entry that holds no EPC compares equal to null, one that holds an EPC does not
+        Assert.True(default(EPCListEntry).EPC == null);
+        Assert.True(entry.EPC != null);
     }
 
     [Fact]
