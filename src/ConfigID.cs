@@ -445,10 +445,10 @@ namespace BraviLio
         LEDFunctionTimeToSwitchOffLED11 = 0x2084905A, // 0.1 sec
         LEDFunctionTimeToSwitchOffLED12 = 0x2084905B, // 0.1 sec
         /// <summary>
-        /// Size field 2 with byte data type (0x10489064): a range of 0 to 1000 does not fit a byte,
-        /// so the size field, not the data type, gives the width here.
+        /// Word data type and size field 2 (0x20889064): a range of 0 to 1000 does not fit a byte,
+        /// so it takes two bytes, as every other two-byte ID does.
         /// </summary>
-        LEDBrightness = 0x10489064, // Value: 0..1000
+        LEDBrightness = 0x20889064, // Value: 0..1000
 
 #pragma warning restore CS0618
     }

@@ -59,6 +59,9 @@ public class SettingsTests
 
         Await<ResultFlag>(h => r.ResultHandlerSetParameterByConfigID = (_, rf, _) => h(rf), () => r.SetParameterByConfigID(ConfigID.RFInterfaceERPPower2, 88));
         Assert.Equal((ResultFlag.NoError, 88u), Await<(ResultFlag, uint)>(h => r.ResultHandlerGetParameterByConfigID = (_, rf, _, v) => h((rf, v)), () => r.GetParameterByConfigID(ConfigID.RFInterfaceERPPower2)));
+        // LED brightness runs from 0 to 1000, so it travels in two bytes
+        Await<ResultFlag>(h => r.ResultHandlerSetParameterByConfigID = (_, rf, _) => h(rf), () => r.SetParameterByConfigID(ConfigID.LEDBrightness, 1000));
+        Assert.Equal(1000u, Await<uint>(h => r.ResultHandlerGetParameterByConfigID = (_, _, _, v) => h(v), () => r.GetParameterByConfigID(ConfigID.LEDBrightness)));
 
         Await<ResultFlag>(h => r.ResultHandlerSetDefaultParameterSet = (_, rf) => h(rf), () => r.SetDefaultParameterSet(2));
         Assert.Equal(2, Await<byte>(h => r.ResultHandlerGetDefaultParameterSet = (_, s) => h(s), r.GetDefaultParameterSet));
