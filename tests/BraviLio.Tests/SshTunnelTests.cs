@@ -12,8 +12,8 @@ namespace BraviLio.Tests;
 /// A real sshd (Debian's openssh-server) on 127.0.0.1:22 and a stand-in reader on 127.0.0.1:14210,
 /// both inside the private network namespace of the README's test command, with RSA keys made for
 /// the test in a temporary folder (an RSA key can sign only while its key file is not disposed, so
-/// the library must keep it until it has connected). The reader's port is not the default 4007, so the tunnel must go
-/// to the configured one.
+/// the library must keep it until it has connected). The reader's port is not the default 4007,
+/// so the tunnel must go to the configured one.
 /// </summary>
 public sealed class SshTunnelTests : IDisposable
 {
