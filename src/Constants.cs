@@ -81,6 +81,7 @@ internal static class Constants
     public const ushort CMD_GET_NOISE_VALUE = (ushort)HostCommAnswer.GetNoiseValue;
     public const ushort CMD_GET_PARAMETER_LEGACY = (ushort)HostCommAnswer.GetParameterByConfigID;
     public const ushort CMD_GET_PORT_MULTIPLEX_SEQUENCE_AND_EXPOSURE_TIMES_VALUE = (ushort)HostCommAnswer.GetPortMultiplexSequenceAndExposureTime;
+    public const ushort CMD_GET_PORT_POWER_VALUE = (ushort)HostCommAnswer.GetERPPower;
     public const ushort CMD_GET_PROFILE = (ushort)HostCommAnswer.GetProfile;
     public const ushort CMD_GET_PROFILE_LIST = (ushort)HostCommAnswer.GetProfileList;
     public const ushort CMD_GET_SELECT_FILTER_DATA = (ushort)HostCommAnswer.GetSelectFilterData;
@@ -119,7 +120,6 @@ internal static class Constants
     public const ushort CMD_KRAI_SET_QUERY_XY = (ushort)HostCommAnswer.SetQueryXY;
     public const ushort CMD_LOAD_FACTORY_DEFAULTS = (ushort)HostCommAnswer.LoadFactoryDefaults;
     public const ushort CMD_MESSAGE_FROM_ELVINOR = (ushort)HostCommAnswerAsync.ReaderMessage;
-    public const ushort CMD_OPENPORT_VALUE = (ushort)HostCommAnswer.GetERPPower;
     public const ushort CMD_OPEN_NON_INVENTORIED_TAG = (ushort)HostCommAnswer.OpenNonInventoriedTag;
     public const ushort CMD_OPEN_NON_INVENTORIED_TAG_SJ5511_AUTHENTICATE_OBU = (ushort)HostCommAnswer.OpenNonInventoriedTagAndSJ5511AuthenticateOBU;
     public const ushort CMD_OPEN_SPECIFIC_TAG = (ushort)HostCommAnswer.OpenSpecificTag;

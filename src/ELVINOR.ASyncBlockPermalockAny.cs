@@ -32,16 +32,16 @@ public partial class ELVINOR
         // The data sequence is materialised once so its length can size the buffer and its words
         // can be copied; an array is used as is without copying.
         ArgumentNullException.ThrowIfNull(data);
-        ushort[] data_ = data as ushort[] ?? data.ToArray();
+        ushort[] dataArray = data as ushort[] ?? data.ToArray();
         // At most 255 words, which bounds the stack buffer to 7 + 7 + 510 = 524 bytes; an empty
         // sequence is allowed and sends only the header.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(data_.Length, 255, nameof(data));
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, 255, nameof(data));
 
         var pos = 0;
 
         // Example: 3 data words give 7 + 7 + 6 = 20 bytes, covering command code, password, the
         // zero byte, read lock, bank, 4-byte pointer and 2 bytes per word.
-        Span<byte> sendBuffer = stackalloc byte[7+7+2*data_.Length];
+        Span<byte> sendBuffer = stackalloc byte[7+7+2*dataArray.Length];
 
         pos += InsertCommand(sendBuffer[pos..], HostCommCommand.ASyncBlockPermalockAny);
         pos += InsertUInt32(sendBuffer[pos..], password);
@@ -52,7 +52,7 @@ public partial class ELVINOR
         pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
         pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
         // Each word takes 2 bytes, so pos advances by twice the word count.
-        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length, true, false);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

@@ -30,22 +30,22 @@ public partial class ELVINOR
         // The data sequence is copied to an array once unless it already is one, so its length can
         // size the buffer.
         ArgumentNullException.ThrowIfNull(data);
-        ushort[] data_ = data as ushort[] ?? data.ToArray();
+        ushort[] dataArray = data as ushort[] ?? data.ToArray();
         // The cap of 255 words keeps the stack buffer at most 7 + 4 + 510 = 521 bytes.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(data_.Length, 255, nameof(data));
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, 255, nameof(data));
 
         var pos = 0;
 
         // Example: 4 words give 7 + 4 + 8 = 19 bytes, for the command code, password, bank byte,
         // 4-byte pointer and the words.
-        Span<byte> sendBuffer = stackalloc byte[7+4+2*data_.Length];
+        Span<byte> sendBuffer = stackalloc byte[7+4+2*dataArray.Length];
  
         // Field order is fixed by the reader: command, password, bank, pointer, then the words.
         pos += InsertCommand(sendBuffer[pos..], HostCommCommand.ASyncReadAfterWriteAny);
         pos += InsertUInt32(sendBuffer[pos..], password);
         pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
         pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
-        pos += InsertUInt16s(sendBuffer[pos..], data_, data_.Length, false, false);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, false, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

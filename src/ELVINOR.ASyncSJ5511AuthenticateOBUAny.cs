@@ -32,8 +32,8 @@ public partial class ELVINOR
         // The random value must be exactly 12 bytes, checked after copying to an array so the
         // length is known.
         ArgumentNullException.ThrowIfNull(r96);
-        byte[] r96_ = r96 as byte[] ?? r96.ToArray();
-        ArgumentOutOfRangeException.ThrowIfNotEqual(r96_.Length, 12, nameof(r96));
+        byte[] r96Array = r96 as byte[] ?? r96.ToArray();
+        ArgumentOutOfRangeException.ThrowIfNotEqual(r96Array.Length, 12, nameof(r96));
 
         var pos = 0;
 
@@ -47,7 +47,7 @@ public partial class ELVINOR
         pos += InsertUInt8(sendBuffer[pos..], tc ? (byte)0xff : (byte)0x00);
         pos += InsertUInt8(sendBuffer[pos..], rfu);
         // All 12 random bytes are copied in the given order.
-        pos += InsertUInt8s(sendBuffer[pos..], r96_, r96_.Length, false, false);
+        pos += InsertUInt8s(sendBuffer[pos..], r96Array, r96Array.Length, false, false);
 
         if (!_port.SendData(sendBuffer, pos))
         {

@@ -11,7 +11,7 @@ namespace BraviLio
 		/// decoding of later fields still continues, so a false return can come with a partly
 		/// filled tag.
 		/// </summary>
-		private static bool ExtractTagFromData(object hostCommAnswer, ComingGoingFlag comingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, ref ReadOnlySpan<byte> buffer, out EPCListEntry tag)
+		private static bool ExtractTagFromData(ushort hostCommAnswer, ComingGoingFlag comingGoingFlag, ExtendedResultFlagMask extendedResultFlagMask, ref ReadOnlySpan<byte> buffer, out EPCListEntry tag)
 		{
 			tag = default;
 			bool returnValue = true;
@@ -151,275 +151,215 @@ namespace BraviLio
 				else
 					returnValue = false;
 			}
-			// Command-specific payloads follow the EPC only when hostCommAnswer is a ushort reply
-			// code. Any other object skips this part entirely.
-			if (hostCommAnswer is ushort hostCommCommand)
+			// Command-specific payloads follow the EPC, chosen by the reply code.
+			switch (hostCommAnswer)
 			{
-				switch (hostCommCommand)
-				{
-					case (ushort)HostCommAnswer.SyncReadDataAny:
-					case (ushort)HostCommAnswer.SyncReadDataSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncReadDataAny:
-					case (ushort)HostCommAnswerAsync.ASyncReadDataRaw:
-					case (ushort)HostCommAnswer.SyncWriteDataAny:
-					case (ushort)HostCommAnswer.SyncWriteDataSpecific:
-					case (ushort)HostCommAnswer.SyncWriteMaskedDataAny:
-					case (ushort)HostCommAnswer.SyncWriteMaskedDataSpecific:
-					case (ushort)HostCommAnswer.SyncReadAfterWriteAny:
-					case (ushort)HostCommAnswer.SyncReadAfterWriteSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncWriteDataAny:
-					case (ushort)HostCommAnswerAsync.ASyncWriteMaskedDataAny:
-					case (ushort)HostCommAnswerAsync.ASyncReadAfterWriteAny:
-					case (ushort)HostCommAnswer.SyncLockAny:
-					case (ushort)HostCommAnswer.SyncLockSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncLockAny:
-					case (ushort)HostCommAnswer.SyncBlockEraseAny:
-					case (ushort)HostCommAnswer.SyncBlockEraseSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncBlockEraseAny:
-					case (ushort)HostCommAnswer.SyncKillAny:
-					case (ushort)HostCommAnswer.SyncKillSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncKillAny:
-					case (ushort)HostCommAnswer.SyncWriteEPCSpecific:
-					case (ushort)HostCommAnswer.SyncWriteEPCToSingleTag:
-					case (ushort)HostCommAnswer.SyncBlockPermalockAny:
-					case (ushort)HostCommAnswer.SyncBlockPermalockSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncBlockPermalockAny:
-					case (ushort)HostCommAnswer.SyncUntraceableAny:
-					case (ushort)HostCommAnswer.SyncUntraceableSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncUntraceableAny:
-					case (ushort)HostCommAnswer.SyncReadVarAny:
-					case (ushort)HostCommAnswer.SyncReadVarSpecific:
-					case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny:
-					case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncReadVarAny:
-					case (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny:
-						// Result data is present only on Coming reports. A non-zero tag error code
-						// ends parsing without failure, leaving the data fields unset.
-						if (comingGoingFlag != ComingGoingFlag.Coming)
+				case (ushort)HostCommAnswer.SyncReadDataAny:
+				case (ushort)HostCommAnswer.SyncReadDataSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncReadDataAny:
+				case (ushort)HostCommAnswerAsync.ASyncReadDataRaw:
+				case (ushort)HostCommAnswer.SyncWriteDataAny:
+				case (ushort)HostCommAnswer.SyncWriteDataSpecific:
+				case (ushort)HostCommAnswer.SyncWriteMaskedDataAny:
+				case (ushort)HostCommAnswer.SyncWriteMaskedDataSpecific:
+				case (ushort)HostCommAnswer.SyncReadAfterWriteAny:
+				case (ushort)HostCommAnswer.SyncReadAfterWriteSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncWriteDataAny:
+				case (ushort)HostCommAnswerAsync.ASyncWriteMaskedDataAny:
+				case (ushort)HostCommAnswerAsync.ASyncReadAfterWriteAny:
+				case (ushort)HostCommAnswer.SyncLockAny:
+				case (ushort)HostCommAnswer.SyncLockSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncLockAny:
+				case (ushort)HostCommAnswer.SyncBlockEraseAny:
+				case (ushort)HostCommAnswer.SyncBlockEraseSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncBlockEraseAny:
+				case (ushort)HostCommAnswer.SyncKillAny:
+				case (ushort)HostCommAnswer.SyncKillSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncKillAny:
+				case (ushort)HostCommAnswer.SyncWriteEPCSpecific:
+				case (ushort)HostCommAnswer.SyncWriteEPCToSingleTag:
+				case (ushort)HostCommAnswer.SyncBlockPermalockAny:
+				case (ushort)HostCommAnswer.SyncBlockPermalockSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncBlockPermalockAny:
+				case (ushort)HostCommAnswer.SyncUntraceableAny:
+				case (ushort)HostCommAnswer.SyncUntraceableSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncUntraceableAny:
+				case (ushort)HostCommAnswer.SyncReadVarAny:
+				case (ushort)HostCommAnswer.SyncReadVarSpecific:
+				case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny:
+				case (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncReadVarAny:
+				case (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny:
+					// Result data is present only on Coming reports. A non-zero tag error code
+					// ends parsing without failure, leaving the data fields unset.
+					if (comingGoingFlag != ComingGoingFlag.Coming)
+						break;
+					if (buffer.Length > 0)
+					{
+						tag.TagErrorCode = (TagErrorCode)buffer[0];
+						buffer = buffer.Slice(1, buffer.Length - 1);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
 							break;
-						if (buffer.Length > 0)
+						// Only the ReadVar and ReadDataUntilEndOfBank replies insert a MoreWords
+						// byte before the word count.
+						if (hostCommAnswer == (ushort)HostCommAnswer.SyncReadVarAny || hostCommAnswer == (ushort)HostCommAnswer.SyncReadVarSpecific || hostCommAnswer == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny || hostCommAnswer == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific || hostCommAnswer == (ushort)HostCommAnswerAsync.ASyncReadVarAny || hostCommAnswer == (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny)
 						{
-							tag.TagErrorCode = (TagErrorCode)buffer[0];
-							buffer = buffer.Slice(1, buffer.Length - 1);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
-							// Only the ReadVar and ReadDataUntilEndOfBank replies insert a MoreWords
-							// byte before the word count.
-							if (hostCommCommand == (ushort)HostCommAnswer.SyncReadVarAny || hostCommCommand == (ushort)HostCommAnswer.SyncReadVarSpecific || hostCommCommand == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankAny || hostCommCommand == (ushort)HostCommAnswer.SyncReadDataUntilEndOfBankSpecific || hostCommCommand == (ushort)HostCommAnswerAsync.ASyncReadVarAny || hostCommCommand == (ushort)HostCommAnswerAsync.ASyncReadDataUntilEndOfBankAny)
-							{
-								if (buffer.Length > 0)
-								{
-									tag.MoreWords = buffer[0];
-									buffer = buffer.Slice(1, buffer.Length - 1);
-								}
-								else
-									returnValue = false;
-							}
-							// When no byte is left for the word count, the result stays true and
-							// Data is not set.
 							if (buffer.Length > 0)
 							{
-								byte wordCount = buffer[0];
+								tag.MoreWords = buffer[0];
 								buffer = buffer.Slice(1, buffer.Length - 1);
-								if (buffer.Length >= wordCount << 1)
-								{
-									List<ushort> data = [];
-									for (int index = 0; index < wordCount; index++)
-									{
-										data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
-										buffer = buffer.Slice(2, buffer.Length - 2);
-									}
-									tag.Data = data;
-								}
-								else
-									returnValue = false;
 							}
+							else
+								returnValue = false;
 						}
-						else
-							returnValue = false;
-						break;
-					case (ushort)HostCommAnswer.SyncAuthenticateAny:
-					case (ushort)HostCommAnswer.SyncAuthenticateSpecific:
-					case (ushort)HostCommAnswer.SyncReadBufferAny:
-					case (ushort)HostCommAnswer.SyncReadBufferSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncAuthenticateAny:
-					case (ushort)HostCommAnswerAsync.ASyncReadBufferAny:
-						if (comingGoingFlag != ComingGoingFlag.Coming)
-							break;
+						// When no byte is left for the word count, the result stays true and
+						// Data is not set.
 						if (buffer.Length > 0)
 						{
-							tag.TagErrorCode = (TagErrorCode)buffer[0];
+							byte wordCount = buffer[0];
 							buffer = buffer.Slice(1, buffer.Length - 1);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
-							if (buffer.Length > 1)
+							if (buffer.Length >= wordCount << 1)
 							{
-								ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-								// The message length is given in bits and rounded up to whole
-								// bytes; for example 13 bits take 2 bytes and 0 bits take none.
-								int messageBytes = (messageBits + 7) / 8;
-								buffer = buffer.Slice(2, buffer.Length - 2);
-								if (buffer.Length >= messageBytes)
+								List<ushort> data = [];
+								for (int index = 0; index < wordCount; index++)
 								{
-									List<byte> gen2V2Message = [];
-									gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
-									buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
-									tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
+									data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
+									buffer = buffer.Slice(2, buffer.Length - 2);
 								}
-								else
-									returnValue = false;
+								tag.Data = data;
+							}
+							else
+								returnValue = false;
+						}
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.SyncAuthenticateAny:
+				case (ushort)HostCommAnswer.SyncAuthenticateSpecific:
+				case (ushort)HostCommAnswer.SyncReadBufferAny:
+				case (ushort)HostCommAnswer.SyncReadBufferSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncAuthenticateAny:
+				case (ushort)HostCommAnswerAsync.ASyncReadBufferAny:
+					if (comingGoingFlag != ComingGoingFlag.Coming)
+						break;
+					if (buffer.Length > 0)
+					{
+						tag.TagErrorCode = (TagErrorCode)buffer[0];
+						buffer = buffer.Slice(1, buffer.Length - 1);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
+							break;
+						if (buffer.Length > 1)
+						{
+							ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+							// The message length is given in bits and rounded up to whole
+							// bytes; for example 13 bits take 2 bytes and 0 bits take none.
+							int messageBytes = (messageBits + 7) / 8;
+							buffer = buffer.Slice(2, buffer.Length - 2);
+							if (buffer.Length >= messageBytes)
+							{
+								List<byte> gen2V2Message = [];
+								gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
+								buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
+								tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
 							}
 							else
 								returnValue = false;
 						}
 						else
 							returnValue = false;
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeAny:
+				case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncSJ5511ActivateSecureModeAny:
+					if (comingGoingFlag != ComingGoingFlag.Coming)
 						break;
-					case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeAny:
-					case (ushort)HostCommAnswer.SyncSJ5511ActivateSecureModeSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncSJ5511ActivateSecureModeAny:
-						if (comingGoingFlag != ComingGoingFlag.Coming)
+					if (buffer.Length > 0)
+					{
+						tag.TagErrorCode = (TagErrorCode)buffer[0];
+						buffer = buffer.Slice(1, buffer.Length - 1);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
 							break;
 						if (buffer.Length > 0)
 						{
-							tag.TagErrorCode = (TagErrorCode)buffer[0];
+							// One flag byte follows; it is sliced off so that the next tag
+							// starts after it.
+							tag.SJ5511Data = new SJ5511Data(buffer[0] > 0, false, Array.Empty<byte>());
 							buffer = buffer.Slice(1, buffer.Length - 1);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
+						}
+						else
+							returnValue = false;
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUAny:
+				case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncSJ5511AuthenticateOBUAny:
+					if (comingGoingFlag != ComingGoingFlag.Coming)
+						break;
+					if (buffer.Length > 0)
+					{
+						tag.TagErrorCode = (TagErrorCode)buffer[0];
+						buffer = buffer.Slice(1, buffer.Length - 1);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
+							break;
+						// A flag byte plus 32 data bytes are needed, so at least 33 must
+						// remain.
+						if (buffer.Length > 32)
+						{
+							List<byte> sj5511Epc = [];
+							// The list is handed over before it is filled; it is filled in
+							// place afterwards, so the stored SJ5511Data sees the 32 bytes.
+							tag.SJ5511Data = new SJ5511Data(false, buffer[0] > 0, sj5511Epc);
+							buffer = buffer.Slice(1, buffer.Length - 1);
+							sj5511Epc.AddRange(buffer.Slice(0, 32));
+							buffer = buffer.Slice(32, buffer.Length - 32);
+						}
+						else
+							returnValue = false;
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.SyncMultiReadDataAny:
+				case (ushort)HostCommAnswer.SyncMultiReadDataSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncMultiReadDataAny:
+					if (comingGoingFlag != ComingGoingFlag.Coming)
+						break;
+					if (buffer.Length > 3)
+					{
+						List<MultiReadDataResult> multiReadDataResults = [];
+						// The count is a full 32-bit value from the reader. Each entry shorter
+						// than expected sets the result to false; the loop ends where the data
+						// ends, however large the count.
+						uint multiReadDataResultCount = BinaryPrimitives.ReadUInt32LittleEndian(buffer);
+						buffer = buffer.Slice(4, buffer.Length - 4);
+						for (int multiReadDataResultIndex = 0; multiReadDataResultIndex < multiReadDataResultCount; multiReadDataResultIndex++)
+						{
 							if (buffer.Length > 0)
 							{
-								// One flag byte follows; it is sliced off so that the next tag
-								// starts after it.
-								tag.SJ5511Data = new SJ5511Data(buffer[0] > 0, false, Array.Empty<byte>());
+								List<ushort> data = [];
+								// data is filled only after the result object is created. An
+								// entry with an error code keeps an empty list.
+								MultiReadDataResult multiReadDataResult = new((TagErrorCode)buffer[0], data);
 								buffer = buffer.Slice(1, buffer.Length - 1);
-							}
-							else
-								returnValue = false;
-						}
-						else
-							returnValue = false;
-						break;
-					case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUAny:
-					case (ushort)HostCommAnswer.SyncSJ5511AuthenticateOBUSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncSJ5511AuthenticateOBUAny:
-						if (comingGoingFlag != ComingGoingFlag.Coming)
-							break;
-						if (buffer.Length > 0)
-						{
-							tag.TagErrorCode = (TagErrorCode)buffer[0];
-							buffer = buffer.Slice(1, buffer.Length - 1);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
-							// A flag byte plus 32 data bytes are needed, so at least 33 must
-							// remain.
-							if (buffer.Length > 32)
-							{
-								List<byte> sj5511Epc = [];
-								// The list is handed over before it is filled; it is filled in
-								// place afterwards, so the stored SJ5511Data sees the 32 bytes.
-								tag.SJ5511Data = new SJ5511Data(false, buffer[0] > 0, sj5511Epc);
-								buffer = buffer.Slice(1, buffer.Length - 1);
-								sj5511Epc.AddRange(buffer.Slice(0, 32));
-								buffer = buffer.Slice(32, buffer.Length - 32);
-							}
-							else
-								returnValue = false;
-						}
-						else
-							returnValue = false;
-						break;
-					case (ushort)HostCommAnswer.SyncMultiReadDataAny:
-					case (ushort)HostCommAnswer.SyncMultiReadDataSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncMultiReadDataAny:
-						if (comingGoingFlag != ComingGoingFlag.Coming)
-							break;
-						if (buffer.Length > 3)
-						{
-							List<MultiReadDataResult> multiReadDataResults = [];
-							// The count is a full 32-bit value from the reader. Each entry shorter
-							// than expected sets the result to false; the loop ends where the data
-							// ends, however large the count.
-							uint multiReadDataResultCount = BinaryPrimitives.ReadUInt32LittleEndian(buffer);
-							buffer = buffer.Slice(4, buffer.Length - 4);
-							for (int multiReadDataResultIndex = 0; multiReadDataResultIndex < multiReadDataResultCount; multiReadDataResultIndex++)
-							{
-								if (buffer.Length > 0)
+								if (multiReadDataResult.TagErrorCode == TagErrorCode.NoError)
 								{
-									List<ushort> data = [];
-									// data is filled only after the result object is created. An
-									// entry with an error code keeps an empty list.
-									MultiReadDataResult multiReadDataResult = new((TagErrorCode)buffer[0], data);
-									buffer = buffer.Slice(1, buffer.Length - 1);
-									if (multiReadDataResult.TagErrorCode == TagErrorCode.NoError)
+									if (buffer.Length > 0)
 									{
-										if (buffer.Length > 0)
+										byte wordCount = buffer[0];
+										buffer = buffer.Slice(1, buffer.Length - 1);
+										if (buffer.Length >= wordCount << 1)
 										{
-											byte wordCount = buffer[0];
-											buffer = buffer.Slice(1, buffer.Length - 1);
-											if (buffer.Length >= wordCount << 1)
+											for (int wordIndex = 0; wordIndex < wordCount; wordIndex++)
 											{
-												for (int wordIndex = 0; wordIndex < wordCount; wordIndex++)
-												{
-													data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
-													buffer = buffer.Slice(2, buffer.Length - 2);
-												}
+												data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
+												buffer = buffer.Slice(2, buffer.Length - 2);
 											}
-											else
-												returnValue = false;
-										}
-										else
-											returnValue = false;
-									}
-									multiReadDataResults.Add(multiReadDataResult);
-								}
-								else
-								{
-									returnValue = false;
-									break;
-								}
-							}
-							tag.MultiReadDataResult = multiReadDataResults;
-						}
-						else
-							returnValue = false;
-						break;
-					case (ushort)HostCommAnswer.SyncReadAndAuthenticateAny:
-					case (ushort)HostCommAnswer.SyncReadAndAuthenticateSpecific:
-					case (ushort)HostCommAnswerAsync.ASyncReadAndAuthenticateAny:
-						if (comingGoingFlag != ComingGoingFlag.Coming)
-							break;
-						if (buffer.Length > 0)
-						{
-							tag.TagErrorCode = (TagErrorCode)buffer[0];
-							buffer = buffer.Slice(1, buffer.Length - 1);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
-							// When no word-count byte remains, the result stays true and neither
-							// Data nor the message is set.
-							if (buffer.Length > 0)
-							{
-								byte wordCount = buffer[0];
-								buffer = buffer.Slice(1, buffer.Length - 1);
-								if (buffer.Length >= wordCount << 1)
-								{
-									List<ushort> data = [];
-									for (int index = 0; index < wordCount; index++)
-									{
-										data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
-										buffer = buffer.Slice(2, buffer.Length - 2);
-									}
-									tag.Data = data;
-									if (buffer.Length > 1)
-									{
-										ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-										int messageBytes = (messageBits + 7) / 8;
-										buffer = buffer.Slice(2, buffer.Length - 2);
-										if (buffer.Length >= messageBytes)
-										{
-											List<byte> gen2V2Message = [];
-											gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
-											buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
-											tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
 										}
 										else
 											returnValue = false;
@@ -427,66 +367,122 @@ namespace BraviLio
 									else
 										returnValue = false;
 								}
-								else
-									returnValue = false;
-							}
-						}
-						else
-							returnValue = false;
-						break;
-					case (ushort)HostCommAnswer.OpenNonInventoriedTag:
-					case (ushort)HostCommAnswer.OpenSpecificTag:
-						// A missing handle here does not fail the decode.
-						if (buffer.Length > 1)
-						{
-							tag.TagHandle = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-							buffer = buffer.Slice(2, buffer.Length - 2);
-						}
-						break;
-					case (ushort)HostCommAnswer.OpenNonInventoriedTagAndSJ5511AuthenticateOBU:
-						// Two handle bytes plus one error byte must be present; when they are not,
-						// the result stays true.
-						if (buffer.Length > 2)
-						{
-							tag.TagHandle = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-							tag.TagErrorCode = (TagErrorCode)buffer[2];
-							buffer = buffer.Slice(3, buffer.Length - 3);
-							if (tag.TagErrorCode != TagErrorCode.NoError)
-								break;
-							if (buffer.Length > 32)
-							{
-								List<byte> sj5511Epc = [];
-								tag.SJ5511Data = new SJ5511Data(false, buffer[0] > 0, sj5511Epc);
-								buffer = buffer.Slice(1, buffer.Length - 1);
-								sj5511Epc.AddRange(buffer.Slice(0, 32));
-								buffer = buffer.Slice(32, buffer.Length - 32);
+								multiReadDataResults.Add(multiReadDataResult);
 							}
 							else
-								returnValue = false;
-						}
-						break;
-					case (ushort)HostCommAnswer.SyncSendChallengeAndGetResponseAny:
-						if (buffer.Length > 1)
-						{
-							ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-							int messageBytes = (messageBits + 7) / 8;
-							buffer = buffer.Slice(2, buffer.Length - 2);
-							// A zero-bit message is valid and leaves Gen2V2Message unset.
-							if (messageBytes > 0)
 							{
-								if (buffer.Length >= messageBytes)
+								returnValue = false;
+								break;
+							}
+						}
+						tag.MultiReadDataResult = multiReadDataResults;
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.SyncReadAndAuthenticateAny:
+				case (ushort)HostCommAnswer.SyncReadAndAuthenticateSpecific:
+				case (ushort)HostCommAnswerAsync.ASyncReadAndAuthenticateAny:
+					if (comingGoingFlag != ComingGoingFlag.Coming)
+						break;
+					if (buffer.Length > 0)
+					{
+						tag.TagErrorCode = (TagErrorCode)buffer[0];
+						buffer = buffer.Slice(1, buffer.Length - 1);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
+							break;
+						// When no word-count byte remains, the result stays true and neither
+						// Data nor the message is set.
+						if (buffer.Length > 0)
+						{
+							byte wordCount = buffer[0];
+							buffer = buffer.Slice(1, buffer.Length - 1);
+							if (buffer.Length >= wordCount << 1)
+							{
+								List<ushort> data = [];
+								for (int index = 0; index < wordCount; index++)
 								{
-									List<byte> gen2V2Message = [];
-									gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
-									buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
-									tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
+									data.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
+									buffer = buffer.Slice(2, buffer.Length - 2);
+								}
+								tag.Data = data;
+								if (buffer.Length > 1)
+								{
+									ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+									int messageBytes = (messageBits + 7) / 8;
+									buffer = buffer.Slice(2, buffer.Length - 2);
+									if (buffer.Length >= messageBytes)
+									{
+										List<byte> gen2V2Message = [];
+										gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
+										buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
+										tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
+									}
+									else
+										returnValue = false;
 								}
 								else
 									returnValue = false;
 							}
+							else
+								returnValue = false;
 						}
-						break;
-				}
+					}
+					else
+						returnValue = false;
+					break;
+				case (ushort)HostCommAnswer.OpenNonInventoriedTag:
+				case (ushort)HostCommAnswer.OpenSpecificTag:
+					// A missing handle here does not fail the decode.
+					if (buffer.Length > 1)
+					{
+						tag.TagHandle = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+						buffer = buffer.Slice(2, buffer.Length - 2);
+					}
+					break;
+				case (ushort)HostCommAnswer.OpenNonInventoriedTagAndSJ5511AuthenticateOBU:
+					// Two handle bytes plus one error byte must be present; when they are not,
+					// the result stays true.
+					if (buffer.Length > 2)
+					{
+						tag.TagHandle = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+						tag.TagErrorCode = (TagErrorCode)buffer[2];
+						buffer = buffer.Slice(3, buffer.Length - 3);
+						if (tag.TagErrorCode != TagErrorCode.NoError)
+							break;
+						if (buffer.Length > 32)
+						{
+							List<byte> sj5511Epc = [];
+							tag.SJ5511Data = new SJ5511Data(false, buffer[0] > 0, sj5511Epc);
+							buffer = buffer.Slice(1, buffer.Length - 1);
+							sj5511Epc.AddRange(buffer.Slice(0, 32));
+							buffer = buffer.Slice(32, buffer.Length - 32);
+						}
+						else
+							returnValue = false;
+					}
+					break;
+				case (ushort)HostCommAnswer.SyncSendChallengeAndGetResponseAny:
+					if (buffer.Length > 1)
+					{
+						ushort messageBits = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+						int messageBytes = (messageBits + 7) / 8;
+						buffer = buffer.Slice(2, buffer.Length - 2);
+						// A zero-bit message is valid and leaves Gen2V2Message unset.
+						if (messageBytes > 0)
+						{
+							if (buffer.Length >= messageBytes)
+							{
+								List<byte> gen2V2Message = [];
+								gen2V2Message.AddRange(buffer.Slice(0, messageBytes));
+								buffer = buffer.Slice(messageBytes, buffer.Length - messageBytes);
+								tag.Gen2V2Message = new Gen2V2Message(messageBits, gen2V2Message);
+							}
+							else
+								returnValue = false;
+						}
+					}
+					break;
 			}
 
 			return returnValue;
@@ -636,9 +632,7 @@ namespace BraviLio
 				for (uint scrambleIndex = 0; scrambleIndex < rounds; scrambleIndex++)
 				{
 					ushort crcTemp = 0;                     // Initialize CRC16 value to 0.
-					Span<byte> crcData = data;
-
-					foreach (byte dataByte in crcData)
+					foreach (byte dataByte in data)
 						CRC16AddByte(ref crcTemp, dataByte);
 
 					for (int index = 0; index < data.Length; index++)
@@ -657,11 +651,11 @@ namespace BraviLio
 		}
 
 		/// <summary>
-		/// Bitwise CRC-16 with polynomial 0x1021, MSB first. For example, 4129 equals 0x1021.
+		/// Bitwise CRC-16 with polynomial 0x1021, MSB first.
 		/// </summary>
 		private static void CRC16AddByte(ref ushort crc, byte dataByte)
 		{
-			const ushort poly = 4129;               // CRC Polynomial ('10001000000100001')
+			const ushort poly = 0x1021;               // CRC Polynomial ('10001000000100001')
 
 			for (int bit = 0; bit < 8; bit++)
 			{

@@ -26,7 +26,7 @@ namespace BraviLio
 
             // _port is assumed to be set. A null port throws here instead of returning
             // CommunicationError.
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 // A failed send is reported as CommunicationError. No reply handler is invoked in
                 // that case.
@@ -49,7 +49,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetPortMultiplexSequenceAndExposureTime);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -77,7 +77,7 @@ namespace BraviLio
                 offset += InsertUInt16(data[offset..], entry.ExposureTime);
             }
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -99,7 +99,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.GetCableLossAndAntennaGain);
             offset += InsertUInt8(data[offset..], port);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -127,7 +127,7 @@ namespace BraviLio
             // unchanged as one byte. For example, -3 is sent as 0xFD.
             offset += InsertUInt8(data[offset..], (byte)antennaGain);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -148,7 +148,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.GetETSIPortChannelList);
             offset += InsertUInt8(data[offset..], port);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -173,7 +173,7 @@ namespace BraviLio
             offset += InsertUInt8(data[offset..], port);
             offset += InsertUInt8s(data[offset..], channels, channels.Length, false, false);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -190,7 +190,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetProfileList);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -207,7 +207,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetProfile);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -228,7 +228,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.SetProfile);
             offset += InsertUInt8(data[offset..], profile);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -245,7 +245,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetExtendedResultFlag);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -267,7 +267,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.SetExtendedResultFlag);
             offset += InsertUInt8(data[offset..], (byte)extendedResultFlag);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -284,7 +284,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetErrorStatus);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -303,7 +303,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.ClearErrorStatus);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -320,9 +320,10 @@ namespace BraviLio
             // 0x00000005 gives IDs 0 and 2, and 0 gives an empty list.
             for (int i = 0; i < 32; i++)
             {
-                // 1 << 31 is negative as an int. The long cast sign-extends it, so the AND still
-                // leaves bit 31 as a positive value and the > 0 test holds for the top bit too.
-                if (((long)errorStatus & (1 << i)) > 0)
+                // 1 << 31 is negative as an int. A uint and an int combine as long, which
+                // sign-extends it, so the AND still leaves bit 31 as a positive value and the > 0
+                // test holds for the top bit too.
+                if ((errorStatus & (1 << i)) > 0)
                 {
                     // IDs are added in rising bit order, so the list is always sorted by bit
                     // index.
@@ -342,7 +343,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetDefaultParameterSet);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -363,7 +364,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.SetDefaultParameterSet);
             offset += InsertUInt8(data[offset..], defaultParameterSet);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -380,7 +381,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetActiveParameterSet);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -401,7 +402,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.SetActiveParameterSet);
             offset += InsertUInt8(data[offset..], activeParameterSet);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -421,7 +422,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.SaveActiveParameterSet);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -441,7 +442,7 @@ namespace BraviLio
             // buffer is 6 bytes.
             offset += InsertUInt32(data[offset..], (uint)configID, 4);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -462,7 +463,7 @@ namespace BraviLio
             // The value follows the ID as another 4-byte field: 2 + 4 + 4 = 10 bytes in all.
             offset += InsertUInt32(data[offset..], value, 4);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -479,7 +480,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetTime);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -498,7 +499,7 @@ namespace BraviLio
             // The signed seconds value fills 4 bytes after the command, giving the 6-byte buffer.
             offset += InsertInt32(data[offset..], seconds);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -515,7 +516,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetTemperature);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -532,7 +533,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetSwVersion);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -558,7 +559,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetHwVersion);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -575,7 +576,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetLicenseKey);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -608,7 +609,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.GetMaxPowerLimits);
             offset += InsertUInt8(data[offset..], port);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -648,7 +649,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], hostCommCommand);
             offset += InsertUInt32(data[offset..], value);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -670,7 +671,7 @@ namespace BraviLio
             offset += InsertUInt8s(data[offset..], textBytes, textBytes.Length, false, false);
             offset += InsertUInt8(data[offset..], 0);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -692,7 +693,7 @@ namespace BraviLio
                 offset += InsertUInt8(data[offset..], parameterSet);
             }
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -714,7 +715,7 @@ namespace BraviLio
             offset += InsertUInt32(data[offset..], dataLength, 4);
             offset += InsertUInt16(data[offset..], dataCRC16);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -739,7 +740,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.FirmwareUpdateTransmitData);
             offset += InsertUInt8s(data[offset..], chunk, chunk.Length, false, true);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -758,7 +759,7 @@ namespace BraviLio
             // the update.
             offset += InsertCommand(data[offset..], HostCommCommand.FirmwareUpdateFlash);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -777,7 +778,7 @@ namespace BraviLio
             // The 16-bit parameter takes 2 bytes after the command, so the frame is 4 bytes.
             offset += InsertUInt16(data[offset..], parameter);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -796,7 +797,7 @@ namespace BraviLio
             // The time is a 2-byte field, so values above 65535 cannot be expressed.
             offset += InsertUInt16(data[offset..], time);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -813,7 +814,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetDeviceSerialNumber);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -830,7 +831,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetDeviceTypeNumber);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -847,7 +848,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetLEDMode);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -868,7 +869,7 @@ namespace BraviLio
             offset += InsertCommand(data[offset..], HostCommCommand.SetLEDMode);
             offset += InsertUInt8(data[offset..], (byte)ledMode);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -889,7 +890,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetUptimeInMilliseconds);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -910,7 +911,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetUptimeInSeconds);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }
@@ -927,7 +928,7 @@ namespace BraviLio
 
             offset += InsertCommand(data[offset..], HostCommCommand.GetSelSessionAndTarget);
 
-            if (!_port!.SendData(data, offset))
+            if (!_port.SendData(data, offset))
             {
                 return ReaderErrorCode.CommunicationError;
             }

@@ -16,7 +16,7 @@ namespace BraviLio
             ArgumentNullException.ThrowIfNull(epc);
             // The new EPC length has to fit in the low 5 bits of a shared byte (see the packing
             // below), so anything above 31 is rejected here rather than silently truncated.
-            ArgumentOutOfRangeException.ThrowIfGreaterThan((int)newEPCLength, 31, nameof(newEPCLength));
+            ArgumentOutOfRangeException.ThrowIfGreaterThan(newEPCLength, 31, nameof(newEPCLength));
             int pos = 0;
             // The frame is 2 command bytes, then the EPC (1 length byte plus 2 bytes per word),
             // then a 4-byte password and five 1-byte fields: 2 + 1 + 4 + 5 = 12 fixed bytes. For
@@ -220,21 +220,21 @@ namespace BraviLio
             ArgumentNullException.ThrowIfNull(data);
             // Reuses the caller's array when it is one; otherwise the sequence is enumerated
             // exactly once here.
-            var dataA = data as ushort[] ?? data.ToArray();
+            var dataArray = data as ushort[] ?? data.ToArray();
             // The word count is sent as one length byte, so at most 255 words fit. An empty
             // sequence is allowed and sends a count of zero.
-            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataA.Length, 255, nameof(data));
+            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, 255, nameof(data));
             int pos = 0;
             // 2 command + 4 password + 1 bank + 4 pointer + 1 count byte = 12 fixed bytes, plus 2
             // per word. For example, 4 words give 12 + 8 = 20 bytes.
-            Span<byte> dataToSend = stackalloc byte[12 + (dataA.Length << 1)];
+            Span<byte> dataToSend = stackalloc byte[12 + (dataArray.Length << 1)];
             pos += InsertCommand(dataToSend[pos..], HostCommCommand.SyncReadAfterWriteAny);
             pos += InsertUInt32(dataToSend[pos..], password);
             pos += InsertUInt8(dataToSend[pos..], (byte)tagMemoryBank);
             pos += InsertUInt32(dataToSend[pos..], wordPointer);
             // The true flag accounts for the count byte included in the size above; each ushort
             // then takes 2 bytes.
-            pos += InsertUInt16s(dataToSend[pos..], dataA, dataA.Length, true, false);
+            pos += InsertUInt16s(dataToSend[pos..], dataArray, dataArray.Length, true, false);
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
@@ -276,18 +276,18 @@ namespace BraviLio
         {
             ArgumentNullException.ThrowIfNull(epc);
             ArgumentNullException.ThrowIfNull(data);
-            var dataA = data as ushort[] ?? data.ToArray();
-            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataA.Length, 255, nameof(data));
+            var dataArray = data as ushort[] ?? data.ToArray();
+            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, 255, nameof(data));
             int pos = 0;
             // As in the Any variant, with the target EPC (1 + 2w bytes) added after the command: 2
             // + 1 + 4 + 1 + 4 + 1 = 13 fixed bytes.
-            Span<byte> dataToSend = stackalloc byte[13 + (epc.GetEPCWordLength() << 1) + (dataA.Length << 1)];
+            Span<byte> dataToSend = stackalloc byte[13 + (epc.GetEPCWordLength() << 1) + (dataArray.Length << 1)];
             pos += InsertCommand(dataToSend[pos..], HostCommCommand.SyncReadAfterWriteSpecific);
             pos += InsertEPC(dataToSend[pos..], epc);
             pos += InsertUInt32(dataToSend[pos..], password);
             pos += InsertUInt8(dataToSend[pos..], (byte)tagMemoryBank);
             pos += InsertUInt32(dataToSend[pos..], wordPointer);
-            pos += InsertUInt16s(dataToSend[pos..], dataA, dataA.Length, true, false);
+            pos += InsertUInt16s(dataToSend[pos..], dataArray, dataArray.Length, true, false);
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
@@ -363,10 +363,10 @@ namespace BraviLio
         public ReaderErrorCode SyncSJ5511AuthenticateOBUAny(uint password, bool tc, byte rfu, IEnumerable<byte> r96)
         {
             ArgumentNullException.ThrowIfNull(r96);
-            var r96A = r96 as byte[] ?? r96.ToArray();
+            var r96Array = r96 as byte[] ?? r96.ToArray();
             // r96 must be exactly 12 bytes (96 bits). Any other length is rejected before anything
             // is sent.
-            ArgumentOutOfRangeException.ThrowIfNotEqual(r96A.Length, 12, nameof(r96));
+            ArgumentOutOfRangeException.ThrowIfNotEqual(r96Array.Length, 12, nameof(r96));
             int pos = 0;
             // 2 command + 4 password + 1 tc + 1 rfu + 12 r96 = 20 bytes. The r96 bytes carry no
             // length prefix.
@@ -379,7 +379,7 @@ namespace BraviLio
             pos += InsertUInt8(data[pos..], rfu);
             // The false flag means no count byte is written, which matches the fixed 12 bytes
             // counted in the size.
-            pos += InsertUInt8s(data[pos..], r96A, r96A.Length, false, false);
+            pos += InsertUInt8s(data[pos..], r96Array, r96Array.Length, false, false);
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
@@ -404,8 +404,8 @@ namespace BraviLio
         {
             ArgumentNullException.ThrowIfNull(epc);
             ArgumentNullException.ThrowIfNull(r96);
-            var r96A = r96 as byte[] ?? r96.ToArray();
-            ArgumentOutOfRangeException.ThrowIfNotEqual(r96A.Length, 12, nameof(r96));
+            var r96Array = r96 as byte[] ?? r96.ToArray();
+            ArgumentOutOfRangeException.ThrowIfNotEqual(r96Array.Length, 12, nameof(r96));
             int pos = 0;
             // Same layout as the Any variant with the target EPC inserted after the command: 20 +
             // 1 length byte + 2w.
@@ -415,7 +415,7 @@ namespace BraviLio
             pos += InsertUInt32(data[pos..], password);
             pos += InsertUInt8(data[pos..], tc ? (byte)255 : (byte)0);
             pos += InsertUInt8(data[pos..], rfu);
-            pos += InsertUInt8s(data[pos..], r96A, r96A.Length, false, false);
+            pos += InsertUInt8s(data[pos..], r96Array, r96Array.Length, false, false);
             return !_port.SendData(data, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 
@@ -758,19 +758,19 @@ namespace BraviLio
         public ReaderErrorCode ASyncWriteDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, IEnumerable<ushort> data)
         {
             ArgumentNullException.ThrowIfNull(data);
-            var dataA = data as ushort[] ?? data.ToArray();
+            var dataArray = data as ushort[] ?? data.ToArray();
             // The count travels as one byte, so at most 255 words. An empty sequence sends a count
             // of zero.
-            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataA.Length, 255, nameof(data));
+            ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, 255, nameof(data));
             int pos = 0;
             // 2 command + 4 password + 1 bank + 4 pointer + 1 count byte = 12 fixed bytes, plus 2
             // per word. For example, 3 words give 18 bytes.
-            Span<byte> dataToSend = stackalloc byte[12 + (dataA.Length << 1)];
+            Span<byte> dataToSend = stackalloc byte[12 + (dataArray.Length << 1)];
             pos += InsertCommand(dataToSend[pos..], HostCommCommand.ASyncWriteDataAny);
             pos += InsertUInt32(dataToSend[pos..], password);
             pos += InsertUInt8(dataToSend[pos..], (byte)tagMemoryBank);
             pos += InsertUInt32(dataToSend[pos..], wordPointer);
-            pos += InsertUInt16s(dataToSend[pos..], dataA, dataA.Length, true, false);
+            pos += InsertUInt16s(dataToSend[pos..], dataArray, dataArray.Length, true, false);
             return !_port.SendData(dataToSend, pos) ? ReaderErrorCode.CommunicationError : ReaderErrorCode.NoError;
         }
 

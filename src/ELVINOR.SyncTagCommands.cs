@@ -13,13 +13,13 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncBulkGetEPCs(ushort timeToRead)
     {
-        int L = 0;
+        int pos = 0;
         // The buffer holds the command followed by the two-byte read time.
-        Span<byte> B = stackalloc byte[4];
-        L += InsertCommand(B[L..], HostCommCommand.SyncBulkGetEPCs);
-        L += InsertUInt16(B[L..], timeToRead);
+        Span<byte> sendBuffer = stackalloc byte[4];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncBulkGetEPCs);
+        pos += InsertUInt16(sendBuffer[pos..], timeToRead);
         // If the send fails, nothing was queued and no result will arrive.
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -41,19 +41,19 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncReadDataAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
-        int L = 0;
+        int pos = 0;
         // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer.
         // wordCount is a byte, so at most 255 words can be requested per call.
-        Span<byte> B = stackalloc byte[9 + 3];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
+        Span<byte> sendBuffer = stackalloc byte[9 + 3];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadDataAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
         // A false return from the port is reported as CommunicationError. A successful send only
         // means the command left the host, and the read data arrives later through
         // ResultHandlerSyncReadDataAny.
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -81,17 +81,17 @@ partial class ELVINOR
         // The EPC is required because it selects the single tag to act on. Its length also sizes
         // the buffer below.
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The EPC length is given in words, and each word is two bytes. For a 6-word EPC the
         // buffer is 13 + 12 = 25 bytes.
-        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadDataSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -115,16 +115,16 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncReadDataUntilEndOfBankAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
-        int L = 0;
+        int pos = 0;
         // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. This
         // layout is the same as SyncReadDataAny, and only the command differs.
-        Span<byte> B = stackalloc byte[9 + 3];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataUntilEndOfBankAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[9 + 3];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadDataUntilEndOfBankAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -146,17 +146,17 @@ partial class ELVINOR
     public ReaderErrorCode SyncReadDataUntilEndOfBankSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The EPC is written right after the command, so the buffer grows by two bytes per EPC
         // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
-        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadDataUntilEndOfBankSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadDataUntilEndOfBankSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -180,16 +180,16 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncReadVarAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
-        int L = 0;
+        int pos = 0;
         // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. This
         // layout is the same as SyncReadDataAny, and only the command differs.
-        Span<byte> B = stackalloc byte[9 + 3];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadVarAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[9 + 3];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadVarAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -215,17 +215,17 @@ partial class ELVINOR
     public ReaderErrorCode SyncReadVarSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The EPC is written right after the command, so the buffer grows by two bytes per EPC
         // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
-        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncReadVarSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncReadVarSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -252,20 +252,20 @@ partial class ELVINOR
         ArgumentNullException.ThrowIfNull(data, nameof(data));
         // An array argument is used as is. Any other sequence is enumerated once into an array, so
         // its length is known before the buffer is sized.
-        var theArray = data as ushort[] ?? data.ToArray();
+        var dataArray = data as ushort[] ?? data.ToArray();
         // The data may hold at most 255 words, so the count fits in a byte and the stack buffer
         // stays small. An empty sequence is accepted.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
-        int L = 0;
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, byte.MaxValue, nameof(data));
+        int pos = 0;
         // The buffer holds the fixed fields plus two bytes per data word. For example, 4 words
         // give 12 + 8 = 20 bytes.
-        Span<byte> B = stackalloc byte[12 + (theArray.Length << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncWriteDataAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[12 + (dataArray.Length << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncWriteDataAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -294,21 +294,21 @@ partial class ELVINOR
         ArgumentNullException.ThrowIfNull(data, nameof(data));
         // An array argument is used as is. Any other sequence is enumerated once into an array, so
         // its length is known before the buffer is sized.
-        var theArray = data as ushort[] ?? data.ToArray();
+        var dataArray = data as ushort[] ?? data.ToArray();
         // The data may hold at most 255 words. An empty sequence is accepted and sends no data
         // words.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
-        int L = 0;
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, byte.MaxValue, nameof(data));
+        int pos = 0;
         // The size combines the fixed fields, the EPC bytes (word count × 2) and the data bytes
         // (word count × 2). For a 6-word EPC and 2 data words it is 12 + 12 + 1 + 4 = 29 bytes.
-        Span<byte> B = stackalloc byte[12 + (epc.GetEPCWordLength() << 1) + 1 + (theArray.Length << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncWriteDataSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[12 + (epc.GetEPCWordLength() << 1) + 1 + (dataArray.Length << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncWriteDataSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -359,21 +359,21 @@ partial class ELVINOR
     {
         ArgumentNullException.ThrowIfNull(data, nameof(data));
         ArgumentNullException.ThrowIfNull(mask, nameof(mask));
-        var theArray = data as ushort[] ?? data.ToArray();
+        var dataArray = data as ushort[] ?? data.ToArray();
         var maskArray = mask as ushort[] ?? mask.ToArray();
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
-        ArgumentOutOfRangeException.ThrowIfNotEqual(maskArray.Length, theArray.Length, nameof(mask));
-        int L = 0;
-        Span<byte> B = new byte[12 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (theArray.Length << 2)];
-        L += InsertCommand(B[L..], hostCommCommand);
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, byte.MaxValue, nameof(data));
+        ArgumentOutOfRangeException.ThrowIfNotEqual(maskArray.Length, dataArray.Length, nameof(mask));
+        int pos = 0;
+        Span<byte> sendBuffer = new byte[12 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (dataArray.Length << 2)];
+        pos += InsertCommand(sendBuffer[pos..], hostCommCommand);
         if (epc is not null)
-            L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
-        L += InsertUInt16s(B[L..], maskArray, maskArray.Length, false, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+            pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
+        pos += InsertUInt16s(sendBuffer[pos..], maskArray, maskArray.Length, false, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -397,16 +397,16 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncBlockEraseAny(uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
-        int L = 0;
+        int pos = 0;
         // The fields after the command take 4 + 1 + 4 + 1 = 10 bytes of the 12-byte buffer. Their
         // order (password, bank, pointer, count) is what the reader expects.
-        Span<byte> B = stackalloc byte[9 + 3];
-        L += InsertCommand(B[L..], HostCommCommand.SyncBlockEraseAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[9 + 3];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncBlockEraseAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -432,17 +432,17 @@ partial class ELVINOR
     public ReaderErrorCode SyncBlockEraseSpecific(EPC epc, uint password, TagMemoryBank tagMemoryBank, uint wordPointer, byte wordCount)
     {
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The EPC is written right after the command, so the buffer grows by two bytes per EPC
         // word. For a 6-word EPC it is 13 + 12 = 25 bytes.
-        Span<byte> B = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncBlockEraseSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt8(B[L..], wordCount);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[13 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncBlockEraseSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt8(sendBuffer[pos..], wordCount);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -464,16 +464,16 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncLockAny(uint password, uint payload)
     {
-        int L = 0;
+        int pos = 0;
         // The buffer size is the sum of the command, a four-byte password and a three-byte
         // payload. It must grow if a field is added.
-        Span<byte> B = stackalloc byte[9];
-        L += InsertCommand(B[L..], HostCommCommand.SyncLockAny);
-        L += InsertUInt32(B[L..], password, 4);
+        Span<byte> sendBuffer = stackalloc byte[9];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncLockAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
         // Only three bytes of payload are written. The 9-byte buffer holds the command, the
         // four-byte password and these three bytes.
-        L += InsertUInt32(B[L..], payload, 3);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt32(sendBuffer[pos..], payload, 3);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -497,16 +497,16 @@ partial class ELVINOR
     public ReaderErrorCode SyncLockSpecific(EPC epc, uint password, uint payload)
     {
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The buffer is 10 bytes plus the EPC bytes, and it leaves room for only three payload
         // bytes after the password. For a 6-word EPC it is 10 + 12 = 22 bytes.
-        Span<byte> B = stackalloc byte[10 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncLockSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
+        Span<byte> sendBuffer = stackalloc byte[10 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncLockSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
         // Only three bytes of payload are written, so the payload is expected to fit in 24 bits.
-        L += InsertUInt32(B[L..], payload, 3);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt32(sendBuffer[pos..], payload, 3);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -528,14 +528,14 @@ partial class ELVINOR
     /// <returns></returns>
     public ReaderErrorCode SyncKillAny(uint password, byte recommissioningBits)
     {
-        int L = 0;
+        int pos = 0;
         // The buffer holds exactly the command, a four-byte password and the one-byte
         // recommissioning bits.
-        Span<byte> B = stackalloc byte[7];
-        L += InsertCommand(B[L..], HostCommCommand.SyncKillAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], recommissioningBits);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[7];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncKillAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], recommissioningBits);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -559,14 +559,14 @@ partial class ELVINOR
     public ReaderErrorCode SyncKillSpecific(EPC epc, uint password, byte recommissioningBits)
     {
         ArgumentNullException.ThrowIfNull(epc, nameof(epc));
-        int L = 0;
+        int pos = 0;
         // The buffer is 8 bytes plus the EPC bytes. For a 6-word EPC it is 8 + 12 = 20 bytes.
-        Span<byte> B = stackalloc byte[8 + (epc.GetEPCWordLength() << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncKillSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], recommissioningBits);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        Span<byte> sendBuffer = stackalloc byte[8 + (epc.GetEPCWordLength() << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncKillSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], recommissioningBits);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -594,24 +594,24 @@ partial class ELVINOR
         ArgumentNullException.ThrowIfNull(data, nameof(data));
         // An array argument is used as is. Any other sequence is enumerated once into an array, so
         // its length is known before the buffer is sized.
-        var theArray = data as ushort[] ?? data.ToArray();
+        var dataArray = data as ushort[] ?? data.ToArray();
         // Limiting the data to 255 words keeps the count within a byte and bounds the stack buffer
         // at 510 data bytes.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
-        int L = 0;
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, byte.MaxValue, nameof(data));
+        int pos = 0;
         // The buffer holds the fixed fields plus two bytes per data word. For example, 3 words
         // give 14 + 6 = 20 bytes.
-        Span<byte> B = stackalloc byte[14 + (theArray.Length << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncBlockPermalockAny);
-        L += InsertUInt32(B[L..], password, 4);
+        Span<byte> sendBuffer = stackalloc byte[14 + (dataArray.Length << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncBlockPermalockAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
         // This zero byte always goes before readLock. The reader reads the fields by position, so
         // dropping or reordering it shifts every field after it.
-        L += InsertUInt8(B[L..], 0);
-        L += InsertUInt8(B[L..], readLock);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt8(sendBuffer[pos..], 0);
+        pos += InsertUInt8(sendBuffer[pos..], readLock);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -641,25 +641,25 @@ partial class ELVINOR
         ArgumentNullException.ThrowIfNull(data, nameof(data));
         // An array argument is used as is. Any other sequence is enumerated once into an array, so
         // its length is known before the buffer is sized.
-        var theArray = data as ushort[] ?? data.ToArray();
+        var dataArray = data as ushort[] ?? data.ToArray();
         // Limiting the data to 255 words keeps the count within a byte and bounds the stack buffer
         // at 510 data bytes.
-        ArgumentOutOfRangeException.ThrowIfGreaterThan(theArray.Length, byte.MaxValue, nameof(data));
-        int L = 0;
+        ArgumentOutOfRangeException.ThrowIfGreaterThan(dataArray.Length, byte.MaxValue, nameof(data));
+        int pos = 0;
         // The size combines the fixed fields, the EPC bytes (word count × 2) and the data bytes
         // (word count × 2). For a 6-word EPC and 4 data words it is 14 + 12 + 1 + 8 = 35 bytes.
-        Span<byte> B = stackalloc byte[14 + (epc.GetEPCWordLength() << 1) + 1 + (theArray.Length << 1)];
-        L += InsertCommand(B[L..], HostCommCommand.SyncBlockPermalockSpecific);
-        L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
+        Span<byte> sendBuffer = stackalloc byte[14 + (epc.GetEPCWordLength() << 1) + 1 + (dataArray.Length << 1)];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncBlockPermalockSpecific);
+        pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
         // This zero byte always goes before readLock. The reader reads the fields by position, so
         // dropping or reordering it shifts every field after it.
-        L += InsertUInt8(B[L..], 0);
-        L += InsertUInt8(B[L..], readLock);
-        L += InsertUInt8(B[L..], (byte)tagMemoryBank);
-        L += InsertUInt32(B[L..], wordPointer, 4);
-        L += InsertUInt16s(B[L..], theArray, theArray.Length, true, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt8(sendBuffer[pos..], 0);
+        pos += InsertUInt8(sendBuffer[pos..], readLock);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)tagMemoryBank);
+        pos += InsertUInt32(sendBuffer[pos..], wordPointer, 4);
+        pos += InsertUInt16s(sendBuffer[pos..], dataArray, dataArray.Length, true, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -709,22 +709,22 @@ partial class ELVINOR
         ArgumentOutOfRangeException.ThrowIfGreaterThan(message.MessageLength, ushort.MaxValue, nameof(message));
         var messageBytes = message.Message as byte[] ?? message.Message.ToArray();
         int messageLength = (int)(message.MessageLength + 7) / 8;
-        int L = 0;
-        Span<byte> B = new byte[2 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (password == null ? 0 : 4) + (read == null ? 0 : 6) + 2 + messageLength];
-        L += InsertCommand(B[L..], hostCommCommand);
+        int pos = 0;
+        Span<byte> sendBuffer = new byte[2 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + (password == null ? 0 : 4) + (read == null ? 0 : 6) + 2 + messageLength];
+        pos += InsertCommand(sendBuffer[pos..], hostCommCommand);
         if (epc is not null)
-            L += InsertEPC(B[L..], epc);
-        if (password is uint thePassword)
-            L += InsertUInt32(B[L..], thePassword, 4);
+            pos += InsertEPC(sendBuffer[pos..], epc);
+        if (password is uint passwordValue)
+            pos += InsertUInt32(sendBuffer[pos..], passwordValue, 4);
         if (read != null)
         {
-            L += InsertUInt8(B[L..], (byte)read.TagMemoryBank);
-            L += InsertUInt32(B[L..], read.WordPointer, 4);
-            L += InsertUInt8(B[L..], read.WordCount);
+            pos += InsertUInt8(sendBuffer[pos..], (byte)read.TagMemoryBank);
+            pos += InsertUInt32(sendBuffer[pos..], read.WordPointer, 4);
+            pos += InsertUInt8(sendBuffer[pos..], read.WordCount);
         }
-        L += InsertUInt16(B[L..], (ushort)message.MessageLength);
-        L += InsertUInt8s(B[L..], messageBytes, messageLength, false, false);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt16(sendBuffer[pos..], (ushort)message.MessageLength);
+        pos += InsertUInt8s(sendBuffer[pos..], messageBytes, messageLength, false, false);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -737,20 +737,20 @@ partial class ELVINOR
         ArgumentNullException.ThrowIfNull(multiReadDataCalls, nameof(multiReadDataCalls));
         var calls = multiReadDataCalls as MultiReadDataCall[] ?? multiReadDataCalls.ToArray();
         ArgumentOutOfRangeException.ThrowIfGreaterThan(calls.Length, byte.MaxValue, nameof(multiReadDataCalls));
-        int L = 0;
-        Span<byte> B = new byte[7 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + 6 * calls.Length];
-        L += InsertCommand(B[L..], hostCommCommand);
+        int pos = 0;
+        Span<byte> sendBuffer = new byte[7 + (epc is null ? 0 : 1 + (epc.GetEPCWordLength() << 1)) + 6 * calls.Length];
+        pos += InsertCommand(sendBuffer[pos..], hostCommCommand);
         if (epc is not null)
-            L += InsertEPC(B[L..], epc);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)calls.Length);
+            pos += InsertEPC(sendBuffer[pos..], epc);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)calls.Length);
         foreach (var call in calls)
         {
-            L += InsertUInt8(B[L..], (byte)call.TagMemoryBank);
-            L += InsertUInt32(B[L..], call.WordPointer, 4);
-            L += InsertUInt8(B[L..], call.WordCount);
+            pos += InsertUInt8(sendBuffer[pos..], (byte)call.TagMemoryBank);
+            pos += InsertUInt32(sendBuffer[pos..], call.WordPointer, 4);
+            pos += InsertUInt8(sendBuffer[pos..], call.WordCount);
         }
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 
@@ -771,22 +771,22 @@ partial class ELVINOR
         // The new EPC length must fit in the five-bit field packed below, so 31 is the largest
         // accepted value. Anything larger is rejected here rather than being silently masked.
         ArgumentOutOfRangeException.ThrowIfGreaterThan(newEPCLength, 31, nameof(newEPCLength));
-        int L = 0;
+        int pos = 0;
         // The buffer is 11 bytes: the command, a four-byte password, then five single-byte fields.
         // Adding another field means growing this size as well.
-        Span<byte> B = stackalloc byte[9 + 2];
-        L += InsertCommand(B[L..], HostCommCommand.SyncUntraceableAny);
-        L += InsertUInt32(B[L..], password, 4);
-        L += InsertUInt8(B[L..], (byte)untraceableU);
+        Span<byte> sendBuffer = stackalloc byte[9 + 2];
+        pos += InsertCommand(sendBuffer[pos..], HostCommCommand.SyncUntraceableAny);
+        pos += InsertUInt32(sendBuffer[pos..], password, 4);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)untraceableU);
         // The EPC action and the new EPC length share one byte: the action is shifted into the top
         // three bits and the length is masked to the low five. For example, an action value of 1
         // with a length of 6 gives (1 << 5) | 6 = 0x26. Action values above 7 lose their high bits
         // when the result is cast to a byte.
-        L += InsertUInt8(B[L..], (byte)(((byte)untraceableEPC << 5) | (newEPCLength & 0x1F)));
-        L += InsertUInt8(B[L..], (byte)untraceableTID);
-        L += InsertUInt8(B[L..], (byte)untraceableUser);
-        L += InsertUInt8(B[L..], (byte)untraceableRange);
-        if (!_port.SendData(B, L)) return ReaderErrorCode.CommunicationError;
+        pos += InsertUInt8(sendBuffer[pos..], (byte)(((byte)untraceableEPC << 5) | (newEPCLength & 0x1F)));
+        pos += InsertUInt8(sendBuffer[pos..], (byte)untraceableTID);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)untraceableUser);
+        pos += InsertUInt8(sendBuffer[pos..], (byte)untraceableRange);
+        if (!_port.SendData(sendBuffer, pos)) return ReaderErrorCode.CommunicationError;
         return ReaderErrorCode.NoError;
     }
 

@@ -61,7 +61,7 @@ namespace BraviLio
                             }
                         }
                         break;
-                    case Constants.CMD_OPENPORT_VALUE:
+                    case Constants.CMD_GET_PORT_POWER_VALUE:
                         {
                             if (buffer.Length >= 2) {
                                 ResultFlag resultFlag = (ResultFlag)buffer[0];
@@ -352,22 +352,22 @@ namespace BraviLio
                                 buffer = buffer.Slice(5);
 
                                 uint value = 0;
-                                uint valueFormat = 0x70000000u & idAsUInt32;
+                                uint valueFormat = ConfigIDGroupType.CFGID_DATATYPE_MASK & idAsUInt32;
                                 switch (valueFormat) {
-                                    case 0x30000000u:
+                                    case ConfigIDGroupType.CFGID_DATATYPE_DWORD:
                                         if (buffer.Length > 3) {
                                             value = BinaryPrimitives.ReadUInt32LittleEndian(buffer);
                                             buffer = buffer.Slice(4);
                                         }
                                         break;
-                                    case 0x20000000u:
+                                    case ConfigIDGroupType.CFGID_DATATYPE_WORD:
                                         if (buffer.Length > 1) {
                                             value = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
                                             buffer = buffer.Slice(2);
                                         }
                                         break;
-                                    case 0x00000000u:
-                                    case 0x10000000u:
+                                    case ConfigIDGroupType.CFGID_DATATYPE_BOOL:
+                                    case ConfigIDGroupType.CFGID_DATATYPE_BYTE:
                                         if (buffer.Length > 0) {
                                             value = buffer[0];
                                             buffer = buffer.Slice(1);
@@ -1076,12 +1076,12 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 3) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte objbyte0 = buffer[2];
+                                byte ledNumber = buffer[2];
                                 buffer = buffer.Slice(3);
 
                                 ResultHandlerSetLEDDelegate? tmpResultHandlerSetLED = ResultHandlerSetLED;
                                 if (tmpResultHandlerSetLED != null)
-                                    tmpResultHandlerSetLED(this, result, objbyte0);
+                                    tmpResultHandlerSetLED(this, result, ledNumber);
                             }
                         }
                         break;
@@ -1105,17 +1105,17 @@ namespace BraviLio
                                 byte busAddress = buffer[1];
                                 buffer = buffer.Slice(2);
 
-                                UInt16 deviceAsUInt16 = 0;
+                                UInt16 antennaID = 0;
                                 byte portCount = 0;
                                 if (buffer.Length > 2) {
-                                    deviceAsUInt16 = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+                                    antennaID = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
                                     portCount = buffer[2];
                                     buffer = buffer.Slice(3);
                                 }
 
                                 ResultHandlerKRAIGetPortInfoDelegate? tmpResultHandlerKRAIGetPortInfo = ResultHandlerKRAIGetPortInfo;
                                 if (tmpResultHandlerKRAIGetPortInfo != null)
-                                    tmpResultHandlerKRAIGetPortInfo(this, result, busAddress, deviceAsUInt16, portCount);
+                                    tmpResultHandlerKRAIGetPortInfo(this, result, busAddress, antennaID, portCount);
                             }
                         }
                         break;
@@ -1339,7 +1339,7 @@ namespace BraviLio
                                         buffer = buffer.Slice(1);
                                         if (buffer.Length > 0) {
                                             EPCListEntry tagEntry;
-                                            if (ExtractTagFromData((UInt16) command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
+                                            if (ExtractTagFromData(command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
                                                 epclist.Add(tagEntry);
                                             }
                                             else {
@@ -1388,7 +1388,7 @@ namespace BraviLio
                                     buffer = buffer.Slice(1);
                                     if (buffer.Length > 0) {
                                         EPCListEntry tagEntry;
-                                        if (ExtractTagFromData((UInt16) command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
+                                        if (ExtractTagFromData(command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
                                             epclist.Add(tagEntry);
                                         }
                                         else {
@@ -1437,15 +1437,15 @@ namespace BraviLio
                                             }
                                         }
                                         if (buffer.Length > 0) {
-                                            byte epclength = buffer[0];
+                                            byte epcLength = buffer[0];
                                             buffer = buffer.Slice(1);
-                                            if (buffer.Length >= epclength << 1) {
-                                                UInt16[] ks = new UInt16[epclength];
-                                                for (int i = 0; i < epclength; i++) {
-                                                    ks[i] = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+                                            if (buffer.Length >= epcLength << 1) {
+                                                UInt16[] epcWords = new UInt16[epcLength];
+                                                for (int i = 0; i < epcLength; i++) {
+                                                    epcWords[i] = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
                                                     buffer = buffer.Slice(2);
                                                 }
-                                                tagEPC = new EPC(ks);
+                                                tagEPC = new EPC(epcWords);
                                             }
                                         }
                                     }
@@ -1707,17 +1707,17 @@ namespace BraviLio
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 buffer = buffer.Slice(1);
 
-                                UInt32 space = 0;
-                                UInt16 numberOfChannels = 0;
+                                UInt32 frequency = 0;
+                                UInt16 channelTime = 0;
                                 if (buffer.Length > 4) {
-                                    space = BinaryPrimitives.ReadUInt32LittleEndian(buffer) & 0x00FFFFFFu;
-                                    numberOfChannels = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(3));
+                                    frequency = BinaryPrimitives.ReadUInt32LittleEndian(buffer) & 0x00FFFFFFu;
+                                    channelTime = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(3));
                                     buffer = buffer.Slice(5);
                                 }
 
                                 ResultHandlerSelectFrequencyAndSwitchCarrierOnDelegate? tmpResultHandlerSelectFrequencyAndSwitchCarrierOn = ResultHandlerSelectFrequencyAndSwitchCarrierOn;
                                 if (tmpResultHandlerSelectFrequencyAndSwitchCarrierOn != null) 
-                                    tmpResultHandlerSelectFrequencyAndSwitchCarrierOn(this, result, space, numberOfChannels);
+                                    tmpResultHandlerSelectFrequencyAndSwitchCarrierOn(this, result, frequency, channelTime);
 
                             }
                         }
@@ -1833,7 +1833,7 @@ namespace BraviLio
                                     buffer = buffer.Slice(1);
                                     while (buffer.Length > 0) {
                                         EPCListEntry tagEntry;
-                                        if (ExtractTagFromData((UInt16) command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
+                                        if (ExtractTagFromData(command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
                                             epclist.Add(tagEntry);
                                         }
                                         else {
@@ -2220,7 +2220,7 @@ namespace BraviLio
                                 buffer = buffer.Slice(1);
                                 while (buffer.Length > 0) {
                                     EPCListEntry tagEntry;
-                                    if (ExtractTagFromData((UInt16) command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
+                                    if (ExtractTagFromData(command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
                                         epclist.Add(tagEntry);
                                     }
                                     else {
@@ -2243,7 +2243,7 @@ namespace BraviLio
                                 buffer = buffer.Slice(1);
                                 while (buffer.Length > 0) {
                                     EPCListEntry tagEntry;
-                                    if (ExtractTagFromData((UInt16) command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
+                                    if (ExtractTagFromData(command, ComingGoingFlag.Coming, extResultFlags, ref buffer, out tagEntry)) {
                                         epclist.Add(tagEntry);
                                     }
                                     else {
@@ -2285,7 +2285,7 @@ namespace BraviLio
                                 List<EPCListEntry> epclist = new List<EPCListEntry>();
                                 while (buffer.Length > 0) {
                                     EPCListEntry tagEntry;
-                                    if (ExtractTagFromData((UInt16) command, comingGoingFlag, extResultFlags, ref buffer, out tagEntry)) {
+                                    if (ExtractTagFromData(command, comingGoingFlag, extResultFlags, ref buffer, out tagEntry)) {
                                         epclist.Add(tagEntry);
                                     }
                                     else {
@@ -2578,7 +2578,7 @@ namespace BraviLio
                                 buffer = buffer.Slice(response.Count);
                             }
 
-                            ResultHandlerReaderCustomCommand?.Invoke(this, (UInt16) command, response);
+                            ResultHandlerReaderCustomCommand?.Invoke(this, command, response);
                         }
                         break;
                 }

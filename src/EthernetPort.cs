@@ -19,7 +19,7 @@ internal class EthernetPort : Port
     private HandleDataState _handleDataState;
     private int _lastDataFromFirstLevelBuffer;
     private HandleDataFrameType _handleDataFrameType;
-    private int _helper;
+    private int _byteIndex;
     private byte[]? _secondLevelBuffer;
     private int _secondLevelBufferLength;
 
@@ -104,26 +104,26 @@ internal class EthernetPort : Port
             _handleDataState = HandleDataState.None;
         }
 
-        int fisrtLevelBufferIndex = 0;
+        int firstLevelBufferIndex = 0;
         for (int remaining = firstLevelBuffer.Length; remaining > 0; remaining--)
         {
-            byte databyte = firstLevelBuffer[fisrtLevelBufferIndex];
+            byte dataByte = firstLevelBuffer[firstLevelBufferIndex];
 
             switch (_handleDataState)
             {
                 case HandleDataState.None:
-                    if (FRAME_START == databyte)
+                    if (FRAME_START == dataByte)
                     {
                         _handleDataState = HandleDataState.FrameType;
                     }
 
                     break;
                 case HandleDataState.FrameType:
-                    _handleDataFrameType = (HandleDataFrameType)databyte;
+                    _handleDataFrameType = (HandleDataFrameType)dataByte;
                     if (HandleDataFrameType.DataPacket == _handleDataFrameType)
                     {
                         _secondLevelBufferLength = 0;
-                        _helper = 0;
+                        _byteIndex = 0;
                         _handleDataState = HandleDataState.Length;
                     }
                     else
@@ -133,14 +133,14 @@ internal class EthernetPort : Port
 
                     break;
                 case HandleDataState.Length:
-                    _secondLevelBufferLength |= databyte << (_helper++ << 3);
-                    if (4 <= _helper)
+                    _secondLevelBufferLength |= dataByte << (_byteIndex++ << 3);
+                    if (4 <= _byteIndex)
                     {
                         if (_secondLevelBufferLength > 0)
                         {
                             _secondLevelBuffer =
                                 ArrayPool<byte>.Shared.Rent(Math.Min(_secondLevelBufferLength, UInt16.MaxValue));
-                            _helper = 0;
+                            _byteIndex = 0;
                             _handleDataState = HandleDataState.Data;
                         }
                         else
@@ -153,23 +153,23 @@ internal class EthernetPort : Port
                 case HandleDataState.Data:
                     if (_secondLevelBuffer != null)
                     {
-                        if (_helper >= _secondLevelBuffer.Length)
+                        if (_byteIndex >= _secondLevelBuffer.Length)
                         {
-                            _secondLevelBuffer = GrowSecondLevelBuffer(_secondLevelBuffer, _helper,
+                            _secondLevelBuffer = GrowSecondLevelBuffer(_secondLevelBuffer, _byteIndex,
                                 _secondLevelBufferLength);
                         }
 
-                        _secondLevelBuffer[_helper++] = databyte;
+                        _secondLevelBuffer[_byteIndex++] = dataByte;
                     }
 
-                    if (_secondLevelBufferLength <= _helper)
+                    if (_secondLevelBufferLength <= _byteIndex)
                     {
                         _handleDataState = HandleDataState.Footer;
                     }
 
                     break;
                 case HandleDataState.Footer:
-                    if (FRAME_END == databyte)
+                    if (FRAME_END == dataByte)
                     {
                         _handleDataState = HandleDataState.DataPresent;
                     }
@@ -205,7 +205,7 @@ internal class EthernetPort : Port
                 _handleDataState = HandleDataState.None;
             }
 
-            fisrtLevelBufferIndex++;
+            firstLevelBufferIndex++;
         }
         _lastDataFromFirstLevelBuffer = Environment.TickCount;
     }
@@ -245,10 +245,10 @@ internal class EthernetPort : Port
             }
             else if (communicationConfigData.Ethernet.NetworkName != null)
             {
-                IPAddress[] iPAddresses = Dns.GetHostAddresses(communicationConfigData.Ethernet.NetworkName);
-                if (iPAddresses != null && iPAddresses.Length > 0)
+                IPAddress[] ipAddresses = Dns.GetHostAddresses(communicationConfigData.Ethernet.NetworkName);
+                if (ipAddresses != null && ipAddresses.Length > 0)
                 {
-                    host = iPAddresses[0].ToString();
+                    host = ipAddresses[0].ToString();
                 }
             }
 
@@ -294,13 +294,13 @@ internal class EthernetPort : Port
 
             if (host != null)
             {
-                keepAliveDelayMs = (int)(keepAliveDelayMs + 500) / 1000;
+                keepAliveDelayMs = (keepAliveDelayMs + 500) / 1000;
 
                 if (_cancellationTokenSource.TryReset())
                 {
                     _socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
                     _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, keepAliveDelayMs);
-                    _socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.BlockSource, keepAliveDelayMs);
+                    _socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveInterval, keepAliveDelayMs);
                     _socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.TcpKeepAliveTime,
                         keepAliveDelayMs);
                     _socket.Connect(host, port);

@@ -13,7 +13,7 @@ internal abstract class Port
 
     public abstract bool SendData(ReadOnlySpan<byte> data, int dataLength);
 
-    public abstract bool ConnectReader(CommunicationConfigData pstCommunicationConfigData);
+    public abstract bool ConnectReader(CommunicationConfigData communicationConfigData);
 
     public abstract bool DisconnectReader();
 }

@@ -16,7 +16,7 @@ internal partial class SearchReaderUdpClient : IDisposable
     private const byte FRAME_END2 = 0xCC;
     private const byte DUMMY_BYTE = 0x00;
     
-    private const byte AA = 0xAA;
+    private const byte ESCAPE_BYTE = 0xAA;
     
     private const byte BROADCAST = 0x0A; // 10
     
@@ -94,8 +94,8 @@ internal partial class SearchReaderUdpClient : IDisposable
     public void Send(ReadOnlySpan<byte> message)
     {
         var frame = new List<byte> { FRAME_START1, FRAME_START2 };
-        DiscoveryFrame.AddStuffed(frame, [BROADCAST], AA, DUMMY_BYTE);
-        DiscoveryFrame.AddStuffed(frame, message, AA, DUMMY_BYTE);
+        DiscoveryFrame.AddStuffed(frame, [BROADCAST], ESCAPE_BYTE, DUMMY_BYTE);
+        DiscoveryFrame.AddStuffed(frame, message, ESCAPE_BYTE, DUMMY_BYTE);
         frame.Add(FRAME_END1);
         frame.Add(FRAME_END2);
 
@@ -118,7 +118,7 @@ internal partial class SearchReaderUdpClient : IDisposable
         if (frame[0] != FRAME_START1 || frame[1] != FRAME_START2 || frame[^2] != FRAME_END1 || frame[^1] != FRAME_END2)
             return;
 
-        ReadOnlySpan<byte> body = DiscoveryFrame.Unstuff(frame.AsSpan(2, frame.Length - 4), AA, DUMMY_BYTE);
+        ReadOnlySpan<byte> body = DiscoveryFrame.Unstuff(frame.AsSpan(2, frame.Length - 4), ESCAPE_BYTE, DUMMY_BYTE);
         byte type = body[0];
         body = body[1..];
 
