@@ -2,11 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
-using System.Security.Cryptography;
-
-using Renci.SshNet;
 
 namespace BraviLio
 {

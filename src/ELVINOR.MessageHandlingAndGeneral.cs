@@ -498,10 +498,8 @@ namespace BraviLio
 		/// </summary>
 		private static int InsertCommand(Span<byte> buffer, HostCommCommand hostCommCommand)
 		{
-			int byteIndex = 0;
 			BinaryPrimitives.WriteUInt16LittleEndian(buffer, (ushort)hostCommCommand);
-			byteIndex += 2;
-			return byteIndex;
+			return 2;
 		}
 
 		/// <summary>
@@ -522,10 +520,9 @@ namespace BraviLio
 
 		private static int InsertBool(Span<byte> buffer, bool data)
 		{
-			int byteIndex = 0;
 			// true is written as 0xFF, not 1.
-			buffer[byteIndex++] = (byte)(data ? 255 : 0);
-			return byteIndex;
+			buffer[0] = (byte)(data ? 255 : 0);
+			return 1;
 		}
 
 		/// <summary>
@@ -550,25 +547,20 @@ namespace BraviLio
 
 		private static int InsertInt32(Span<byte> buffer, int data)
 		{
-			int byteIndex = 0;
 			BinaryPrimitives.WriteInt32LittleEndian(buffer, data);
-			byteIndex += 4;
-			return byteIndex;
+			return 4;
 		}
 
 		private static int InsertUInt16(Span<byte> buffer, ushort data)
 		{
-			int byteIndex = 0;
 			BinaryPrimitives.WriteUInt16LittleEndian(buffer, data);
-			byteIndex += 2;
-			return byteIndex;
+			return 2;
 		}
 
 		private static int InsertUInt8(Span<byte> buffer, byte data)
 		{
-			int byteIndex = 0;
-			buffer[byteIndex++] = data;
-			return byteIndex;
+			buffer[0] = data;
+			return 1;
 		}
 
 		/// <summary>

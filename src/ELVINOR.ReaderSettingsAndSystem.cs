@@ -547,7 +547,7 @@ namespace BraviLio
         {
             // This sends the same GetSwVersion command frame. Nothing here differs from
             // GetSwVersion; only the handler property is separate.
-            return this.GetSwVersion();
+            return GetSwVersion();
         }
 
         public ResultHandlerGetHwVersionDelegate? ResultHandlerGetHwVersion { get; set; }

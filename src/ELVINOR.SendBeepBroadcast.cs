@@ -33,8 +33,6 @@ public partial class ELVINOR
 
         Scramble(ref data, 1);
 
-        var ec = ReaderErrorCode.NoError;
-
         lock (_searchReaderLock)
         {
             // Creates the searcher if needed; no result handler is wired here, so nothing reports
@@ -44,7 +42,7 @@ public partial class ELVINOR
             _searchReaderIP.SendBeepBroadcast(mac, buzzerTime);
         }
 
-        return ec;
+        return ReaderErrorCode.NoError;
     }
 
     #endregion

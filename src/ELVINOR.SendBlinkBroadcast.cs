@@ -30,8 +30,6 @@ public partial class ELVINOR
         // Scrambling works in place on the caller's array, as with beep and factory default.
         Scramble(ref data, 1);
 
-        var ec = ReaderErrorCode.NoError;
-
         lock (_searchReaderLock)
         {
             _searchReaderIP ??= new SearchReader();
@@ -41,7 +39,7 @@ public partial class ELVINOR
             _searchReaderIP.SendBlinkBroadcast(mac, blinkCount);
         }
 
-        return ec;
+        return ReaderErrorCode.NoError;
     }
 
     #endregion

@@ -43,8 +43,6 @@ public partial class ELVINOR
         // plain MAC.
         Scramble(ref data, 1);
 
-        var ec = ReaderErrorCode.NoError;
-
         lock (_searchReaderLock)
         {
             _searchReaderIP ??= new SearchReader();
@@ -58,7 +56,7 @@ public partial class ELVINOR
             _searchReaderIP.SendFactoryDefaultBroadcast(mac);
         }
 
-        return ec;
+        return ReaderErrorCode.NoError;
     }
 
     #endregion

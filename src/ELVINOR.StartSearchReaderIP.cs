@@ -14,8 +14,6 @@ public partial class ELVINOR
 
     public static ReaderErrorCode StartSearchReaderIP()
     {
-        var ec = ReaderErrorCode.NoError;
-
         lock (_searchReaderLock)
         {
             // The searcher is created on first use and reused afterwards until StopSearchReaderIP
@@ -32,7 +30,7 @@ public partial class ELVINOR
             _searchReaderIP.SendBroadcast();
         }
 
-        return ec;
+        return ReaderErrorCode.NoError;
     }
 
     #endregion

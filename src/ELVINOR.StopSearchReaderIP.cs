@@ -6,8 +6,6 @@ public partial class ELVINOR
 
     public static ReaderErrorCode StopSearchReaderIP()
     {
-        var ec = ReaderErrorCode.NoError;
-
         lock (_searchReaderLock)
         {
             // Stopping when no searcher exists does nothing and still reports no error.
@@ -22,7 +20,7 @@ public partial class ELVINOR
             }
         }
 
-        return ec;
+        return ReaderErrorCode.NoError;
     }
 
     #endregion

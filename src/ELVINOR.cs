@@ -1,6 +1,5 @@
 using System.Buffers.Binary;
 using System.Text;
-using System.Net.Sockets;
 
 namespace BraviLio
 {
@@ -1422,17 +1421,17 @@ namespace BraviLio
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 buffer = buffer.Slice(1);
 
-                                List<UInt16> listOfUInt16s = new List<UInt16>();
+                                List<UInt16> pcWords = new List<UInt16>();
                                 EPC? tagEPC = null;
                                 if (result == ResultFlag.NoError || result == ResultFlag.CRCError) {
                                     if (buffer.Length > 2) {
-                                        listOfUInt16s = new List<UInt16> { BinaryPrimitives.ReadUInt16LittleEndian(buffer) };
+                                        pcWords = new List<UInt16> { BinaryPrimitives.ReadUInt16LittleEndian(buffer) };
                                         buffer = buffer.Slice(2);
-                                        if ((listOfUInt16s[0] & 0x0200) != 0 && buffer.Length > 1) {
-                                            listOfUInt16s.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
+                                        if ((pcWords[0] & 0x0200) != 0 && buffer.Length > 1) {
+                                            pcWords.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
                                             buffer = buffer.Slice(2);
-                                            if ((listOfUInt16s[1] & 0x8000) != 0 && buffer.Length > 1) {
-                                                listOfUInt16s.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
+                                            if ((pcWords[1] & 0x8000) != 0 && buffer.Length > 1) {
+                                                pcWords.Add(BinaryPrimitives.ReadUInt16LittleEndian(buffer));
                                                 buffer = buffer.Slice(2);
                                             }
                                         }
@@ -1453,7 +1452,7 @@ namespace BraviLio
 
                                 ResultHandlerTxGen2CommandACKDelegate? tmpResultHandlerTxGen2CommandACK = ResultHandlerTxGen2CommandACK;
                                 if (tmpResultHandlerTxGen2CommandACK != null)
-                                    tmpResultHandlerTxGen2CommandACK(this, result, listOfUInt16s, tagEPC);
+                                    tmpResultHandlerTxGen2CommandACK(this, result, pcWords, tagEPC);
                             }
                         }
                         break;
