@@ -309,12 +309,12 @@ namespace BraviLio
                     case Constants.CMD_GET_ACTIVE_PARAMETER_SET:
                         {
                             if (buffer.Length >= 1) {
-                                byte defaultParameterSetNumber = buffer[0];
+                                byte activeParameterSet = buffer[0];
                                 buffer = buffer.Slice(1);
 
                                 ResultHandlerGetActiveParameterSetDelegate? tmpResultHandlerGetActiveParameterSet = ResultHandlerGetActiveParameterSet;
                                 if (tmpResultHandlerGetActiveParameterSet != null)
-                                    tmpResultHandlerGetActiveParameterSet(this, defaultParameterSetNumber);
+                                    tmpResultHandlerGetActiveParameterSet(this, activeParameterSet);
                             }
                         }
                         break;
@@ -847,14 +847,14 @@ namespace BraviLio
                     case Constants.CMD_GET_ASYNC_OBSERVED_LIST_PARAMETERS:
                         {
                             if (buffer.Length >= 3) {
-                                byte parameter = buffer[0];
-                                byte threshold = buffer[1];
-                                byte extensions = buffer[2];
+                                byte glimpsedTimeoutCount = buffer[0];
+                                byte observedThresholdCount = buffer[1];
+                                byte observedTimeoutCount = buffer[2];
                                 buffer = buffer.Slice(3);
 
                                 ResultHandlerGetASyncObservedListParametersDelegate? tmpResultHandlerGetASyncObservedListParameters = ResultHandlerGetASyncObservedListParameters;
                                 if (tmpResultHandlerGetASyncObservedListParameters != null)
-                                    tmpResultHandlerGetASyncObservedListParameters(this, parameter, threshold, extensions);
+                                    tmpResultHandlerGetASyncObservedListParameters(this, glimpsedTimeoutCount, observedThresholdCount, observedTimeoutCount);
                             }
                         }
                         break;
@@ -874,13 +874,13 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 3) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte maskMatchRulesIndirectedIndex = buffer[1];
+                                byte filter = buffer[1];
                                 OnOffFlag selectFilterOnOff = (OnOffFlag) buffer[2];
                                 buffer = buffer.Slice(3);
 
                                 ResultHandlerGetSelectFilterOnOffDelegate? tmpResultHandlerGetSelectFilterOnOff = ResultHandlerGetSelectFilterOnOff;
                                 if (tmpResultHandlerGetSelectFilterOnOff != null)
-                                    tmpResultHandlerGetSelectFilterOnOff(this, result, maskMatchRulesIndirectedIndex, selectFilterOnOff);
+                                    tmpResultHandlerGetSelectFilterOnOff(this, result, filter, selectFilterOnOff);
                             }
                         }
                         break;
@@ -888,12 +888,12 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 2) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte maskMatchRulesIndirectedIndex = buffer[1];
+                                byte filter = buffer[1];
                                 buffer = buffer.Slice(2);
 
                                 ResultHandlerSetSelectFilterOnOffDelegate? tmpResultHandlerSetSelectFilterOnOff = ResultHandlerSetSelectFilterOnOff;
                                 if (tmpResultHandlerSetSelectFilterOnOff != null)
-                                    tmpResultHandlerSetSelectFilterOnOff(this, result, maskMatchRulesIndirectedIndex);
+                                    tmpResultHandlerSetSelectFilterOnOff(this, result, filter);
                             }
                         }
                         break;
@@ -901,22 +901,22 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 2) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte maskMatchRulesIndirectedIndex = buffer[1];
+                                byte filter = buffer[1];
                                 OnOffFlag truncateOnOffFlag = OnOffFlag.Off;
-                                byte filterCountType = 0;
+                                byte target = 0;
                                 byte action = 0;
                                 TagMemoryBank memoryBank = TagMemoryBank.RFU;
-                                UInt32 startingMaskWordAddress = 0;
-                                byte maskLength = 0;
+                                UInt32 bitPointer = 0;
+                                byte maskBitLength = 0;
                                 List<byte> maskBytes = new List<byte>();
                                 buffer = buffer.Slice(2);
                                 if (buffer.Length > 8) {
                                     truncateOnOffFlag = (OnOffFlag) buffer[0];
-                                    filterCountType = buffer[1];
+                                    target = buffer[1];
                                     action = buffer[2];
                                     memoryBank = (TagMemoryBank) buffer[3];
-                                    startingMaskWordAddress = BinaryPrimitives.ReadUInt32LittleEndian(buffer.Slice(4));
-                                    maskLength = buffer[8];
+                                    bitPointer = BinaryPrimitives.ReadUInt32LittleEndian(buffer.Slice(4));
+                                    maskBitLength = buffer[8];
                                     buffer = buffer.Slice(9);
                                     maskBytes.AddRange(buffer);
                                     buffer = buffer.Slice(maskBytes.Count);
@@ -924,24 +924,24 @@ namespace BraviLio
 
                                 ResultHandlerGetSelectFilterDataDelegate? tmpResultHandlerGetSelectFilterData = ResultHandlerGetSelectFilterData;
                                 if (tmpResultHandlerGetSelectFilterData != null)
-                                    tmpResultHandlerGetSelectFilterData(this, result, maskMatchRulesIndirectedIndex, truncateOnOffFlag, filterCountType, action, memoryBank, startingMaskWordAddress, maskLength, maskBytes);
+                                    tmpResultHandlerGetSelectFilterData(this, result, filter, truncateOnOffFlag, target, action, memoryBank, bitPointer, maskBitLength, maskBytes);
                             }
                         }
                         break;
                     case Constants.CMD_SET_SELECT_FILTER_DATA:
                         {
                             if (buffer.Length >= 1) {
-                                byte maskMatchRulesIndirectedIndex = 0;
+                                byte filter = 0;
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 buffer = buffer.Slice(1);
                                 if (buffer.Length > 0) {
-                                    maskMatchRulesIndirectedIndex = buffer[0];
+                                    filter = buffer[0];
                                     buffer = buffer.Slice(1);
                                 }
 
                                 ResultHandlerSetSelectFilterDataDelegate? tmpResultHandlerSetSelectFilterData = ResultHandlerSetSelectFilterData;
                                 if (tmpResultHandlerSetSelectFilterData != null)
-                                    tmpResultHandlerSetSelectFilterData(this, result, maskMatchRulesIndirectedIndex);
+                                    tmpResultHandlerSetSelectFilterData(this, result, filter);
                             }
                         }
                         break;
@@ -951,21 +951,21 @@ namespace BraviLio
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 buffer = buffer.Slice(1);
 
-                                byte maskLow = 0;
-                                UInt16 maskHigh = 0, logic = 0, inputData = 0, outputState = 0, outputValue = 0;
+                                byte ioCard = 0;
+                                UInt16 physicalInputs = 0, logicalInputs = 0, debouncedInputs = 0, logicalOutputs = 0, physicalOutputs = 0;
                                 if (buffer.Length > 10) {
-                                    maskLow = buffer[0];
-                                    maskHigh = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(1));
-                                    logic = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(3));
-                                    inputData = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(5));
-                                    outputState = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(7));
-                                    outputValue = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(9));
+                                    ioCard = buffer[0];
+                                    physicalInputs = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(1));
+                                    logicalInputs = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(3));
+                                    debouncedInputs = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(5));
+                                    logicalOutputs = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(7));
+                                    physicalOutputs = BinaryPrimitives.ReadUInt16LittleEndian(buffer.Slice(9));
                                     buffer = buffer.Slice(11);
                                 }
 
                                 ResultHandlerGPIOGetIODataDelegate? tmpResultHandlerGPIOGetIOData = ResultHandlerGPIOGetIOData;
                                 if (tmpResultHandlerGPIOGetIOData != null)
-                                    tmpResultHandlerGPIOGetIOData(this, result, maskLow, maskHigh, logic, inputData, outputState, outputValue);
+                                    tmpResultHandlerGPIOGetIOData(this, result, ioCard, physicalInputs, logicalInputs, debouncedInputs, logicalOutputs, physicalOutputs);
                             }
                         }
                         break;
@@ -973,13 +973,13 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 3) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte outputNumber = buffer[1];
-                                byte outputValue = buffer[2];
+                                byte ioCard = buffer[1];
+                                byte output = buffer[2];
                                 buffer = buffer.Slice(3);
 
                                 ResultHandlerGPIOSetOutputDelegate? tmpResultHandlerGPIOSetOutput = ResultHandlerGPIOSetOutput;
                                 if (tmpResultHandlerGPIOSetOutput != null)
-                                    tmpResultHandlerGPIOSetOutput(this, result, outputNumber, outputValue);
+                                    tmpResultHandlerGPIOSetOutput(this, result, ioCard, output);
                             }
                         }
                         break;
@@ -1018,14 +1018,14 @@ namespace BraviLio
                         {
                             if (buffer.Length >= 4) {
                                 ResultFlag result = (ResultFlag) buffer[0];
-                                byte actionNumber = buffer[1];
-                                byte inputNumber = buffer[2];
-                                byte transitionsMask = buffer[3];
+                                byte ioCard = buffer[1];
+                                byte input = buffer[2];
+                                byte edge = buffer[3];
                                 buffer = buffer.Slice(4);
 
                                 ResultHandlerGPIOAssignInputToActionlistDelegate? tmpResultHandlerGPIOAssignInputToActionlist = ResultHandlerGPIOAssignInputToActionlist;
                                 if (tmpResultHandlerGPIOAssignInputToActionlist != null)
-                                    tmpResultHandlerGPIOAssignInputToActionlist(this, result, actionNumber, inputNumber, transitionsMask);
+                                    tmpResultHandlerGPIOAssignInputToActionlist(this, result, ioCard, input, edge);
                             }
                         }
                         break;
@@ -1123,12 +1123,12 @@ namespace BraviLio
                             if (buffer.Length >= 3) {
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 byte busAddress = buffer[1];
-                                byte ledState = buffer[2];
+                                byte ledNumber = buffer[2];
                                 buffer = buffer.Slice(3);
 
                                 ResultHandlerKRAISetLEDDelegate? tmpResultHandlerKRAISetLED = ResultHandlerKRAISetLED;
                                 if (tmpResultHandlerKRAISetLED != null)
-                                    tmpResultHandlerKRAISetLED(this, result, busAddress, ledState);
+                                    tmpResultHandlerKRAISetLED(this, result, busAddress, ledNumber);
                             }
                         }
                         break;
@@ -1222,12 +1222,12 @@ namespace BraviLio
                     case Constants.CMD_GET_ANTENNA_LIST:
                         {
                             if (buffer.Length >= 1) {
-                                byte antennaCount = buffer[0];
+                                byte portMask = buffer[0];
                                 buffer = buffer.Slice(1);
 
                                 ResultHandlerGetAntennaListDelegate? tmpResultHandlerGetAntennaList = ResultHandlerGetAntennaList;
                                 if (tmpResultHandlerGetAntennaList != null)
-                                    tmpResultHandlerGetAntennaList(this, antennaCount);
+                                    tmpResultHandlerGetAntennaList(this, portMask);
                             }
                         }
                         break;
@@ -1261,17 +1261,17 @@ namespace BraviLio
                                 ResultFlag result = (ResultFlag) buffer[0];
                                 buffer = buffer.Slice(1);
 
-                                byte receivedChannel = 0;
+                                byte noiseValue = 0;
                                 Int16 noiseLevel = 0;
                                 if (result == ResultFlag.NoError && buffer.Length > 2) {
-                                    receivedChannel = buffer[0];
+                                    noiseValue = buffer[0];
                                     noiseLevel = BinaryPrimitives.ReadInt16LittleEndian(buffer.Slice(1));
                                     buffer = buffer.Slice(3);
                                 }
 
                                 ResultHandlerGetNoiseValueDelegate? tmpResultHandlerGetNoiseValue = ResultHandlerGetNoiseValue;
                                 if (tmpResultHandlerGetNoiseValue != null)
-                                    tmpResultHandlerGetNoiseValue(this, result, receivedChannel, noiseLevel);
+                                    tmpResultHandlerGetNoiseValue(this, result, noiseValue, noiseLevel);
                             }
                         }
                         break;
@@ -1626,7 +1626,7 @@ namespace BraviLio
                         {
                             if (buffer.Length > 0) {
                                 TagErrorCode error = TagErrorCode.NonSpecific;
-                                UInt16 responseType = 0;
+                                UInt16 dataLength = 0;
                                 List<byte> response = new List<byte>();
 
                                 ResultFlag result = (ResultFlag) buffer[0];
@@ -1636,8 +1636,8 @@ namespace BraviLio
                                     error = (TagErrorCode) buffer[0];
                                     buffer = buffer.Slice(1);
                                     if (buffer.Length > 1) {
-                                        responseType = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
-                                        var byteCount = (responseType + 7) / 8;
+                                        dataLength = BinaryPrimitives.ReadUInt16LittleEndian(buffer);
+                                        var byteCount = (dataLength + 7) / 8;
                                         buffer = buffer.Slice(2);
                                         if (buffer.Length >= byteCount) {
                                             response.AddRange(buffer.Slice(0, byteCount));
@@ -1648,7 +1648,7 @@ namespace BraviLio
 
                                 ResultHandlerTxGen2CommandAuthenticateDelegate? tmpResultHandlerTxGen2CommandAuthenticate = ResultHandlerTxGen2CommandAuthenticate;
                                 if (tmpResultHandlerTxGen2CommandAuthenticate != null) 
-                                    tmpResultHandlerTxGen2CommandAuthenticate(this, result, error, responseType, response);
+                                    tmpResultHandlerTxGen2CommandAuthenticate(this, result, error, dataLength, response);
 
                             }
                         }
